@@ -1,0 +1,10 @@
+using UnityEngine;
+using ZXing;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class NativeIntegration
+{
+
+}

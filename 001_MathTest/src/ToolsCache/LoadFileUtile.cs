@@ -1,0 +1,199 @@
+using UnityEngine;
+using UnityEngine.Networking;
+using System.Collections;
+using System.IO;
+using UnityEngine.Events;
+using System;
+
+namespace ToolsCache {
+	public class LoadFileUtile : MonoBehaviour {
+		private static LoadFileUtile cache;
+		string cachePath = "";
+
+		/// <summary>
+		/// The callbacks are static and single-slot: a new DownLoad call of the same kind replaces
+		/// the pending callback, and a callback set earlier of another kind also fires for later
+		/// requests.
+		/// </summary>
+		static UnityAction<Texture2D> textureCacheEvent;
+		static UnityAction<Sprite>    spriteCacheEvent;
+		static UnityAction<AudioClip> clipCacheEvent;
+
+		void Awake() {
+			if (Application.platform == RuntimePlatform.WindowsEditor
+			    || Application.platform == RuntimePlatform.OSXEditor) {
+				// In the editor the cache sits next to the project folder rather than in
+				// persistent data.
+				cachePath = Application.dataPath + "/../Temps";
+			}
+			else {
+				cachePath = Application.persistentDataPath;
+			}
+		}
+
+		public static LoadFileUtile GetCache() {
+			if (cache == null) {
+				cache = new GameObject("CacheManager").AddComponent<LoadFileUtile>();
+			}
+
+			return cache;
+		}
+
+		public void DownLoad(string url, string identifyId, UnityAction<Texture2D> callback) {
+			textureCacheEvent = callback;
+			StartCoroutine(Load(url, identifyId));
+		}
+
+		public void DownLoad(string url, string identifyId, UnityAction<Sprite> callback) {
+			spriteCacheEvent = callback;
+			StartCoroutine(Load(url, identifyId));
+		}
+
+		public void DownLoad(string url, string identifyId, UnityAction<AudioClip> callback) {
+			clipCacheEvent = callback;
+			StartCoroutine(Load(url, identifyId));
+		}
+
+		public bool isDownLoad(string url, string identifyId) {
+			// The text after the last dot is used both as the file extension and as the cache
+			// subfolder, so a URL with a query string gives an odd suffix.
+			string _suffix = url.Split('.')[url.Split('.').Length - 1];
+			string _name   = "{0}." + _suffix;
+
+			if (!File.Exists(Path.Combine(Path.Combine(cachePath, _suffix), string.Format(_name, identifyId)))) {
+				return false;
+			}
+
+			return true;
+		}
+
+		public bool isDownLoadCheck(string _suffix, string identifyId) {
+			string _name = "{0}." + _suffix;
+
+			if (!File.Exists(Path.Combine(Path.Combine(cachePath, _suffix), string.Format(_name, identifyId)))) {
+				return false;
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// The cache file is named identifyId.suffix under a folder named for the suffix. On a
+		/// cache miss the data is fetched from the URL and written out, and on a hit the local file
+		/// is loaded through a file URL.
+		/// </summary>
+		IEnumerator Load(string url, string identifyId) {
+			if (!string.IsNullOrEmpty(url)) {
+				string _suffix = url.Split('.')[url.Split('.').Length - 1];
+				string _name   = "{0}." + _suffix;
+
+				if (!File.Exists(Path.Combine(Path.Combine(cachePath, _suffix), string.Format(_name, identifyId)))) {
+					yield return DownLoadByUnityWebRequest((new Uri(url)).AbsoluteUri, (data) => {
+						if (!Directory.Exists(Path.Combine(cachePath, _suffix))) {
+							Directory.CreateDirectory(Path.Combine(cachePath, _suffix));
+						}
+
+						Debug.Log("Path >>>" + Path.Combine(cachePath, _suffix));
+
+						if (data != null) {
+							File.WriteAllBytes(Path.Combine(Path.Combine(cachePath, _suffix), string.Format(_name, identifyId)), data);
+						}
+					});
+				}
+				else {
+					Debug.Log("Path >>>" + Path.Combine(cachePath, _suffix));
+					string cacheUrl = "file:///" + Path.Combine(Path.Combine(cachePath, _suffix), String.Format(_name, identifyId));
+					yield return DownLoadByUnityWebRequest(cacheUrl);
+				}
+			}
+		}
+
+		IEnumerator DownLoadByUnityWebRequest(string url, System.Action<byte[]> callback = null) {
+			Debug.Log("url >>>" + url);
+			UnityWebRequest uwr = new UnityWebRequest(url);
+
+			if (textureCacheEvent != null) {
+				DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
+				uwr.downloadHandler = downloadTexture;
+				yield return uwr.SendWebRequest();
+
+				Texture2D _read_texture = null;
+				// Only network errors are checked, so an HTTP error response still reaches the
+				// handler.
+				if (!uwr.isNetworkError) {
+					_read_texture = downloadTexture.texture;
+				}
+
+				textureCacheEvent(_read_texture);
+			}
+
+
+			// One request object can be sent several times here; if more than one callback kind is
+			// set, each block re-sends it with its own handler.
+			if (spriteCacheEvent != null) {
+				DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
+				uwr.downloadHandler = downloadTexture;
+				yield return uwr.SendWebRequest();
+
+				Texture2D _read_texture = null;
+				if (!uwr.isNetworkError) {
+					_read_texture = downloadTexture.texture;
+				}
+
+				Sprite _read_sprite = null;
+				if (_read_texture != null) {
+					// The pivot is at the centre, and the rect covers the whole texture.
+					_read_sprite = Sprite.Create(_read_texture, new Rect(0f, 0f, _read_texture.width, _read_texture.height), Vector2.one * 0.5f);
+				}
+
+				spriteCacheEvent(_read_sprite);
+			}
+
+
+			if (clipCacheEvent != null) {
+				// Audio is always decoded as MPEG, whatever the file extension says.
+				AudioType _type = AudioType.MPEG;
+
+				DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, _type);
+				uwr.downloadHandler = downloadAudioClip;
+				yield return uwr.SendWebRequest();
+				AudioClip _read_clip = null;
+				if (!uwr.isNetworkError) {
+					_read_clip = downloadAudioClip.audioClip;
+					clipCacheEvent(_read_clip);
+				}
+				else {
+					clipCacheEvent(null);
+				}
+			}
+
+			if (callback != null) {
+				// The raw bytes come from the last handler used and go to the cache writer.
+				callback(uwr.downloadHandler.data);
+			}
+		}
+
+		IEnumerator DownLoadByWWW(string url, System.Action<byte[]> callback = null) {
+			WWW www = new WWW(url);
+
+			yield return www;
+
+			if (textureCacheEvent != null) {
+				textureCacheEvent(www.texture);
+			}
+
+			if (spriteCacheEvent != null) {
+				Sprite sprite = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), Vector2.one * 0.5f);
+				spriteCacheEvent(sprite);
+			}
+
+			if (clipCacheEvent != null) {
+				clipCacheEvent(www.GetAudioClip(true, true, AudioType.MPEG));
+			}
+
+			if (callback != null) {
+				callback(www.bytes);
+			}
+		}
+	}
+}
