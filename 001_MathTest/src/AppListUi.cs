@@ -6,7 +6,6 @@ using UnityEngine.Networking;
 using UnityEngine.Video;
 using System;
 using UnityEngine.EventSystems;
-using LanbetroCommom;
 
 /// <summary>
 /// Screen listing partner apps as a horizontal row of cards, with a paged screenshot view and a

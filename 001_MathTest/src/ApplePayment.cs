@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SDK.Common;
 using UnityEngine;
 
 public class ApplePayment

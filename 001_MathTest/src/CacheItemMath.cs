@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
-using MyLog;
 
 /// <summary>
 /// Row in the cache list for one level: shows "删除" when the content is fully downloaded and "未下载"

@@ -285,8 +285,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The transition field is never assigned here, so every call takes the first branch and
-    /// instantiates a new prefab.
+    /// The transition field holds the shown prefab until it destroys itself, so a call while one is
+    /// shown finishes its show instead of making another.
     /// </summary>
     public void ShowTransition(bool autoTranstion, LoadingType loadingType)
     {
@@ -295,7 +295,7 @@ public class GameManager : MonoBehaviour
             string loadingPrefabName = loadingType.ToString();
             // The prefab path comes from the enum name, so each LoadingType value needs a prefab
             // of the same name under Prefabs/Loading.
-            GameObject transitionGameObj = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Loading/" + loadingPrefabName), this.gameObject.transform);
+            GameObject transitionGameObj = transition = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Loading/" + loadingPrefabName), this.gameObject.transform);
             transitionGameObj.name = loadingPrefabName;
             // Index 1 keeps the transition just above the first child, beneath the popups that
             // follow.

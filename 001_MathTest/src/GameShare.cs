@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Com.Jalmetor.Framework.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DragonBonesDORSAVIK;
 using UnityEngine.Networking;
-using Brarorix;
 
 /// <summary>
 /// Result screen for a finished level: stores coins and stars, then drives the star animation chain

@@ -1,5 +1,4 @@
 using DragonBonesDORSAVIK;
-using Brarorix;
 using System;
 using System.Collections;
 using UnityEngine;

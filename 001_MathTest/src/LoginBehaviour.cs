@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ObdaVia.Utils;
-using Qarth;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -134,7 +132,7 @@ public class LoginBehaviour : MonoBehaviour
                 goJointOperation.SetActive(false);
             }
 
-            StartCoroutine(AssistService.getInstance().GetSetting(null));
+            StartCoroutine(AssistService.getInstance().GetSetting(GettingActionCallback));
         }
         else
         {

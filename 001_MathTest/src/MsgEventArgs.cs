@@ -1,5 +1,4 @@
 using System;
-using Community.API;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System;
-using MyLog;
 
 /// <summary>
 /// Dialog that collects a name and an 18-character ID number, posts them for real-name

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI.CoroutineTween;
 using UnityEngine.Events;
-using UnityEngine.Sprites;
 
 /// <summary>
 /// Each setter returns true only when the stored value changed, so callers can skip redundant

@@ -1,12 +1,7 @@
-using Com.Jalmetor.Study.Math;
-using Com.Jalmetor.Study.Math.Utils;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 using UnityEngine.UI;
-using Com.Jalmetor.Framework.Utils;
-using static UnityEngine.GraphicsBuffer;
-using Kingfisher;
 /// <summary>
 /// Settings screen controller. Edits are staged in the temp* fields and only written to the server
 /// by OnSaveUserInfoBtn; leaving the screen checks for unsaved changes first.

@@ -1,4 +1,3 @@
-using Community.API;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Com.Jalmetor.Framework.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

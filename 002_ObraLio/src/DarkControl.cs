@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DragonBones;
+using ObraLio;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using DragonBones;
 using MathTest.Model;
 using UnityEngine;

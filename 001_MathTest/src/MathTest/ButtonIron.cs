@@ -1,7 +1,6 @@
 using System;
 using MathTest.Model;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 
 namespace MathTest

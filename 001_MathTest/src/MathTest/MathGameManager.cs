@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using MathTest.Model;
 using System.Collections.Generic;
-using MiniJSON;
 using System.Linq;
-using USharper;
 
 namespace MathTest
 {

@@ -1,5 +1,3 @@
-using FrameworkDesign;
-using StaticConfig;
 using UnityEngine;
 
 namespace MathTest

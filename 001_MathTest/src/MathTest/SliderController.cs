@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using USharper;
 
 namespace MathTest
 {
