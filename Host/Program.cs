@@ -10,7 +10,6 @@ namespace Host
             var settings = Settings.FromArgs(args);
             using (var runner = new Runner(settings))
             {
-                runner.Echo = true;
                 Console.WriteLine(runner.Start());
                 string line;
                 while ((line = Console.ReadLine()) != null)

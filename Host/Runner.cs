@@ -22,6 +22,8 @@ namespace Host
         public RuntimePlatform Platform = RuntimePlatform.Android;
         /// <summary>Virtual seconds run after each command.</summary>
         public float Settle = 0.5f;
+        /// <summary>Print every line the engine logs, not only errors.</summary>
+        public bool Verbose;
 
         public static Settings FromArgs(string[] args)
         {
@@ -32,6 +34,7 @@ namespace Host
                 {
                     case "--data": s.DataFolder = args[i + 1]; break;
                     case "--api": s.ApiHost = args[i + 1]; break;
+                    case "--verbose": s.Verbose = args[i + 1] != "0"; break;
                     case "--platform": s.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]); break;
                 }
             }
@@ -43,7 +46,6 @@ namespace Host
     {
         public readonly Settings Settings;
         public GameServer.ServerStub Server { get; private set; }
-        public bool Echo;
         int logShown;
 
         public Runner(Settings settings = null) { Settings = settings ?? new Settings(); }
@@ -128,7 +130,7 @@ namespace Host
         {
             Selectable s = g.GetComponents<Selectable>().FirstOrDefault();
             if (s != null) return s.enabled && s.interactable;
-            return EventSystem.IsTappable(g) || g.GetComponents<Collider2D>().Any(c => c.enabled) || g.GetComponents<Collider>().Any(c => c.enabled);
+            return g.GetComponents<MonoBehaviour>().Any(m => m.enabled && (m is IPointerClickHandler || m is IPointerDownHandler)) || g.GetComponents<Collider2D>().Any(c => c.enabled) || g.GetComponents<Collider>().Any(c => c.enabled);
         }
 
         string Tap(string name)
@@ -230,7 +232,7 @@ namespace Host
                         clicks.Add(t.Name + "." + m.Name);
             }
             sb.AppendLine("clicks: " + string.Join(", ", clicks));
-            var log = EngineHost.Log.Skip(logShown).Where(l => Echo || l.StartsWith("Error") || l.StartsWith("Exception")).ToList();
+            var log = EngineHost.Log.Skip(logShown).Where(l => Settings.Verbose || l.StartsWith("Error") || l.StartsWith("Exception")).ToList();
             logShown = EngineHost.Log.Count;
             if (log.Count > 0) sb.AppendLine("log:").AppendLine(string.Join(Environment.NewLine, log.Select(l => "  " + l)));
             return sb.ToString();

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         static void Add(string name, Action<GameObject> build)
         {
@@ -22,12 +22,22 @@ namespace Host
 
         static GameObject Root(string name, params Type[] components) { return EngineHost.SceneObject(name, components); }
 
+        /// <summary>Children that the prefab or scene holds inactive until the code shows them.</summary>
+        static void Inactive(GameObject root, params string[] paths)
+        {
+            foreach (string path in paths) root.transform.Find(path).gameObject.SetActive(false);
+        }
+
         public static void Register()
         {
             SceneManager.Scenes.Clear();
             SceneManager.BuildOrder.Clear();
+            EngineHost.Prefabs.Clear();
+            EngineHost.Prefabs["Prefabs/GameManager"] = go => Inactive(go, "PanelMessage", "PanelLoading", "btnGameBack", "ParentalgateUI", "PanelProgress");
+            EngineHost.Prefabs["Prefabs/Loading/TransitionMath"] = go => go.AddComponent<TransitionMath>();
+            RegisterLogin(); RegisterMap(); RegisterLevel(); RegisterSetting(); RegisterVip(); RegisterExam(); RegisterAppList();
+
             Add("LoginScene", camera => Root("LoginBehaviour", typeof(Canvas), typeof(LoginBehaviour), typeof(Share)));
-            Add("MainScene", camera => Root("LevelListUI", typeof(Canvas), typeof(LevelListUI)));
             Add("SettingScene", camera => Root("UIsettingManager", typeof(Canvas), typeof(UIsettingManager)));
             Add("ProgressScene", camera => Root("LearningProgressMain", typeof(Canvas), typeof(LearningProgressMain)));
             Add("VipScene", camera => Root("VipOpenControl", typeof(Canvas), typeof(VipOpenControl)));
@@ -36,10 +46,6 @@ namespace Host
             Add("ExamListScene", camera => Root("ExamListUI", typeof(Canvas), typeof(ExamListUI)));
             Add("AppListScene", camera => Root("AppListUi", typeof(Canvas), typeof(AppListUi)));
             Add("FishBowlScene", camera => Root("FishBowl"));
-            Add("scene_1", camera => camera.AddComponent<ObraLio.Scene1>());
-            Add("scene_2", camera => camera.AddComponent<Scene2>());
-            Add("scene_3", camera => camera.AddComponent<Scene3>());
-            Add("scene_4", camera => camera.AddComponent<Scene4>());
         }
     }
 }

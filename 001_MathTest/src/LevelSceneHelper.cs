@@ -169,7 +169,14 @@ public class LevelSceneHelper
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (LevelId > 0 && scene.name.StartsWith("scene_"))
+        if (scene.name == "MainScene")
+        {
+            // Left through the loading's back button: the level's bars go with it.
+            SceneManager.sceneLoaded -= OnSceneLoaded;
+            DestroyLevelTool();
+            GameManager.Instance.HideBtnBack();
+        }
+        else if (LevelId > 0 && scene.name.StartsWith("scene_"))
         {
             SetLevelToolStatus(scene.name);
         }

@@ -375,6 +375,7 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index)
         {
+            while (gameObject.IsAuto && index >= children.Count && index < 100) Find("child" + children.Count);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }

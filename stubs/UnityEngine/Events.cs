@@ -18,6 +18,12 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() { calls.Clear(); }
         public int GetListenerCount() { return calls.Count; }
         protected Delegate[] Snapshot() { return calls.ToArray(); }
+        /// <summary>A copy of an object takes the calls wired to engine objects (as the inspector wires them), pointed at the copy's objects.</summary>
+        internal void CopyWiredCalls(UnityEventBase source, Func<Object, Object> remap)
+        {
+            foreach (Delegate d in source.calls)
+                if (d.Target is Object target) calls.Add(Delegate.CreateDelegate(d.GetType(), remap(target), d.Method));
+        }
     }
 
     [Serializable]

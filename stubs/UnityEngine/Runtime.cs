@@ -599,6 +599,11 @@ namespace UnityEngine
             for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    if (f.IsInitOnly && f.GetValue(src) is UnityEngine.Events.UnityEventBase wired)
+                    {
+                        ((UnityEngine.Events.UnityEventBase)f.GetValue(dst))?.CopyWiredCalls(wired, o => map.TryGetValue(o, out Object m) ? m : o);
+                        continue;
+                    }
                     if (f.IsInitOnly && !own) continue;
                     if (own && !IsSerialized(f) && t != typeof(Behaviour)) continue;
                     if (t == typeof(Behaviour) && f.Name != "enabledFlag") continue;
@@ -620,7 +625,12 @@ namespace UnityEngine
                     foreach (object e in l) nl.Add(CopyValue(e, map, own));
                     return nl;
             }
-            if (v is UnityEngine.Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
+            if (v is UnityEngine.Events.UnityEventBase wired)
+            {
+                var copy = (UnityEngine.Events.UnityEventBase)Activator.CreateInstance(v.GetType());
+                copy.CopyWiredCalls(wired, o => map.TryGetValue(o, out Object m) ? m : o);
+                return copy;
+            }
             return v;
         }
     }

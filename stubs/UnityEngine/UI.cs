@@ -86,7 +86,9 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic target;
+        /// <summary>On a scene or prefab object, the Image beside it (as the editor sets it).</summary>
+        public Graphic targetGraphic { get { if (target == null && gameObject.IsAuto) target = GetComponent<Image>(); return target; } set { target = value; } }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         /// <summary>Interactable, enabled, active, and no enclosing CanvasGroup that turns interaction off.</summary>
         public virtual bool IsInteractable()
