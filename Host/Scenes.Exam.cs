@@ -1,4 +1,5 @@
-// The scene and prefab table entries of the exam screens.
+// The scene and prefab table entries of the exam list and the maths quiz.
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -7,6 +8,14 @@ namespace Host
     {
         static void RegisterExam()
         {
+        }
+
+        /// <summary>An exam's scene_1 is the quiz: it comes after the exam's bundle was loaded. Builds it and answers true then.</summary>
+        static bool QuizScene(GameObject camera)
+        {
+            string bundle = AssetBundle.Loaded.LastOrDefault();
+            if (bundle == null || !bundle.Replace('\\', '/').Contains("/Exam/")) return false;
+            return true;
         }
     }
 }

@@ -42,6 +42,7 @@ namespace Host
             Type armature = typeof(DragonBones.UnityArmatureComponent);
             Add("scene_1", camera =>
             {
+                if (QuizScene(camera)) return;
                 GameAudio();
                 Child(Root("PlayerRoot"), "Player", typeof(ParticleSystem), typeof(BoxCollider2D), typeof(ParticleControl));
                 Root("left_wall", typeof(CapsuleCollider2D));

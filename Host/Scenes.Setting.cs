@@ -7,6 +7,8 @@ namespace Host
     {
         static void RegisterSetting()
         {
+            Add("SettingScene", camera => Root("UIsettingManager", typeof(Canvas), typeof(UIsettingManager)));
+            Add("ProgressScene", camera => Root("LearningProgressMain", typeof(Canvas), typeof(LearningProgressMain)));
         }
     }
 }

@@ -38,11 +38,6 @@ namespace Host
             RegisterLogin(); RegisterMap(); RegisterLevel(); RegisterSetting(); RegisterVip(); RegisterExam(); RegisterAppList();
 
             Add("LoginScene", camera => Root("LoginBehaviour", typeof(Canvas), typeof(LoginBehaviour), typeof(Share)));
-            Add("SettingScene", camera => Root("UIsettingManager", typeof(Canvas), typeof(UIsettingManager)));
-            Add("ProgressScene", camera => Root("LearningProgressMain", typeof(Canvas), typeof(LearningProgressMain)));
-            Add("VipScene", camera => Root("VipOpenControl", typeof(Canvas), typeof(VipOpenControl)));
-            Add("GiftScene", camera => Root("GiftCtl", typeof(Canvas), typeof(GiftCtl)));
-            Add("ActivityListScene", camera => Root("VipActivityList", typeof(Canvas), typeof(VipActivityList)));
             Add("ExamListScene", camera => Root("ExamListUI", typeof(Canvas), typeof(ExamListUI)));
             Add("AppListScene", camera => Root("AppListUi", typeof(Canvas), typeof(AppListUi)));
             Add("FishBowlScene", camera => Root("FishBowl"));

@@ -267,7 +267,13 @@ namespace UnityEngine
         }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(GameObject)); }
-        public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }
+        /// <summary>A text asset is read from the file so named beside the bundle's file; anything else is a placeholder.</summary>
+        public Object LoadAsset(string name, Type type)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Path) ?? "", name);
+            if (type == typeof(TextAsset) && File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = System.IO.Path.GetFileNameWithoutExtension(file) };
+            return Resources.Load(name, type);
+        }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
         {
             var r = new AssetBundleRequest { asset = LoadAsset<T>(name) };

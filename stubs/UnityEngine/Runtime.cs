@@ -106,7 +106,11 @@ namespace UnityEngine
         /// <summary>Clears every object, coroutine and timer: a fresh start of the program.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in all.ToArray()) g.destroyed = true;
+            foreach (GameObject g in all.ToArray())
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             all.Clear(); pendingStart.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear(); delayed.Clear(); endOfFrame.Clear();
             assetCache.Clear(); Log.Clear(); building.Clear(); methodCache.Clear();
             Application.ClearHandlers(); Debug.ResetLogger(); Input.Clear(); SceneManagement.SceneManager.Clear(); PlayerPrefs.Reload(); AssetBundle.Loaded.Clear();
