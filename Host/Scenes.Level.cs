@@ -37,6 +37,8 @@ namespace Host
             }
         }
 
+        static void Wire(GameObject go, UnityEngine.Events.UnityAction click) { go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(click); }
+
         static void RegisterLevel()
         {
             Type armature = typeof(DragonBones.UnityArmatureComponent);
@@ -52,7 +54,11 @@ namespace Host
                 {
                     GameObject p = Root(pool);
                     for (int i = 0; i < 6; i++)
-                        Child(p, "bird" + i, armature, typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(BoxCollider2D), typeof(DarkControl)).transform.position = new Vector3(20, 20, 20);
+                    {
+                        GameObject bird = Child(p, "bird" + i, armature, typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(BoxCollider2D), typeof(DarkControl));
+                        bird.transform.position = new Vector3(20, 20, 20);
+                        bird.GetComponent<BoxCollider2D>().enabled = false; // the spray turns it on (ParticleControl)
+                    }
                 }
                 Child(Root("out_Line"), "marker/warning", armature);
                 for (int i = 0; i < 6; i++) Root("Ad" + i, typeof(AudioSource));
@@ -102,11 +108,26 @@ namespace Host
                 GoldCollectAnimation collector = go.AddComponent<GoldCollectAnimation>();
                 collector.type = types;
                 collector.clips = new AudioClip[12];
+                collector.coin.gameObject.AddComponent<BoxCollider>();
+                collector.coin.gameObject.AddComponent<TriggerButtonComponent>().ClickEvent.AddListener(collector.OnClick);
             };
             EngineHost.Prefabs["Prefabs/HappyTown/coin"] = go => go.AddComponent<PhysicsObliqueThrow>();
             EngineHost.Prefabs["Prefabs/Level/LevelOver"] = go => go.AddComponent<LevelOverBehaviour>();
             EngineHost.Prefabs["Prefabs/Level/LevelTips"] = go => go.AddComponent<LevelTips>();
-            EngineHost.Prefabs["Prefabs/Level/LevelTool"] = go => { go.AddComponent<Canvas>(); go.AddComponent<LevelTool>(); Inactive(go, "backPanel"); };
+            EngineHost.Prefabs["Prefabs/Level/LevelTool"] = go =>
+            {
+                go.AddComponent<Canvas>();
+                LevelTool tool = go.AddComponent<LevelTool>();
+                Wire(tool.btnPre, tool.ClickPre); Wire(tool.btnNext, tool.ClickNext);
+                Wire(Child(go, "btnPause"), tool.ClickPause);
+                Wire(Child(tool.backPanel, "btnContinue"), tool.ClickContinue); Wire(Child(tool.backPanel, "btnReturn"), tool.ClickReturn);
+                Inactive(go, "backPanel");
+            };
+            EngineHost.Prefabs["Prefabs/Level/PanelBack"] = go =>
+            {
+                GameBackPanel panel = go.AddComponent<GameBackPanel>();
+                Wire(Child(go, "btnReturn"), panel.ClickReturn); Wire(Child(go, "btnReset"), panel.ClickReset); Wire(Child(go, "btnContinue"), panel.ClickContinue);
+            };
         }
     }
 }

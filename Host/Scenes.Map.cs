@@ -14,13 +14,32 @@ namespace Host
                 map.rectScrollContent = (RectTransform)map.scrollContent.transform;
             });
             Add("TransitionScene", camera => { });
-            Add("VideoScene", camera => Root("VideoBehaviour", typeof(Canvas), typeof(VideoBehaviour)));
-            EngineHost.Prefabs["Prefabs/Loading/CanvasBack"] = go => go.AddComponent<TransitionBack>();
+            Add("VideoScene", camera =>
+            {
+                VideoBehaviour video = Root("VideoBehaviour", typeof(Canvas), typeof(VideoBehaviour)).GetComponent<VideoBehaviour>();
+                video.btnPlay.AddComponent<Image>();
+                video.btnPlay.AddComponent<Button>().onClick.AddListener(video.ClickPlay);
+                video.btnSkin.AddComponent<Button>().onClick.AddListener(video.ClickSkin);
+            });
+            // The game-wide back button (shown over the lesson video and the level's scenes).
+            System.Action<GameObject> gameManager = EngineHost.Prefabs["Prefabs/GameManager"];
+            EngineHost.Prefabs["Prefabs/GameManager"] = go =>
+            {
+                gameManager(go);
+                GameObject back = go.transform.Find("btnGameBack").gameObject;
+                if (back.GetComponents<Button>().Length == 0) back.AddComponent<Button>().onClick.AddListener(back.GetComponent<GameBackBehaviour>().ClickBtnBack);
+            };
+            EngineHost.Prefabs["Prefabs/Loading/CanvasBack"] = go => go.AddComponent<Button>().onClick.AddListener(go.AddComponent<TransitionBack>().ClickBack);
             EngineHost.Prefabs["Prefabs/Level/LevelItem"] = go =>
             {
                 LevelItem item = go.AddComponent<LevelItem>();
                 go.AddComponent<Image>();
                 go.AddComponent<Button>().onClick.AddListener(item.ClickItem);
+                // The progress bar holds its fill and text, the bottom frame its badge; stars, the studying mark, progress and spinner wait for the code.
+                item.imgProgress.transform.SetParent(item.levelProgress.transform, false);
+                item.textProgress.transform.SetParent(item.levelProgress.transform, false);
+                item.imgStatus.transform.SetParent(item.bottomFrame.transform, false);
+                Inactive(go, "Star1", "Star2", "Star3", "curStudying", "levelProgress", "levelLoading", "textLoading");
             };
         }
     }

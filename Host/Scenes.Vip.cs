@@ -1,5 +1,4 @@
 // The scene and prefab table entries of the vip screens.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -90,6 +89,18 @@ namespace Host
                 Btn(go, "btnNoticeClose", notice.CloseClick);
                 go.transform.Find("linkPrivacyPolicy").gameObject.AddComponent<Button>().onClick.AddListener(notice.LinkPrivacyPolicy);
                 go.transform.Find("linkServiceAgreement").gameObject.AddComponent<Button>().onClick.AddListener(notice.LinkServiceAgreement);
+            };
+            EngineHost.Prefabs["Prefabs/Vip/VipProduct"] = go =>
+            {
+                VipDialogProduct d = go.AddComponent<VipDialogProduct>();
+                d.imgBtnConfirm.gameObject.AddComponent<Button>().onClick.AddListener(d.ClickConfirm);
+                d.imgBtnClose.gameObject.AddComponent<Button>().onClick.AddListener(d.ClickClose);
+            };
+            EngineHost.Prefabs["Prefabs/Vip/VipWelfare"] = go =>
+            {
+                VipDialogWelfare d = go.AddComponent<VipDialogWelfare>();
+                d.imgBtnConfirm.gameObject.AddComponent<Button>().onClick.AddListener(d.ClickConfirm);
+                d.imgBtnClose.gameObject.AddComponent<Button>().onClick.AddListener(d.ClickClose);
             };
             EngineHost.Prefabs["Prefabs/Vip/VipCloseTip"] = go =>
             {

@@ -37,10 +37,6 @@ namespace Host
             EngineHost.Prefabs["Prefabs/Loading/TransitionMath"] = go => go.AddComponent<TransitionMath>();
             RegisterLogin(); RegisterMap(); RegisterLevel(); RegisterSetting(); RegisterVip(); RegisterExam(); RegisterAppList();
 
-            Add("LoginScene", camera => Root("LoginBehaviour", typeof(Canvas), typeof(LoginBehaviour), typeof(Share)));
-            Add("ExamListScene", camera => Root("ExamListUI", typeof(Canvas), typeof(ExamListUI)));
-            Add("AppListScene", camera => Root("AppListUi", typeof(Canvas), typeof(AppListUi)));
-            Add("FishBowlScene", camera => Root("FishBowl"));
         }
     }
 }

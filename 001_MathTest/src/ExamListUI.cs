@@ -329,6 +329,7 @@ public class ExamListUI : MonoBehaviour
 				// Tapping a test that is downloading pauses it and puts it back to WaitDownload,
 				// so the next tap starts the download again.
 				Downloader.getInstance().Stop(resInfo);
+				downloadNum--;
 				if (dicExamItem.ContainsKey(examId))
 				{
 					dicExamItem[examId].SetDownloadPause();
@@ -430,6 +431,7 @@ public class ExamListUI : MonoBehaviour
 		{
 			dicExamItem[itemId].SetDownloadError();
 		}
+		downloadNum--;
 		clickList.Remove(itemId);
 	}
 
@@ -557,6 +559,8 @@ public class ExamListUI : MonoBehaviour
 				}
 				else
 				{
+					resInfo.DownloadStatus = DownloadStatus.WaitDownload;
+					downloadNum--;
 					if (dicExamItem.ContainsKey(resInfo.LevelId))
 					{
 						dicExamItem[resInfo.LevelId].SetDownloadError();

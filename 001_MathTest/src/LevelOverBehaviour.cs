@@ -127,7 +127,7 @@ public class LevelOverBehaviour : MonoBehaviour
 
 	public void ClickShare ()
 	{
-		string path = LevelResService.getInstance().GetGamePath() + "Share/share.png";
+		string path = LevelResService.getInstance().GetGamePath(levelId) + "Share/share.png";
 		Debug.Log("ClickShare~~~" + path);
 		StartCoroutine(LoadByWWW(path));
 	}

@@ -124,8 +124,8 @@ public class LevelTool:MonoBehaviour
                 imgGame.SetActive(false);
                 break;
         }
-        // Applied after the status block, so on scene 1 Next is always enabled, overriding the
-        // PassTeaching lock. It is disabled only when sceneNum reaches TotalScene.
+        // Applied after the status block: on scene 1 Next is always enabled, in a lesson it keeps
+        // the PassTeaching lock, and it is disabled when sceneNum reaches TotalScene.
         if (sceneNum == 1)
         {
             btnPre.GetComponent<Image>().sprite = sPreOff;
@@ -143,7 +143,7 @@ public class LevelTool:MonoBehaviour
                 btnNext.GetComponent<Image>().sprite = sNextOff;
                 btnNext.GetComponent<Button>().enabled = false;
             }
-            else
+            else if (status != LevelToolStatus.Lesson)
             {
                 btnPre.GetComponent<Image>().sprite = sPreOn;
                 btnPre.GetComponent<Button>().enabled = true;

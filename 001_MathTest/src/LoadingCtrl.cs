@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -19,9 +20,25 @@ public class BaseLoadCtrl
 
     public bool IsLoading;
 
-    /// <summary>A scene that does not report its first frame hides the transition once loaded.</summary>
+    private static AssetBundle sceneBundle;
+
+    /// <summary>
+    /// A downloaded level's scene comes from its bundle in the level's game folder (level 1's ship
+    /// with the app); the previous scene's bundle is unloaded. A scene that does not report its
+    /// first frame hides the transition once loaded.
+    /// </summary>
     public virtual IEnumerator LoadScene()
     {
+        if (sceneBundle != null)
+        {
+            sceneBundle.Unload(false);
+            sceneBundle = null;
+        }
+        string bundlePath = LevelResService.getInstance().GetAssetBundleFilePath(LevelSceneHelper.LevelId, SceneName);
+        if (LevelSceneHelper.LevelId > 1 && File.Exists(bundlePath))
+        {
+            sceneBundle = AssetBundle.LoadFromFile(bundlePath);
+        }
         yield return SceneManager.LoadSceneAsync(SceneName);
         GameManager.Instance.HideTransition();
     }

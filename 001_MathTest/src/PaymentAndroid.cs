@@ -101,6 +101,7 @@ public class PaymentAndroid : MonoBehaviour
     //支付成功
     public void PaySuccess()
     {
+        isFinish = true;
         beforePay.SetActive(false);
         successPay.SetActive(true);
         textPrice.text = "完成";

@@ -34,6 +34,10 @@ public class ResourcesUtil
         {
             path = LevelResService.getInstance().GetAssetBundleFilePath(LevelSceneHelper.LevelId, "levelresources");
         }
+        else if (ExamSceneHelper.ItemId > 0)
+        {
+            path = ExamListResService.getInstance().GetAssetBundleFilePath(ExamSceneHelper.ItemId, "levelresources");
+        }
         if (path != bundlePath)
         {
             if (bundle != null)

@@ -116,8 +116,7 @@ public class UserInfoCtrl : MonoBehaviour
                 {
                     uisettingManager.avatarImage.sprite = sprite;
                     babyavatarRight.sprite = sprite;
-                    // A custom photo does not clear tempIsSystemAvatar, so that flag keeps
-                    // whatever value it had before.
+                    uisettingManager.tempIsSystemAvatar = false;
                     uisettingManager.tempAvatar = data;
                 }));
             }

@@ -351,9 +351,9 @@ public class Scene3 : ILMonoBehaviour
     IEnumerator Re_Loading()
     {
 
-        // Picks at random whether the answer sits left or right, and sets isRight to match; the
-        // Loading coroutines read isRight and the answer to choose the facing offset z.
-        if (Random.Range(0, 2) == 0)
+        // The answer sets the side (single group 0 left, group 1 right) as the pick coroutines assume;
+        // the Loading coroutines read isRight and the answer to choose the facing offset z.
+        if (Answer_List[Scene_num] == 0)
         {
             GameObject ChangeState1;
             GameObject ChangeState2;

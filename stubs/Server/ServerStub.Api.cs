@@ -232,8 +232,10 @@ namespace GameServer
 
                 // ---- activities, app family, gift ----
                 case "v1/activity/list":
-                    return Ok(A(Enumerable.Range(1, 2).Select(i => O("image", BaseUrl + "files/img/activity_" + i + ".png", "show_rule", "", "link_type", "url",
-                        "activity_id", i.ToString(), "enable_mina", 0, "link_data", O("link_url", BaseUrl + "activity/" + i, "app_id", "", "page", "")))));
+                    // 1: for everyone, a mini program; 2: for members only; 3: for non-members only.
+                    return Ok(A(Enumerable.Range(1, 3).Select(i => O("image", BaseUrl + "files/img/activity_" + i + ".png", "show_rule", new[] { "always", "vip", "default" }[i - 1],
+                        "link_type", i == 1 ? "mina" : "url", "activity_id", i.ToString(), "enable_mina", i == 1 ? 1 : 0,
+                        "link_data", O("link_url", BaseUrl + "activity/" + i, "app_id", i == 1 ? "gh_activity" : "", "page", i == 1 ? "pages/activity/index" : "")))));
                 case "v1/app-family/list":
                     return Ok(A(Enumerable.Range(1, 2).Select(i => O("app_id", i, "name", "家族应用" + i, "image", BaseUrl + "files/img/app_" + i + ".png",
                         "intro", "适合孩子的学习应用", "status", 1, "file_url", "", "video_url", BaseUrl + "files/app_" + i + ".mp4", "ios_download_url", "",
@@ -334,8 +336,8 @@ namespace GameServer
             Func<JsonData> popup = () => O("app_id", "", "page", "", "link_url", "", "bg_image", "", "btn_confirm_image", "", "btn_close_image", "");
             return O("server_time", Now(), "share_url", BaseUrl + "share", "share_image", BaseUrl + "files/img/share.png", "share_title", "和孩子一起学数学",
                 "share_description", "趣味数学课", "auditing", 0, "payment_type", 0, "service_email", "service@example.com", "service_wechat", "math_service",
-                "publicity_video", "", "invite_share_image", "", "credit_game", 10, "credit_achievement", 20, "allow_guest", AllowGuest, "coupon_image", 0,
-                "invite_url", "", "enable_invite", 0, "vip_banner_link", "", "vip_banner_image", "", "activity_bg_image", "",
+                "publicity_video", "", "invite_share_image", BaseUrl + "files/img/invite_share.png", "credit_game", 10, "credit_achievement", 20, "allow_guest", AllowGuest, "coupon_image", 0,
+                "invite_url", "", "enable_invite", 0, "vip_banner_link", BaseUrl + "invite?from=vip", "vip_banner_image", "", "activity_bg_image", "",
                 "product", popup(), "price", popup(), "dialog", O("enable", 0, "bg_image", "", "radio_checked_image", "", "radio_default_image", "",
                 "btn_confirm_image", "", "btn_close_image", ""));
         }
@@ -381,7 +383,8 @@ namespace GameServer
         }
 
         // ---- orders ----
-        static readonly double[] Prices = { 0, 30, 198 };
+        // By order_type: 1 month, 2 year, 3 quarter, 4 the Apple in-app purchase (apple_product_price).
+        static readonly double[] Prices = { 0, 30, 198, 88, 198 };
 
         JsonData Checkout(User u, int discount)
         {

@@ -139,7 +139,7 @@ namespace UnityEngine.UI
         public float maxValue { get { return max; } set { max = value; rangeSet = true; Set(val); } }
         /// <summary>A slider from a scene placeholder has no inspector range, so values are clamped only once the code has set one.</summary>
         public virtual float value { get { return val; } set { Set(value); } }
-        public float normalizedValue { get { return max == min ? 0 : (val - min) / (max - min); } set { value = Mathf.Lerp(min, max, value); } }
+        public float normalizedValue { get { return max == min ? 0 : (val - min) / (max - min); } set { this.value = Mathf.Lerp(min, max, value); } }
         public void SetValueWithoutNotify(float input) { Set(input, false); }
         void Set(float input, bool notify = true)
         {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 
@@ -12,8 +14,20 @@ namespace Game.Tests
         public readonly Runner Runner;
         public string Screen;
 
+        static List<(FieldInfo field, object value)> initial;
+
+        /// <summary>The game's static fields (singletons and the like) as a new process has them.</summary>
+        static void RestoreStatics()
+        {
+            if (initial != null) { foreach (var (field, value) in initial) field.SetValue(null, value); return; }
+            initial = typeof(AppConst).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+        }
+
         public Session()
         {
+            RestoreStatics();
             string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Runner = new Runner(new Settings { DataFolder = data, ApiHost = null });
             Screen = Runner.Start();
