@@ -14,14 +14,9 @@ namespace Game.Tests
     /// <summary>The app list scene, the fish module and the module-click stats.</summary>
     public class AppListTests
     {
-        /// <summary>A fresh program (the game's own singletons cleared too), signed in as a guest unless told not to, on the map.</summary>
+        /// <summary>A fresh program, signed in as a guest unless told not to, on the map.</summary>
         static Session Start(bool signIn = true)
         {
-            foreach (Type t in typeof(AppListUi).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                    if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            foreach (Type t in new[] { typeof(Messenger), typeof(Messenger<int>) })
-                ((System.Collections.IDictionary)t.GetField("table", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             var s = new Session();
             s.Do("wait 2");
             s.Do("click ProtocolOne.OnClickConfirm");

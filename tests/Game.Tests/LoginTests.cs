@@ -12,15 +12,9 @@ namespace Game.Tests
     {
         static readonly string Channel = AndroidSide.ChannelTag;
 
-        /// <summary>A fresh program (the game's singletons and message tables cleared too) on the login screen, consent dialog up.</summary>
+        /// <summary>A fresh program on the login screen, consent dialog up.</summary>
         static Session Fresh()
         {
-            foreach (Type t in typeof(LoginBehaviour).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                    if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            foreach (Type t in new[] { typeof(Messenger), typeof(Messenger<int>) })
-                ((System.Collections.IDictionary)t.GetField("table", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            LevelSceneHelper.LevelId = 0;
             AndroidSide.ChannelTag = Channel;
             AndroidSide.OneLoginAvailable = true;
             var s = new Session();

@@ -13,15 +13,9 @@ namespace Game.Tests
     /// <summary>MainScene: the level map, and starting a level (downloads, loading, video).</summary>
     public class MapTests
     {
-        /// <summary>A fresh program (the game's own singletons and message tables cleared too) signed in as a guest, on the map.</summary>
+        /// <summary>A fresh program signed in as a guest, on the map.</summary>
         static Session Map(bool vip = false)
         {
-            foreach (Type t in typeof(LevelItem).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                    if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            foreach (Type t in new[] { typeof(Messenger), typeof(Messenger<int>) })
-                ((System.Collections.IDictionary)t.GetField("table", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            LevelSceneHelper.LevelId = 0;
             var s = new Session();
             s.Do("wait 2");
             s.Do("click ProtocolOne.OnClickConfirm");

@@ -16,13 +16,20 @@ namespace Game.Tests
 
         static List<(FieldInfo field, object value)> initial;
 
-        /// <summary>The game's static fields (singletons and the like) as a new process has them.</summary>
+        /// <summary>The game's static fields (singletons, message tables and the like) as a new process has them.</summary>
         static void RestoreStatics()
         {
-            if (initial != null) { foreach (var (field, value) in initial) field.SetValue(null, value); return; }
-            initial = typeof(AppConst).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
-                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
+            if (initial == null)
+                initial = typeof(AppConst).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                    .Concat(new[] { typeof(Messenger<int>), typeof(Messenger<CheckoutInfo>) })
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToList();
+            foreach (var (field, value) in initial)
+            {
+                if (!field.IsInitOnly) field.SetValue(null, value);
+                else if (value is System.Collections.IDictionary d) d.Clear();
+                else if (value is System.Collections.IList l && !l.IsFixedSize) l.Clear();
+            }
         }
 
         public Session()

@@ -12,15 +12,9 @@ namespace Game.Tests
     /// <summary>VipScene and its payments, GiftScene and ActivityListScene.</summary>
     public class VipTests
     {
-        /// <summary>A fresh program (the game's own singletons and message tables cleared too) signed in as a guest, then the given scene.</summary>
+        /// <summary>A fresh program signed in as a guest, then the given scene.</summary>
         static Session Start(string scene = "VipScene")
         {
-            foreach (Type t in typeof(VipOpenControl).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                    if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            foreach (Type t in new[] { typeof(Messenger), typeof(Messenger<CheckoutInfo>) })
-                ((System.Collections.IDictionary)t.GetField("table", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            ApplicationUtil.gifLastScene = 0; ApplicationUtil.linkType = ""; ApplicationUtil.webviewUrl = "";
             var s = new Session();
             s.Do("wait 2");
             s.Do("click ProtocolOne.OnClickConfirm");
