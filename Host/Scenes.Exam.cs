@@ -63,7 +63,6 @@ namespace Host
                 return o;
             };
             tm.sprites = new[] { 1, 2 }.Select(n => pick(tls.types[0], n, tm.Touch).GetComponent<SpriteRenderer>()).ToArray();
-            pick(tls.types[1], 1, tm.Touch);
             for (int n = 1; n <= 2; n++) pick(tls.types[2], n, tm.Touch);
             for (int n = 1; n <= 3; n++) pick(tls.special_types[1], n, tm.MultiTouch);
             // Draw line: pressing object_N starts line_N; its "tip" touching object-N ends it. The line and the drag

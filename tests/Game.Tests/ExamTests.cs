@@ -12,13 +12,9 @@ namespace Game.Tests
     /// <summary>ExamListScene: the exam list, downloading an exam, the maths quiz, and back.</summary>
     public class ExamTests
     {
-        /// <summary>A fresh program (the game's singletons cleared) signed in as a guest, the lessons given complete, on the exam list.</summary>
+        /// <summary>A fresh program signed in as a guest, the lessons given complete, on the exam list.</summary>
         static Session List(bool vip = false, params int[] lessonsDone)
         {
-            foreach (Type t in typeof(ExamListUI).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
-                    if (!f.IsInitOnly && !f.IsLiteral && f.FieldType == t) f.SetValue(null, null);
-            LevelSceneHelper.LevelId = ExamSceneHelper.ItemId = ExamSceneHelper.LevelId = 0;
             var s = new Session();
             s.Do("wait 2");
             s.Do("click ProtocolOne.OnClickConfirm");
