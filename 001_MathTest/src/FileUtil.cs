@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Security.Cryptography;
+using UnityEngine;
 
 /// <summary>
 /// Small file helpers for config files and downloaded packages.
@@ -51,5 +53,29 @@ public class FileUtil
             string hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "");
             return string.Equals(hash, Path.GetFileNameWithoutExtension(path), StringComparison.OrdinalIgnoreCase);
         }
+    }
+
+    /// <summary>
+    /// Unzips a downloaded package into its folder and deletes the zip. Gives null when done, else
+    /// the message to show (the zip is missing, or could not be unzipped and is deleted).
+    /// </summary>
+    public static string UnZip(string zipPath, string unZipPath)
+    {
+        if (!File.Exists(zipPath))
+        {
+            return "资源文件不存在，请重新下载";
+        }
+        try
+        {
+            ZipFile.ExtractToDirectory(zipPath, unZipPath, true);
+        }
+        catch (Exception e)
+        {
+            Debug.Log("unzip failed " + zipPath + " " + e.Message);
+            File.Delete(zipPath);
+            return "资源解压失败，请重新下载";
+        }
+        File.Delete(zipPath);
+        return null;
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -157,23 +156,12 @@ public class UnZipResQueueItem : QueueItem
         {
             yield break;
         }
-        if (!File.Exists(zipPath))
+        string error = FileUtil.UnZip(zipPath, unZipPath);
+        if (error != null)
         {
-            ResetRes("资源文件不存在，请重新下载");
+            ResetRes(error);
             yield break;
         }
-        try
-        {
-            ZipFile.ExtractToDirectory(zipPath, unZipPath, true);
-        }
-        catch (Exception e)
-        {
-            Debug.Log("unzip failed " + zipPath + " " + e.Message);
-            File.Delete(zipPath);
-            ResetRes("资源解压失败，请重新下载");
-            yield break;
-        }
-        File.Delete(zipPath);
         ResInfo.IsUnZiped = true;
         SaveConfig();
     }
