@@ -15,19 +15,7 @@ namespace Game.Tests
         /// <summary>A fresh program signed in as a guest, the lessons given complete, on the exam list.</summary>
         static Session List(bool vip = false, params int[] lessonsDone)
         {
-            var s = new Session();
-            s.Do("wait 2");
-            s.Do("click ProtocolOne.OnClickConfirm");
-            s.Do("click LoginBehaviour.onClickGuest");
-            s.Do("wait 3");
-            if (vip)
-            {
-                s.Runner.Server.SetVip(Membership.GetInstance().UserId, true);
-                s.Do("scene LoginScene");
-                s.Do("wait 2");
-                s.Do("click LoginBehaviour.onClickMobile");
-                s.Do("wait 3");
-            }
+            var s = new Session().SignIn(vip);
             Assert.Equal(vip, Membership.GetInstance().Vip);
             foreach (int id in lessonsDone) StudyProgressService.getInstance().UpdateProgressForLevel(id, StudyType.Game, 3, 3);
             s.Do("scene ExamListScene");
@@ -37,7 +25,6 @@ namespace Game.Tests
 
         static ExamListItem Item(int i) { return GameObject.Find("Item" + i).GetComponent<ExamListItem>(); }
         static ModuleResInfo Res(int id) { return ExamListResService.getInstance().GetResInfo(id); }
-        static int Requests(string path) { return UnityWebRequest.Requested.Count(u => u.Contains(path)); }
 
         /// <summary>Runs frames until the check off the main thread (real time) has answered, as the engine's frames would.</summary>
         static void Until(Session s, Func<bool> done)
@@ -93,10 +80,10 @@ namespace Game.Tests
                 // The lesson done is not enough for exam 2 without VIP.
                 s.Do("click MessageBoxBehaviour.OnClickConfirm");
                 StudyProgressService.getInstance().UpdateProgressForLevel(2, StudyType.Game, 3, 3);
-                int lists = Requests("v1/test/list"), packages = Requests("v1/test/package");
+                int lists = Session.Requests("v1/test/list"), packages = Session.Requests("v1/test/package");
                 s.Do("scene ExamListScene");
-                Assert.Equal(lists, Requests("v1/test/list"));
-                Assert.Equal(packages, Requests("v1/test/package"));
+                Assert.Equal(lists, Session.Requests("v1/test/list"));
+                Assert.Equal(packages, Session.Requests("v1/test/package"));
                 Assert.True(Item(1).goLock.activeSelf);
                 s.Do("tap Item1");
                 Assert.Contains("购买课程后，才能进入这关评测", s.Screen);
@@ -106,8 +93,8 @@ namespace Game.Tests
                 CacheTimeService.getInstance().RequestCacheTime();
                 s.Do("wait 1");
                 s.Do("scene ExamListScene");
-                Assert.Equal(lists + 1, Requests("v1/test/list"));
-                Assert.Equal(packages + 1, Requests("v1/test/package"));
+                Assert.Equal(lists + 1, Session.Requests("v1/test/list"));
+                Assert.Equal(packages + 1, Session.Requests("v1/test/package"));
                 Assert.Empty(s.Errors);
             }
         }
@@ -176,10 +163,10 @@ namespace Game.Tests
                 Assert.False(Item(0).goLoading.activeSelf);
                 Assert.Equal(DownloadStatus.WaitDownload, Res(1).DownloadStatus);
                 Res(1).FileUrl = url;
-                int downloads = Requests(url);
+                int downloads = Session.Requests(url);
                 s.Do("tap Item0");
                 Started(s);
-                Assert.Equal(downloads + 1, Requests(url));
+                Assert.Equal(downloads + 1, Session.Requests(url));
                 // The unzipped bundle gone: the check before the quiz says so and the next tap downloads again.
                 s.Do("scene ExamListScene");
                 File.Delete(ExamListResService.getInstance().GetAssetBundleFilePath(1, "levelresources"));
@@ -189,7 +176,7 @@ namespace Game.Tests
                 s.Do("click MessageBoxBehaviour.OnClickConfirm");
                 s.Do("tap Item0");
                 Started(s);
-                Assert.Equal(downloads + 2, Requests(url));
+                Assert.Equal(downloads + 2, Session.Requests(url));
                 Assert.Empty(s.Errors);
             }
         }

@@ -15,8 +15,7 @@ namespace Game.Tests
         /// <summary>A guest in level 1's scene_1, reached from the map through the transition and the video.</summary>
         static Session Enter(Action beforeLevel = null)
         {
-            var s = new Session();
-            s.Do("wait 2"); s.Do("click ProtocolOne.OnClickConfirm"); s.Do("click LoginBehaviour.onClickGuest"); s.Do("wait 3");
+            var s = new Session().SignIn();
             beforeLevel?.Invoke();
             s.Do("tap levelItem1");
             Until(s, () => s.Scene == "scene_1");

@@ -16,27 +16,13 @@ namespace Game.Tests
         /// <summary>A fresh program signed in as a guest, on the map.</summary>
         static Session Map(bool vip = false)
         {
-            var s = new Session();
-            s.Do("wait 2");
-            s.Do("click ProtocolOne.OnClickConfirm");
-            s.Do("click LoginBehaviour.onClickGuest");
-            s.Do("wait 3");
-            if (vip)
-            {
-                // VIP is the server's word: the test makes the stand-in say so, and the app signs in again with its saved token.
-                s.Runner.Server.SetVip(Membership.GetInstance().UserId, true);
-                s.Do("scene LoginScene");
-                s.Do("wait 2");
-                s.Do("click LoginBehaviour.onClickMobile");
-                s.Do("wait 3");
-            }
+            var s = new Session().SignIn(vip);
             Assert.Equal("MainScene", s.Scene);
             Assert.Equal(vip, Membership.GetInstance().Vip);
             return s;
         }
 
         static LevelItem Item(int id) { return GameObject.Find("levelItem" + id).GetComponent<LevelItem>(); }
-        static int Requests(string path) { return UnityWebRequest.Requested.Count(u => u.Contains(path)); }
         static void Guided() { PlayerPrefs.SetInt(UserDefaultKey.IsShowGuide, 1); }
 
         [Fact]
@@ -57,9 +43,9 @@ namespace Game.Tests
                 Assert.Equal(0, PlayerPrefs.GetInt(UserDefaultKey.IsShowGuide));
                 // Stars and the studying level come from local progress; any finished level ends the guide.
                 StudyProgressService.getInstance().UpdateProgressForLevel(1, StudyType.Game, 1, 2);
-                int lists = Requests("v1/scene/list");
+                int lists = Session.Requests("v1/scene/list");
                 s.Do("scene MainScene");
-                Assert.Equal(lists, Requests("v1/scene/list"));
+                Assert.Equal(lists, Session.Requests("v1/scene/list"));
                 Assert.True(Item(1).Star2.activeSelf);
                 Assert.False(Item(1).Star3.activeSelf);
                 Assert.True(Item(2).curStudying.activeSelf);
@@ -70,7 +56,7 @@ namespace Game.Tests
                 CacheTimeService.getInstance().RequestCacheTime();
                 s.Do("wait 1");
                 s.Do("scene MainScene");
-                Assert.Equal(lists + 1, Requests("v1/scene/list"));
+                Assert.Equal(lists + 1, Session.Requests("v1/scene/list"));
                 Assert.Empty(s.Errors);
             }
         }

@@ -41,6 +41,27 @@ namespace Game.Tests
         }
 
         public string Do(string command) { return Screen = Runner.Execute(command); }
+
+        /// <summary>Consent and guest sign-in, to the map; a VIP (the server's word, which this test sets) then signs in again with the saved token.</summary>
+        public Session SignIn(bool vip = false)
+        {
+            Do("wait 2");
+            Do("click ProtocolOne.OnClickConfirm");
+            Do("click LoginBehaviour.onClickGuest");
+            Do("wait 3");
+            if (vip)
+            {
+                Runner.Server.SetVip(Membership.GetInstance().UserId, true);
+                Do("scene LoginScene");
+                Do("wait 2");
+                Do("click LoginBehaviour.onClickMobile");
+                Do("wait 3");
+            }
+            return this;
+        }
+
+        /// <summary>How many requests the program sent to URLs holding path.</summary>
+        public static int Requests(string path) { return UnityEngine.Networking.UnityWebRequest.Requested.Count(u => u.Contains(path)); }
         public string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
         public string[] Errors { get { return EngineHost.Log.Where(l => l.StartsWith("Exception")).ToArray(); } }
         public void Dispose() { Runner.Dispose(); }

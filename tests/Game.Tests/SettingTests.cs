@@ -11,8 +11,7 @@ namespace Game.Tests
         /// <summary>A guest signed in, on the setting screen.</summary>
         static Session Setting()
         {
-            var s = new Session();
-            s.Do("wait 2"); s.Do("click ProtocolOne.OnClickConfirm"); s.Do("click LoginBehaviour.onClickGuest"); s.Do("wait 3");
+            var s = new Session().SignIn();
             s.Do("scene SettingScene"); s.Do("wait 1");
             return s;
         }

@@ -15,11 +15,7 @@ namespace Game.Tests
         /// <summary>A fresh program signed in as a guest, then the given scene.</summary>
         static Session Start(string scene = "VipScene")
         {
-            var s = new Session();
-            s.Do("wait 2");
-            s.Do("click ProtocolOne.OnClickConfirm");
-            s.Do("click LoginBehaviour.onClickGuest");
-            s.Do("wait 3");
+            var s = new Session().SignIn();
             Assert.Equal("MainScene", s.Scene);
             s.Do("scene " + scene);
             s.Do("wait 1");
@@ -32,7 +28,6 @@ namespace Game.Tests
         static string[] Calls(string method) { return AndroidSide.Calls.Where(c => c.Method == method).Select(c => string.Join("|", c.Args)).ToArray(); }
         static string[] Stats(Session s, string path) { lock (s.Runner.Server.Stats) return s.Runner.Server.Stats.Where(x => x.StartsWith(path)).ToArray(); }
         static Transform Items() { return GameObject.Find("VipActivityList").GetComponent<VipActivityList>().activityList.content; }
-        static int Requests(string path) { return UnityWebRequest.Requested.Count(u => u.Contains(path)); }
 
         /// <summary>The guest binds a mobile through the dialog a purchase opens (captcha from the server's SMS).</summary>
         static void Bind(Session s, string mobile = "13800001111")
@@ -106,7 +101,7 @@ namespace Game.Tests
                 s.Do("tap btnCheckPay");
                 s.Do("wait 14");
                 Assert.Equal("获取服务器支付验证失败，请联系客服人员。", Msg);
-                Assert.Equal(4, Requests("v1/order/paid"));
+                Assert.Equal(4, Session.Requests("v1/order/paid"));
                 Assert.False(Membership.GetInstance().Vip);
                 // Paid: the billing says so (the test's call), the server confirms the order (the test's call).
                 AndroidSide.PayResultForTests = true;
@@ -267,7 +262,7 @@ namespace Game.Tests
                 s.Do("click VipOpenControl.SubscribePaySuccessCallback r1&&&r2");
                 s.Do("wait 16");
                 Assert.Equal("订阅校验失败", Msg);
-                Assert.Equal(4, Requests("v1/order/apple-subscribe"));
+                Assert.Equal(4, Session.Requests("v1/order/apple-subscribe"));
                 s.Do("click VipOpenControl.ApplePaySuccessCallback receipt");
                 Assert.Equal("订单号为空，检测失败！", Msg);
                 // With an order (as the iOS payment screen makes one) the receipt is checked; unpaid twice, then the server's message.
@@ -277,7 +272,7 @@ namespace Game.Tests
                 s.Do("click VipOpenControl.ApplePaySuccessCallback receipt");
                 s.Do("wait 8");
                 Assert.Equal("支付校验失败", Msg);
-                Assert.Equal(2, Requests("v1/order/apple-receipt"));
+                Assert.Equal(2, Session.Requests("v1/order/apple-receipt"));
                 Assert.False(Membership.GetInstance().Vip);
                 ApplePayment.GetInstance().Pay(false);
                 s.Do("wait 1");
