@@ -1,7 +1,5 @@
 // The scene and prefab table entries of the applist screens (AppListScene, its cards and screenshot pages) and the fish module.
-using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 
@@ -29,9 +27,6 @@ namespace Host
             EngineHost.Prefabs["Prefabs/AppList/List_0"] = go => Inactive(go, "ImageBt", "VideoBt", "DownBt");
             EngineHost.Prefabs["Prefabs/AppList/Image"] = go => go.transform.GetChild(0);
             Add("FishBowlScene", camera => Root("FishBowl"));
-            // The fish module's entry on the main screen comes from code outside this repository; the button stands for it.
-            Action main = SceneManager.Scenes["MainScene"];
-            SceneManager.Scenes["MainScene"] = () => { main(); Btn(Root("FishModule"), "btnFish", EnterFish); };
         }
 
         static void EnterFish()

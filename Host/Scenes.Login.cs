@@ -9,14 +9,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>A button on go wired (as in the inspector) to call.</summary>
-        static Button Press(GameObject go, UnityAction call)
-        {
-            Button b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-            b.onClick.AddListener(call);
-            return b;
-        }
-
         /// <summary>A no-argument method wired to an input field's end edit (Unity's inspector allows it): a static relay closed over the target, which clones keep.</summary>
         static void EndEdit(InputField field, object target, string relay)
         {
@@ -71,17 +63,6 @@ namespace Host
                 lb.audio.loop = true;
             });
 
-            Action<GameObject> gameManager = EngineHost.Prefabs["Prefabs/GameManager"];
-            EngineHost.Prefabs["Prefabs/GameManager"] = go =>
-            {
-                gameManager(go);
-                MessageBoxBehaviour box = go.transform.Find("PanelMessage").GetComponent<MessageBoxBehaviour>();
-                Press(box.btnCancel, box.OnClickCancel);
-                Press(box.btnCancel2, box.OnClickCancel);
-                Press(box.btnConfirm, box.OnClickConfirm);
-                ParentalgateUI gate = go.transform.Find("ParentalgateUI").GetComponent<ParentalgateUI>();
-                Press(go.transform.Find("ParentalgateUI/btnClose").gameObject, gate.OnBtnClose);
-            };
             EngineHost.Prefabs["Prefabs/Mobile/mobileLogin"] = go => MobileForm(go, "登录");
             EngineHost.Prefabs["Prefabs/Mobile/mobileBinding"] = go => MobileForm(go, "绑定");
             EngineHost.Prefabs["Prefabs/RealName/realNamePrefabsLogin"] = go =>

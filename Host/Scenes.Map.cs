@@ -12,6 +12,8 @@ namespace Host
             {
                 LevelListUI map = Root("LevelListUI", typeof(Canvas), typeof(LevelListUI)).GetComponent<LevelListUI>();
                 map.rectScrollContent = (RectTransform)map.scrollContent.transform;
+                // The fish module's entry on the main screen comes from code outside this repository; the button stands for it.
+                Btn(Root("FishModule"), "btnFish", EnterFish);
             });
             Add("TransitionScene", camera => { });
             Add("VideoScene", camera =>
@@ -21,14 +23,6 @@ namespace Host
                 video.btnPlay.AddComponent<Button>().onClick.AddListener(video.ClickPlay);
                 video.btnSkin.AddComponent<Button>().onClick.AddListener(video.ClickSkin);
             });
-            // The game-wide back button (shown over the lesson video and the level's scenes).
-            System.Action<GameObject> gameManager = EngineHost.Prefabs["Prefabs/GameManager"];
-            EngineHost.Prefabs["Prefabs/GameManager"] = go =>
-            {
-                gameManager(go);
-                GameObject back = go.transform.Find("btnGameBack").gameObject;
-                if (back.GetComponents<Button>().Length == 0) back.AddComponent<Button>().onClick.AddListener(back.GetComponent<GameBackBehaviour>().ClickBtnBack);
-            };
             EngineHost.Prefabs["Prefabs/Loading/CanvasBack"] = go => go.AddComponent<Button>().onClick.AddListener(go.AddComponent<TransitionBack>().ClickBack);
             EngineHost.Prefabs["Prefabs/Level/LevelItem"] = go =>
             {

@@ -1,16 +1,11 @@
 // The scene and prefab table entries of the setting screens (SettingScene, ProgressScene, their popups, the rest screen).
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>A Button on an existing object (e.g. one a serialized field names) calling the action, as the inspector wires it.</summary>
-        static void On(Component c, UnityAction action) { c.gameObject.AddComponent<Button>().onClick.AddListener(action); }
-        static void OnButton(Button b, UnityAction action) { b.onClick.AddListener(action); }
-
         static void RegisterSetting()
         {
             Add("SettingScene", camera =>
@@ -23,17 +18,17 @@ namespace Host
                 u.panel.SetActive(false);
                 u.panel = m.panel;
                 Inactive(root, "learningSettingCtrl", "wbgl", "wbgc", "customerServicebg", "panel", "cusCloseBtn");
-                OnButton(m.userInfoBtn, m.OnUserinfoBtn);
-                OnButton(m.learningSettingBtn, m.OnLearningSettingBtn);
+                Press(m.userInfoBtn.gameObject, m.OnUserinfoBtn);
+                Press(m.learningSettingBtn.gameObject, m.OnLearningSettingBtn);
                 Btn(root, "customerServiceBtn", m.OnCustomerServiceBtn);
                 Btn(root, "btnBack", m.OnGotoMainScene);
                 Btn(root, "btnExit", m.OnExitBtn);
                 Btn(root, "btnProgress", m.OnGotoStudyProgressScene);
                 Btn(m.customerServicebg.gameObject, "btnCallService", cs.OnCallCustomerServiceBtn);
-                On(u.babyavatarRight, u.OnBabyAvatarBtn);
+                Press(u.babyavatarRight.gameObject, u.OnBabyAvatarBtn);
                 Btn(u.gameObject, "btnSex", u.OnBabySexBtn);
                 Btn(u.gameObject, "btnAge", u.OnbabyAgeBtn);
-                OnButton(u.realNameBtn, u.OnRealNameBtn);
+                Press(u.realNameBtn.gameObject, u.OnRealNameBtn);
                 u.realNameBtn.enabled = false;
                 u.realNameBtn.transform.GetChild(0).GetComponent<Text>().text = "已认证";
                 u.BabyNameInput.onEndEdit.AddListener(s => u.OnBabyNameEndEdit());
@@ -42,16 +37,16 @@ namespace Host
                 l.timeslider.maxValue = 4;
                 ((RectTransform)l.timeslider.transform).sizeDelta = new Vector2(100, 40);
                 l.timeslider.onValueChanged.AddListener(v => l.OnLearningTimeChanged());
-                OnButton(l.passFBtn, () => l.OnPassTeachingBtn(0));
-                OnButton(l.passUBtn, () => l.OnPassTeachingBtn(1));
-                OnButton(l.passBtn, () => l.OnPassTeachingBtn(2));
-                On(l.limitBtn1Img, () => l.OnLevelLimitBtn(1));
-                On(l.limitBtn2Img, () => l.OnLevelLimitBtn(2));
-                On(l.limitBtn3Img, () => l.OnLevelLimitBtn(0));
-                OnButton(l.parentBtn, l.OnDLCheckBtn);
-                OnButton(l.freemodeBtn, l.OnFreeModeBtn);
-                OnButton(l.bgAudioBtn, l.OnBgAudioBtn);
-                OnButton(l.effectAudioBtn, l.OnEffectAudioBtn);
+                Press(l.passFBtn.gameObject, () => l.OnPassTeachingBtn(0));
+                Press(l.passUBtn.gameObject, () => l.OnPassTeachingBtn(1));
+                Press(l.passBtn.gameObject, () => l.OnPassTeachingBtn(2));
+                Press(l.limitBtn1Img.gameObject, () => l.OnLevelLimitBtn(1));
+                Press(l.limitBtn2Img.gameObject, () => l.OnLevelLimitBtn(2));
+                Press(l.limitBtn3Img.gameObject, () => l.OnLevelLimitBtn(0));
+                Press(l.parentBtn.gameObject, l.OnDLCheckBtn);
+                Press(l.freemodeBtn.gameObject, l.OnFreeModeBtn);
+                Press(l.bgAudioBtn.gameObject, l.OnBgAudioBtn);
+                Press(l.effectAudioBtn.gameObject, l.OnEffectAudioBtn);
                 Btn(l.gameObject, "btnDownload4G", l.OnDLAutoBtn);
                 Btn(l.gameObject, "btnReset", l.OnResetBtn);
                 Btn(l.gameObject, "btnCache", l.OnCacheSetting);
@@ -74,7 +69,7 @@ namespace Host
             EngineHost.Prefabs["Prefabs/Setting/avatarBtnItem"] = go =>
             {
                 UIImgItem item = go.AddComponent<UIImgItem>();
-                On(item, item.OnSelectBtn);
+                Press(item.gameObject, item.OnSelectBtn);
                 go.transform.Find("avatar").gameObject.AddComponent<CircleImage>();
                 Inactive(go, "selected");
             };
@@ -100,20 +95,20 @@ namespace Host
                 RealNameManager r = go.AddComponent<RealNameManager>();
                 r.tips.transform.Find("bg"); r.tips.transform.Find("title"); r.tips.transform.Find("msg").gameObject.AddComponent<Text>();
                 r.tips.SetActive(false);
-                OnButton(r.confirmBtn, r.OnConfirmBtn);
-                OnButton(r.protocolSelectState, r.OnSelectState);
-                OnButton(r.protocolBtn, r.OnProtocolBtn);
+                Press(r.confirmBtn.gameObject, r.OnConfirmBtn);
+                Press(r.protocolSelectState.gameObject, r.OnSelectState);
+                Press(r.protocolBtn.gameObject, r.OnProtocolBtn);
                 Btn(r.tips, "btnTips", r.OnTipsBtn);
                 Btn(go, "btnCancel", r.OnCancelBtn);
             };
             EngineHost.Prefabs["Prefabs/Setting/cacheManager"] = go =>
             {
                 UICacheManager c = go.AddComponent<UICacheManager>();
-                On(c.fishItem, c.fishItem.OnClearAllCacheFish);
+                Press(c.fishItem.gameObject, c.fishItem.OnClearAllCacheFish);
                 Btn(go, "btnClose", c.OnCloseBtn);
             };
-            EngineHost.Prefabs["Prefabs/Setting/cacheItem"] = go => { UICacheItem c = go.AddComponent<UICacheItem>(); OnButton(c.delBtn, c.OnDelBtn); };
-            EngineHost.Prefabs["Prefabs/Setting/cacheItemMath"] = go => { CacheItemMath c = go.AddComponent<CacheItemMath>(); OnButton(c.delBtn, c.OnDelBtn); };
+            EngineHost.Prefabs["Prefabs/Setting/cacheItem"] = go => { UICacheItem c = go.AddComponent<UICacheItem>(); Press(c.delBtn.gameObject, c.OnDelBtn); };
+            EngineHost.Prefabs["Prefabs/Setting/cacheItemMath"] = go => { CacheItemMath c = go.AddComponent<CacheItemMath>(); Press(c.delBtn.gameObject, c.OnDelBtn); };
             EngineHost.Prefabs["Prefabs/Setting/protocolCenter"] = go =>
             {
                 ProtocolCenter p = go.AddComponent<ProtocolCenter>();
@@ -126,7 +121,7 @@ namespace Host
             EngineHost.Prefabs.TryAdd("Prefabs/Setting/SettingWebService", go => Btn(go, "btnClose", go.AddComponent<UISettingWebService>().ClickClose));
             EngineHost.Prefabs.TryAdd("Prefabs/Login/ProtocolWebView", go => Btn(go, "btnClose", go.AddComponent<ProtocolWebView>().ClickClose));
             EngineHost.Prefabs["Prefabs/Progress/progressItem"] = go => Inactive(go.AddComponent<ProgressItem>().gameObject, "starLight");
-            EngineHost.Prefabs["Prefabs/Common/Rest"] = go => On(go.AddComponent<RestBehaviour>(), go.GetComponent<RestBehaviour>().OnClickCancel);
+            EngineHost.Prefabs["Prefabs/Common/Rest"] = go => Press(go, go.AddComponent<RestBehaviour>().OnClickCancel);
         }
     }
 }

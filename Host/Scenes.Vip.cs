@@ -1,20 +1,11 @@
 // The scene and prefab table entries of the vip screens.
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>A Button on the child at path (made when missing) calling the action, as the inspector wires it.</summary>
-        static GameObject Btn(GameObject parent, string path, UnityAction action)
-        {
-            GameObject go = parent.transform.Find(path).gameObject;
-            go.AddComponent<Button>().onClick.AddListener(action);
-            return go;
-        }
-
         static void RegisterVip()
         {
             Add("VipScene", camera =>
