@@ -213,7 +213,6 @@ namespace UnityEngine
             if (pendingDown) { down = held = true; pendingDown = false; }
             else if (pendingUp) { up = true; held = false; pendingUp = false; }
         }
-        internal static void AfterFixed() { }
         internal static void Clear() { held = down = up = pendingDown = pendingUp = false; keysDown.Clear(); pendingKeys.Clear(); }
     }
 

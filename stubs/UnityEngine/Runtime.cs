@@ -137,7 +137,6 @@ namespace UnityEngine
             RunStarts();
             foreach (var d in delayed.Where(d => d.at <= Time.time).ToArray()) { delayed.Remove(d); Safe(d.action); }
             CallAll("FixedUpdate");
-            Input.AfterFixed();
             CallAll("Update");
             StepCoroutines(false);
             RunInvokes();
