@@ -24,8 +24,8 @@ public class DownloadHelper
             return false;
         }
 
-        // A stored value of 1 refuses carrier-data downloads. The default of 0 allows them.
-        if (UnityEngine.PlayerPrefs.GetInt(UserDefaultKey.Allow4GDownload, 0) == 1 && UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.ReachableViaCarrierDataNetwork)
+        // A stored value of 0 (switched off in the learning settings) refuses carrier-data downloads. The default of 1 allows them.
+        if (UnityEngine.PlayerPrefs.GetInt(UserDefaultKey.Allow4GDownload, 1) == 0 && UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.ReachableViaCarrierDataNetwork)
         {
             if (!noAlert)
             {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs five rounds driven by Answer_List; each round shows a single group on "Left" and a multiple
-/// group of 3 to 6 on "Right", and canSelect gates clicks until the prompt audio has finished.
+/// Runs five rounds driven by Answer_List; each round shows a single group and a multiple group of
+/// 3 to 6 on sides drawn at random, and canSelect gates clicks until the prompt audio has finished.
 /// </summary>
 public class Scene3 : ILMonoBehaviour
 {
@@ -351,12 +351,12 @@ public class Scene3 : ILMonoBehaviour
     IEnumerator Re_Loading()
     {
 
-        // The answer sets the side (single group 0 left, group 1 right) as the pick coroutines assume;
-        // the Loading coroutines read isRight and the answer to choose the facing offset z.
-        if (Answer_List[Scene_num] == 0)
+        // Picks at random whether the answer sits left or right, and sets isRight to match; the
+        // Loading coroutines read isRight and the answer to choose the facing offset z.
+        GameObject ChangeState1;
+        GameObject ChangeState2;
+        if (Random.Range(0, 2) == 0)
         {
-            GameObject ChangeState1;
-            GameObject ChangeState2;
 
             if (Answer_List[Scene_num] == 0)//答案为动物，说明左边是对的
             {
@@ -379,8 +379,6 @@ public class Scene3 : ILMonoBehaviour
         }
         else//Answer_List[Scene_num]储存所有的答案，用来判定选项位置
         {
-            GameObject ChangeState1;
-            GameObject ChangeState2;
             if (Answer_List[Scene_num] == 0)
             {
                 ChangeState1 = GameObject.Find("Right");//答案不在左边                
@@ -413,8 +411,8 @@ public class Scene3 : ILMonoBehaviour
         eat_obj.transform.position = new Vector3(0,0.79f,0);
         // Loading_Multiple fills Rd_Multiple; Other_Out and the pick coroutines iterate it later,
         // so it must be cleared before each round, as Select_True does.
-        StartCoroutine(Loading_Multiple(GameObject.Find("Right")));
-        StartCoroutine(Loading_Single(GameObject.Find("Left")));
+        StartCoroutine(Loading_Multiple(ChangeState2));
+        StartCoroutine(Loading_Single(ChangeState1));
         yield return new WaitForSeconds(1);
         // Tip() yields nothing at once, so this branch adds no delay as written.
         if (Scene_num == 0)

@@ -32,7 +32,7 @@ namespace Game.Tests
             for (int i = 0; i < 300 && !done(); i++) { System.Threading.Thread.Sleep(5); s.Do("wait 0.05"); }
         }
 
-        static void Started(Session s) { Until(s, () => s.Scene == "scene_1"); Assert.Equal("scene_1", s.Scene); }
+        static void Started(Session s) { Until(s, () => s.Scene == "scene_1"); Assert.Equal("scene_1", s.Scene); s.Do("wait 0.05"); }
 
         static void Submit(Session s) { s.Do("tap button"); s.Do("wait 2.5"); }
 
@@ -139,6 +139,28 @@ namespace Game.Tests
                 Assert.True(File.Exists(ExamListResService.getInstance().GetItemPath(1) + "Json/1/question.json"));
                 Assert.Contains("textManager/question: 数一数，一共有几个苹果？", s.Screen);
                 Assert.Contains("textManager/label: 1/5", s.Screen);
+                s.Do("tap back");
+                Assert.Equal("ExamListScene", s.Scene);
+                Assert.False(Item(0).examScoreBg.activeSelf);
+                Assert.Empty(s.Errors);
+            }
+        }
+
+        /// <summary>On mobile data a download goes on to the parent's check while the learning settings allow it (their default), and is refused once they are switched off.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MobileDataDownloadFollowsTheLearningSetting(bool allowed)
+        {
+            using (var s = List(false, 1))
+            {
+                if (!allowed) PlayerPrefs.SetInt(UserDefaultKey.Allow4GDownload, 0);   // as the learning settings store "off"
+                Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+                try { s.Do("tap Item0"); }
+                finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+                Assert.Equal(!allowed, s.Screen.Contains("当前设置为4G网络环境下，不允许下载！"));
+                Assert.Equal(allowed, s.Screen.Contains("4G环境下载，需要家长验证"));
+                Assert.NotEqual(DownloadStatus.Downloading, Res(1).DownloadStatus);
                 Assert.Empty(s.Errors);
             }
         }
@@ -149,7 +171,7 @@ namespace Game.Tests
             using (var s = List(false, 1))
             {
                 string url = Res(1).FileUrl;
-                Res(1).FileUrl = url + "x";
+                Res(1).FileUrl = url.Replace(".zip", "x.zip");
                 s.Do("tap Item0");
                 Assert.Equal(DownloadStatus.WaitDownload, Res(1).DownloadStatus);
                 Assert.True(Item(0).goDownload.activeSelf);
@@ -205,7 +227,8 @@ namespace Game.Tests
                 Assert.Equal(80, StudyProgressService.getInstance().GetProgress(1).Exam);
                 s.Do("wait 1");
                 Assert.Equal(80, s.Runner.Server.FindUser(Membership.GetInstance().UserId).Progress[1][2]);
-                s.Do("scene ExamListScene");
+                s.Do("tap back");
+                Assert.Equal("ExamListScene", s.Scene);
                 Assert.True(Item(0).examScoreBg.activeSelf);
                 Assert.Equal("80", Item(0).examScore.text);
                 Assert.Empty(s.Errors);

@@ -34,16 +34,19 @@ namespace Game.Tests
 
         /// <summary>
         /// One round of scene_2..4: optionally a wrong tap first (it must count and replay the prompt), then the right one.
-        /// The right side holds the asked-for count: for Scene3 the single group (answer 0) is "Left", the group (1) "Right".
+        /// The right side holds the asked-for count: in Scene3 the side showing one character (answer 0) or several (1), elsewhere
+        /// the side whose first child is named for the answer. Returns the side showing Scene3's single character.
         /// </summary>
-        static void Round(Session s, ILMonoBehaviour sc, bool wrongFirst)
+        static string Round(Session s, ILMonoBehaviour sc, bool wrongFirst)
         {
+            string single = null;
             int round = Get<int>(sc, "Scene_num");
             for (int k = wrongFirst ? 0 : 1; k < 2; k++)
             {
                 Until(s, () => Get<bool>(sc, "canSelect"));
                 int ans = Get<List<int>>(sc, "Answer_List")[round], wrong = Get<int>(sc, "wrong");
-                string right = sc is Scene3 ? (ans == 0 ? "Left" : "Right") : new[] { "Left", "Right" }.First(n => GameObject.Find(n).transform.GetChild(0).name == ans + "");
+                single = new[] { "Left", "Right" }.FirstOrDefault(n => GameObject.Find(n).transform.Cast<Transform>().Count(c => c.name.StartsWith("LS") && c.gameObject.activeSelf) == 1);
+                string right = new[] { "Left", "Right" }.First(n => sc is Scene3 ? (n == single) == (ans == 0) : GameObject.Find(n).transform.GetChild(0).name == ans + "");
                 string side = k == 0 ? (right == "Left" ? "Right" : "Left") : right;
                 Assert.Null(s.Do("tap " + (sc is Scene2 ? side : side + "/" + GameObject.Find(side).transform.GetChild(0).name)).Split('\n').FirstOrDefault(l => l.StartsWith("no ")));
                 if (k == 0)
@@ -54,14 +57,19 @@ namespace Game.Tests
                 }
             }
             Until(s, () => Get<int>(sc, "Scene_num") == round + 1);
+            return single;
         }
 
         /// <summary>Plays the scene named (already loading or loaded) through its five rounds; wrong: a wrong tap in every round.</summary>
-        static ILMonoBehaviour Play(Session s, string scene, bool wrongEach = false, bool wrongFirstRound = false)
+        static ILMonoBehaviour Play(Session s, string scene, bool wrongEach = false, bool wrongFirstRound = false, ISet<string> sides = null)
         {
             Until(s, () => s.Scene == scene);
             var sc = UnityEngine.Object.FindObjectsOfType<ILMonoBehaviour>().First(b => b.enabled);
-            for (int r = 0; r < 5; r++) Round(s, sc, wrongEach || (wrongFirstRound && r == 0));
+            for (int r = 0; r < 5; r++)
+            {
+                string single = Round(s, sc, wrongEach || (wrongFirstRound && r == 0));
+                sides?.Add(single);
+            }
             return sc;
         }
 
@@ -114,11 +122,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Scene3CountsTheAskedForGroupAsRightInEveryRound()
+        public void Scene3PutsTheAskedForGroupOnEitherSideAndCountsItRight()
         {
             using var s = Enter();
-            s.Do("scene scene_3");
-            Assert.Equal(0, Get<int>(Play(s, "scene_3"), "wrong"));
+            var sides = new HashSet<string>();
+            for (int play = 0; play < 3 && sides.Count < 2; play++)
+            {
+                s.Do("scene scene_3");
+                Assert.Equal(0, Get<int>(Play(s, "scene_3", sides: sides), "wrong"));
+            }
+            Assert.Equal(2, sides.Count);
         }
 
         [Fact]

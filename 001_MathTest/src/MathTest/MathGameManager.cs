@@ -87,6 +87,7 @@ namespace MathTest
             examDatas = new ExamData[max_step];
             InitData(step);
             LoadAudioMoudle();
+            InitBack();
         }
 
         private void LoadAudioMoudle()
@@ -238,6 +239,7 @@ namespace MathTest
         void OnClick()
         {
             Debug.Log("click back");
+            PackageSceneHelper.LoadScene("ExamListScene");
         }
 
         void OnDestroy()
