@@ -47,7 +47,7 @@ namespace Host
             audio.clips = kinds.Select((k, q) => Blank<AudioClip>("q" + q)).ToArray();
             audio.effect = new[] { Blank<AudioClip>("right"), Blank<AudioClip>("wrong") };
 
-            GameObject layout = Child(game, "layout", typeof(TypeLayoutSelection), typeof(TextureManager), typeof(MultiSelect));
+            GameObject layout = Child(game, "dynamic_object", typeof(TypeLayoutSelection), typeof(TextureManager), typeof(MultiSelect));
             TypeLayoutSelection tls = layout.GetComponent<TypeLayoutSelection>();
             TextureManager tm = layout.GetComponent<TextureManager>();
             layout.GetComponent<MultiSelect>().source.AddComponent<SpriteRenderer>();
@@ -65,20 +65,19 @@ namespace Host
             tm.sprites = new[] { 1, 2 }.Select(n => pick(tls.types[0], n, tm.Touch).GetComponent<SpriteRenderer>()).ToArray();
             for (int n = 1; n <= 2; n++) pick(tls.types[2], n, tm.Touch);
             for (int n = 1; n <= 3; n++) pick(tls.special_types[1], n, tm.MultiTouch);
-            // Draw line: pressing object_N starts line_N; its "tip" touching object-N ends it. The line and the drag
-            // parts are plain objects (not auto): the code probes them with GetComponent for what they lack.
+            // Draw line (child 3 of dynamic_object): pressing object_N (children 0-4) starts line_N; its "tip" touching
+            // object-N (children 5-9) ends it. The line and the drag parts are plain objects (not auto): the code probes
+            // them with GetComponent for what they lack.
             LinePools lines = tls.special_types[2].GetComponent<LinePools>();
-            lines.maxCount = 2;
+            lines.transform.SetSiblingIndex(3);
             UnityEngine.Object.DestroyImmediate(lines.line_obj);
+            foreach (string end in new[] { "_", "-" })
+                for (int n = 1; n <= 5; n++)
+                    Child(lines.gameObject, "object" + end + n, end == "_" ? typeof(BoxCollider) : typeof(BoxCollider2D)).transform.localPosition = new Vector3(n * 2.5f - 7.5f, end == "_" ? 2 : -2, 0);
             lines.line_obj = Plain(lines.gameObject, "line_obj", typeof(DrawLine));
             lines.line_obj.SetActive(false);
             lines.line_obj.GetComponent<DrawLine>().line = Plain(lines.line_obj, "line");
             Plain(lines.line_obj, "tip", typeof(BoxCollider2D), typeof(TriggerListener)).GetComponent<BoxCollider2D>().isTrigger = true;
-            for (int n = 1; n <= 2; n++)
-            {
-                Child(lines.gameObject, "object_" + n, typeof(BoxCollider)).transform.localPosition = new Vector3(n * 4 - 6, 2, 0);
-                Child(lines.gameObject, "object-" + n, typeof(BoxCollider2D)).transform.localPosition = new Vector3(n * 4 - 6, -2, 0);
-            }
             // Drag: six items (…1 belong left, …2 right) with their trigger, then the two targets.
             GameObject drag = tls.special_types[3] = Plain(layout, "drag");
             drag.SetActive(false);
@@ -102,10 +101,29 @@ namespace Host
             Child(over, "btnWrong", typeof(BoxCollider));
             GameObject fb = Root("feedback", typeof(Feedback));
             Child(fb, "btnReturn", typeof(BoxCollider)).transform.SetSiblingIndex(1);
-            for (int i = 0; i <= kinds.Length; i++)
+            // One review entry per question (content child q + 1 on both pages), of the kind that question's grader
+            // fills in, its marks hidden until then; the marks' pictures come from the StaticImageList.
+            Root("imageList", typeof(StaticImageList));
+            foreach (GameObject content in new[] { over.GetComponent<OverPageManager>().content, fb.GetComponent<Feedback>().content })
             {
-                Child(over.GetComponent<OverPageManager>().content, "" + i);
-                Child(fb.GetComponent<Feedback>().content, i + "/panel", typeof(_2or3setPicture));
+                Child(content, "0");
+                for (int q = 0; q < kinds.Length; q++)
+                {
+                    GameObject entry = Child(content, "" + (q + 1));
+                    if (kinds[q] == 0 && content == fb.GetComponent<Feedback>().content) Child(entry, "panel", typeof(_2or3setPicture));
+                    if (kinds[q] == 0 || kinds[q] == 5) continue;
+                    if (kinds[q] == 6)
+                    {
+                        foreach (string part in new[] { "pictures", "targets", "title" }) Child(entry, part);
+                        for (int from = 0; from < 5; from++)
+                            for (int to = 1; to <= 5; to++) Inactive(entry, "lines/" + from + "/line_" + to);
+                    }
+                    Component review = entry.AddComponent(kinds[q] == 4 ? typeof(_multiselectSerialized) : kinds[q] == 6 ? typeof(_lineContentSerialized) : typeof(_dragContentSerialized));
+                    if (review is _dragContentSerialized moved)
+                        for (int n = 1; n <= 6; n++)
+                            typeof(_dragContentSerialized).GetField("item" + n).SetValue(moved, new[] { "left", "right" }.Select(side => Child(entry, "item" + n + side, typeof(Image)).GetComponent<Image>()).ToArray());
+                    foreach (Transform shown in entry.transform) if (shown.name.StartsWith("mark") || shown.name.StartsWith("select") || shown.name.StartsWith("item")) shown.gameObject.SetActive(false);
+                }
             }
             Root("MathGameManager", typeof(MathGameManager)).GetComponent<MathGameManager>().id = ExamSceneHelper.ItemId;
             return true;

@@ -48,10 +48,10 @@ namespace Game.Tests
             s.Do("tap object_1");
             s.Do(right[2] ? "tap object_3" : "tap object_2");
             Submit(s);
-            for (int n = 1; n <= 2; n++)
+            for (int n = 1; n <= 5; n++)
             {
                 s.Do("tap object_" + n);
-                s.Do("contact line_" + n + "/tip object-" + (right[3] ? n : 3 - n));
+                s.Do("contact line_" + n + "/tip object-" + (right[3] ? n : 6 - n));
             }
             Submit(s);
             foreach (string item in new[] { "11", "21", "31", "12", "22", "32" })
@@ -246,9 +246,15 @@ namespace Game.Tests
                 Answer(s, new[] { true, false, false, false, false });
                 Assert.Contains("overPage/title/userScore: 20", s.Screen);
                 Assert.Contains("feedback/title: 错误1/4", s.Screen);
+                // The results page marks each kind (images0 right, images1 wrong); the feedback pages show what was picked.
+                Transform results = OverPageManager.ProxyFace.content.transform;
+                Assert.Equal(new[] { "images1", "images1", "images0", "images1" }, new[] { "3/mark", "4/mark1", "4/mark3", "5/mark1" }.Select(p => results.Find(p).GetComponent<UnityEngine.UI.Image>().sprite.name));
                 s.Do("tap btnWrong");
                 Transform pages = Feedback.ProxyFace.content.transform;
                 Assert.True(pages.GetChild(2).gameObject.activeSelf);
+                Assert.Equal(new[] { true, true, false }, new[] { "3/select1", "3/select2", "3/select3" }.Select(p => pages.Find(p).gameObject.activeSelf));
+                Assert.Equal(new[] { false, true }, new[] { "4/lines/0/line_1", "4/lines/0/line_5" }.Select(p => pages.Find(p).gameObject.activeSelf));
+                Assert.NotEqual(pages.Find("5/item1left").gameObject.activeSelf, pages.Find("5/item1right").gameObject.activeSelf);
                 s.Do("click Feedback.UpdateTitle 1");
                 Assert.Contains("feedback/title: 错误2/4", s.Screen);
                 Assert.True(pages.GetChild(3).gameObject.activeSelf);
