@@ -24,6 +24,8 @@ namespace Host
         public float Settle = 0.5f;
         /// <summary>Print every line the engine logs, not only errors.</summary>
         public bool Verbose;
+        /// <summary>The channel tag the Android side reports (e.g. Xiaomi); null: its own.</summary>
+        public string Channel;
 
         public static Settings FromArgs(string[] args)
         {
@@ -35,6 +37,7 @@ namespace Host
                     case "--data": s.DataFolder = args[i + 1]; break;
                     case "--api": s.ApiHost = args[i + 1]; break;
                     case "--verbose": s.Verbose = args[i + 1] != "0"; break;
+                    case "--channel": s.Channel = args[i + 1]; break;
                     case "--platform": s.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[i + 1]); break;
                 }
             }
@@ -57,6 +60,7 @@ namespace Host
             EngineHost.EchoLog = false;
             Application.DataFolder = Settings.DataFolder;
             Application.platform = Settings.Platform;
+            if (Settings.Channel != null) AndroidSide.ChannelTag = Settings.Channel;
             Resources.Folders.Clear();
             string repo = RepoRoot();
             if (repo != null)
@@ -67,7 +71,7 @@ namespace Host
             string api = Settings.ApiHost;
             if (string.IsNullOrEmpty(api))
             {
-                Server = new GameServer.ServerStub();
+                Server = new GameServer.ServerStub { StateFile = Path.Combine(Settings.DataFolder, "server-state.json") };
                 api = Server.Start();
             }
             AppConst.ApiHost = api;

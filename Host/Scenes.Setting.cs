@@ -93,6 +93,8 @@ namespace Host
             EngineHost.Prefabs["Prefabs/RealName/realNamePrefabs"] = go =>
             {
                 RealNameManager r = go.AddComponent<RealNameManager>();
+                EndEdit(r.nameInput, r, "NameEnd");
+                EndEdit(r.numInput, r, "NumEnd");
                 r.tips.transform.Find("bg"); r.tips.transform.Find("title"); r.tips.transform.Find("msg").gameObject.AddComponent<Text>();
                 r.tips.SetActive(false);
                 Press(r.confirmBtn.gameObject, r.OnConfirmBtn);

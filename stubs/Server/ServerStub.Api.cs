@@ -159,7 +159,7 @@ namespace GameServer
                 case "v1/progress/progress-statistics":
                 {
                     if (u == null) return Err(1, "用户不存在");
-                    JsonData reply = Ok(A(Enumerable.Range(1, ProdLevels).Select(i =>
+                    JsonData reply = Ok(A(Enumerable.Range(1, ProdLevels).Where(i => u.Progress.ContainsKey(i) || u.SceneDetail.ContainsKey(i)).Select(i =>
                     {
                         int total = u.SceneDetail.ContainsKey(i) ? GetInt(u.SceneDetail[i], "total_num") : 4;
                         int done = u.SceneDetail.ContainsKey(i) ? GetInt(u.SceneDetail[i], "finish_num") : Math.Min(Prog(u, i)[0], total);
@@ -334,11 +334,11 @@ namespace GameServer
         JsonData Setting()
         {
             Func<JsonData> popup = () => O("app_id", "", "page", "", "link_url", "", "bg_image", "", "btn_confirm_image", "", "btn_close_image", "");
-            return O("server_time", Now(), "share_url", BaseUrl + "share", "share_image", BaseUrl + "files/img/share.png", "share_title", "和孩子一起学数学",
+            return O("server_time", Now(), "share_url", BaseUrl + "share?", "share_image", BaseUrl + "files/img/share.png", "share_title", "和孩子一起学数学",
                 "share_description", "趣味数学课", "auditing", 0, "payment_type", 0, "service_email", "service@example.com", "service_wechat", "math_service",
-                "publicity_video", "", "invite_share_image", BaseUrl + "files/img/invite_share.png", "credit_game", 10, "credit_achievement", 20, "allow_guest", AllowGuest, "coupon_image", 0,
-                "invite_url", "", "enable_invite", 0, "vip_banner_link", BaseUrl + "invite?from=vip", "vip_banner_image", "", "activity_bg_image", "",
-                "product", popup(), "price", popup(), "dialog", O("enable", 0, "bg_image", "", "radio_checked_image", "", "radio_default_image", "",
+                "publicity_video", BaseUrl + "files/publicity.mp4", "invite_share_image", BaseUrl + "files/img/invite_share.png", "credit_game", 10, "credit_achievement", 20, "allow_guest", AllowGuest, "coupon_image", 0,
+                "invite_url", "", "enable_invite", 1, "vip_banner_link", BaseUrl + "invite?from=vip", "vip_banner_image", "", "activity_bg_image", "",
+                "product", popup(), "price", popup(), "dialog", O("enable", 1, "bg_image", "", "radio_checked_image", "", "radio_default_image", "",
                 "btn_confirm_image", "", "btn_close_image", ""));
         }
 

@@ -184,11 +184,12 @@ namespace Game.Tests
         [Fact]
         public void SavedTokenStartsLearningAndRefusedTokenAsksForMobile()
         {
-            using var s = Agreed();
-            s.Do("tap btnGuest");
-            s.Do("wait 1");
+            using var first = Agreed();
+            first.Do("tap btnGuest");
+            first.Do("wait 1");
             int userId = Membership.GetInstance().UserId;
-            s.Do("scene LoginScene");
+            first.Dispose();
+            using var s = new Session(first.Runner.Settings.DataFolder);   // the program started again on the same data
             s.Do("wait 1");
             Assert.Contains("btnStartLearning", s.Screen);
             Assert.DoesNotContain("btnAgree", s.Screen);
@@ -299,7 +300,7 @@ namespace Game.Tests
             s.Do("tap qq");
             var wx = AndroidSide.Calls.Where(c => c.Method == "weChatShare").ToList();
             Assert.Equal(new[] { "0", "1" }, wx.Select(c => c.Args[5]));
-            Assert.StartsWith(s.Runner.Server.BaseUrl + "share", wx[0].Args[1]);
+            Assert.StartsWith(s.Runner.Server.BaseUrl + "share?channel_id=", wx[0].Args[1]);
             Assert.Equal(1, Calls("qqShare"));
             s.Do("tap choose");
             Assert.DoesNotContain("wxpy", s.Screen);

@@ -141,6 +141,7 @@ namespace Game.Tests
                 Assert.Equal("练习下载：0.0/0.0MB", progress.text);
                 Assert.True(File.Exists(LevelResService.getInstance().GetDllFilePath(2)));
                 Assert.True(File.Exists(LevelResService.getInstance().GetVideoPath(2) + "lesson.mp4"));
+                Assert.True(File.Exists(LevelResService.getInstance().GetGamePath(2) + "Share/share.png"));
                 Assert.Equal(DownloadStatus.DownloadComplete, LevelResService.getInstance().GetResInfo(2, LevelResType.Game).DownloadStatus);
                 Assert.Equal("VideoScene", s.Scene);
                 // The video (5 s), the gold for watching it, then the transition to the game.

@@ -32,10 +32,11 @@ namespace Game.Tests
             }
         }
 
-        public Session()
+        /// <summary>data: the data folder of an earlier start to start again on; null: a new one.</summary>
+        public Session(string data = null)
         {
             RestoreStatics();
-            string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Runner = new Runner(new Settings { DataFolder = data, ApiHost = null });
             Screen = Runner.Start();
         }

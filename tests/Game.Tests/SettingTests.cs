@@ -102,16 +102,16 @@ namespace Game.Tests
                 s.Do("tap confirmBtn");
                 Assert.Contains("tips/msg: 请正确输入信息！", s.Screen);
                 s.Do("tap btnTips");
-                s.Do("type nameInput 张三"); s.Do("click RealNameManager.OnNameEndEdit");
-                s.Do("type numInput 11010119900307"); s.Do("click RealNameManager.OnNumEndEdit");
+                s.Do("type nameInput 张三");
+                s.Do("type numInput 11010119900307");
                 Assert.Contains("tips/msg: 请正确输入18位身份证号！", s.Screen);
                 s.Do("tap btnTips");
-                s.Do("type numInput 11010119900307ABCD"); s.Do("click RealNameManager.OnNumEndEdit");
+                s.Do("type numInput 11010119900307ABCD");
                 s.Do("tap confirmBtn"); s.Do("wait 1");
                 Assert.Contains("tips/msg: 身份证号码格式错误", s.Screen);
                 Assert.False(Me(s).RealVerified);
                 s.Do("tap btnTips");
-                s.Do("type numInput 110101199003071234"); s.Do("click RealNameManager.OnNumEndEdit");
+                s.Do("type numInput 110101199003071234");
                 s.Do("tap confirmBtn"); s.Do("wait 1");
                 Assert.Contains("tips/msg: 实名认证成功！", s.Screen);
                 s.Do("tap btnTips");
@@ -237,16 +237,19 @@ namespace Game.Tests
         {
             using (var s = Setting())
             {
+                s.Do("tap btnProgress"); s.Do("click MessageBoxBehaviour.OnClickConfirm"); s.Do("wait 1");
+                Assert.Contains("progressIndexText: 已学0课", s.Screen);   // a new guest has no progress
                 Me(s).Progress[2] = new[] { 2, 0, 0 };
                 Me(s).Nickname = "豆豆";
                 s.Do("scene SettingScene"); s.Do("wait 1");
                 s.Do("tap btnProgress"); s.Do("click MessageBoxBehaviour.OnClickConfirm"); s.Do("wait 1");
                 Assert.Equal("ProgressScene", s.Scene);
+                Assert.Contains("progressIndexText: 已学1课", s.Screen);
                 Assert.Contains("nickNameText: 豆豆", s.Screen);
                 Assert.Contains("levelTitle: 第12课", s.Screen);
                 Assert.Contains("itemPercentText: <color=#935908>50%</color>", s.Screen);
                 Assert.Contains("itemFinishText: <color=#B2872E>完成2题,共4题</color>", s.Screen);
-                Assert.Contains("progressFinishText: 剩<color=red>2</color>课,共<color=red>12</color>课", s.Screen);
+                Assert.Contains("progressFinishText: 剩<color=red>11</color>课,共<color=red>12</color>课", s.Screen);
                 Assert.Contains("registerTimeText: 从" + System.DateTime.Now.ToString("yyyy/MM/dd") + "开始学习，累计学习1天", s.Screen);
                 s.Do("tap btnBack"); s.Do("wait 1");
                 Assert.Equal("SettingScene", s.Scene);

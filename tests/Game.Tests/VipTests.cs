@@ -52,12 +52,13 @@ namespace Game.Tests
                 Assert.Contains("VipOpenControl/priceRight: 198", s.Screen);
                 Assert.Contains("priceTipLeft: 月度会员", s.Screen);
                 Assert.False(Membership.GetInstance().Vip);
-                Assert.False(Vip.imgLinkTop.gameObject.activeSelf);
                 Assert.True(Vip.commodityBottom.activeSelf);
-                // The invite banner shows for a non-member when the setting enables it.
-                PlayerPrefs.SetInt(UserDefaultKey.EnableInvite, 1);
-                s.Do("scene VipScene");
+                // The invite banner shows for a non-member while the setting (the server's) enables it.
                 Assert.True(Vip.imgLinkTop.gameObject.activeSelf);
+                PlayerPrefs.SetInt(UserDefaultKey.EnableInvite, 0);
+                s.Do("scene VipScene");
+                Assert.False(Vip.imgLinkTop.gameObject.activeSelf);
+                PlayerPrefs.SetInt(UserDefaultKey.EnableInvite, 1);
                 // A member (the server's word) gets the member panel, no banner and no purchase section.
                 s.Runner.Server.SetVip(Uid, true);
                 s.Runner.Server.FindUser(Uid).VipType = "permanent";
@@ -221,8 +222,7 @@ namespace Game.Tests
                 Assert.Null(GameObject.Find("PaymentNotice(Clone)"));
                 s.Do("tap btnService");
                 Assert.NotNull(GameObject.Find("SettingWebService(Clone)").GetComponent<UISettingWebService>());
-                // With the dialog enabled a non-member is asked first: nothing picked shakes, a pick sends feedback and leaves.
-                PlayerPrefs.SetInt(UserDefaultKey.DialogEnable, 1);
+                // With the dialog enabled (the server's setting) a non-member is asked first: nothing picked shakes, a pick sends feedback and leaves.
                 PlayerPrefs.SetInt(UserDefaultKey.IsShowGuide, 1);
                 s.Do("scene VipScene");
                 s.Do("tap btnBack");
@@ -294,7 +294,7 @@ namespace Game.Tests
         {
             using (var s = Start())
             {
-                s.Do("click VipOpenControl.GoGiftScene");
+                s.Do("tap imgLinkTop");
                 s.Do("wait 1");
                 Assert.Equal("GiftScene", s.Scene);
                 Assert.Equal(s.Runner.Server.BaseUrl + "invite?from=vip&user_id=" + Uid + "&platform=android&framework_ver=" + Application.version, Calls("ShowX5Webview").Single());
