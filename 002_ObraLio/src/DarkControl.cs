@@ -191,8 +191,8 @@ public class DarkControl : MonoBehaviour
 			}
 			base.gameObject.GetComponent<UnityArmatureComponent>().sortingOrder = 6;
 			Gm.finish_time++;
-			// Frees the arrival slot taken on entering "inPos"; the "finish_Single" path never
-			// took one, so it does not decrement.
+			// Frees the arrival slot taken on entering "inPos"; the "finish_Single" path frees its
+			// own.
 			Gm.ya_order--;
 		}
 		if (param == "finish_Single")
@@ -201,6 +201,7 @@ public class DarkControl : MonoBehaviour
 			base.gameObject.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
 			base.gameObject.GetComponent<UnityArmatureComponent>().sortingOrder = 6;
 			Gm.finish_time++;
+			Gm.ya_order--;
 		}
 	}
 
@@ -226,15 +227,15 @@ public class DarkControl : MonoBehaviour
 	{
 		int order = System.Convert.ToInt32(GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
 		Debug.Log(order);
-		// Names 2, 3 and 7 return to "1" through "7"; names 5 to 8 return to "4" through "8"; name
-		// 1 or 4 plays nothing.
+		// Names 2, 3 and 7 return to "1" through "7"; names 5, 6 and 8 return to "4" through "8";
+		// name 1 or 4 plays nothing.
 		if ((order < 4 && order > 1) || order == 7)
 		{
 			GetComponent<UnityArmatureComponent>().animation.Play("7");
 			yield return new WaitForSeconds(0.28f);
 			GetComponent<UnityArmatureComponent>().animation.Play("1");
 		}
-		if ((order < 8 && order > 4) || order == 8)
+		else if ((order < 8 && order > 4) || order == 8)
 		{
 			GetComponent<UnityArmatureComponent>().animation.Play("8");
 			yield return new WaitForSeconds(0.28f);
