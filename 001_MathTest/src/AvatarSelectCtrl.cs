@@ -71,8 +71,7 @@ public class AvatarSelectCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The loading overlay is hidden only at the end of downTexture, so a failed request leaves it
-	/// showing.
+	/// The loading overlay is hidden at the end of downTexture, or at once when the request fails.
 	/// </summary>
 	public void GetAvatarList2()
 	{
@@ -89,6 +88,7 @@ public class AvatarSelectCtrl : MonoBehaviour
 			else
 			{
 				Debug.Log("请求头像列表失败");
+				GameManager.Instance.HideLoading();
 			}
 		}));
 	}
@@ -175,18 +175,17 @@ public class AvatarSelectCtrl : MonoBehaviour
 
     public IEnumerator SetImageAvatar(string url, GameObject goItem, System.Action<Sprite, GameObject> callback)
     {
-        // yield return null does not end the coroutine, so after the callback with null, execution
-        // continues to the next checks.
+        // With no cache folder or no url the callback gets null and the coroutine ends.
         if (!Directory.Exists(AsyncImageBehaviour.GetInstance().path))
         {
             callback(null, goItem);
-            yield return null;
+            yield break;
         }
 
         if (string.IsNullOrEmpty(url))
         {
             callback(null, goItem);
-            yield return null;
+            yield break;
         }
 
         // The file name is derived from the URL, so the same URL reuses a cached PNG.
@@ -198,10 +197,12 @@ public class AvatarSelectCtrl : MonoBehaviour
             {
                 // On a download error the callback is never called, so the item keeps its old
                 // sprite.
+                wwwx.Dispose();
                 yield break;
             }
 
             Texture2D texturex = wwwx.texture;
+            wwwx.Dispose();
             Sprite sprite;
             try
             {
@@ -225,6 +226,7 @@ public class AvatarSelectCtrl : MonoBehaviour
             WWW www2 = new WWW(uriPath);
             yield return www2;
             Texture2D texture = www2.texture;
+            www2.Dispose();
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             callback(sprite, goItem);
         }

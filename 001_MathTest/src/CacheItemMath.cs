@@ -25,6 +25,7 @@ public class CacheItemMath : MonoBehaviour
 
 	public void InitResInfo()
 	{
+		haveRes = false;
 		ModuleResInfo modInfo = ExamListResService.getInstance().GetResInfo(levelId);
 		if (modInfo != null)
 		{
@@ -67,7 +68,8 @@ public class CacheItemMath : MonoBehaviour
 
     /// <summary>
     /// The folder is removed only if the content was marked complete, but the record is always
-    /// reset to WaitDownload, marked not unzipped and saved, and success is always reported.
+    /// reset to WaitDownload, marked not unzipped and saved; the message says whether the folder is
+    /// gone.
     /// </summary>
     void DelLevel()
     {
@@ -94,7 +96,7 @@ public class CacheItemMath : MonoBehaviour
         
         haveRes = false;
         ExamListResService.getInstance().SaveConfig();
-        GameManager.GetInstance().ShowMsg("删除成功", null, TextAnchor.MiddleCenter);
+        GameManager.GetInstance().ShowMsg(Directory.Exists(ExamListResService.getInstance().GetItemPath(levelId)) ? "删除失败" : "删除成功", null, TextAnchor.MiddleCenter);
         statusText.text = "未下载";
         delBtn.GetComponent<Image>().sprite = cantDelbg;
         delBtn.GetComponent<Button>().enabled = false;
@@ -112,7 +114,7 @@ public class CacheItemMath : MonoBehaviour
             }
             catch (System.Exception e)
             {
-                // A delete failure is only logged; the record is still reset.
+                // A delete failure is logged and reported by DelLevel; the record is still reset.
                 Debug.LogException(new System.Exception("删除资源文件夹失败，Path=" + tfilePath, e));
             }
         }

@@ -33,8 +33,11 @@ public class FishModule
         if (resInfo == null)
         {
             // Refreshes the list and calls EnterLevel again when the request finishes, even on
-            // failure; a still-missing entry triggers another request each time.
-            ReRequestResInfo();
+            // failure; a still-missing entry then only shows the message.
+            if (!isRequestResInfo)
+            {
+                ReRequestResInfo();
+            }
             GameManager.Instance.ShowMsg("未获取到模块资源信息", null, TextAnchor.MiddleCenter);
             return;
         }
@@ -125,6 +128,7 @@ public class FishModule
                 SingleResService.getInstance().UpdateList(list);
             }
             EnterLevel();
+            this.isRequestResInfo = false;
         }));
     }
 

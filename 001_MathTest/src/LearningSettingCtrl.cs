@@ -112,6 +112,9 @@ public class LearningSettingCtrl : MonoBehaviour {
         {
             bgAudioBtn.GetComponent<Button>().image.sprite = unselectSprite;
         }
+        // 1 means effects on (the reverse of background music); never written, they count as off.
+        tempEffectAudio = PlayerPrefs.GetInt(UserDefaultKey.EffectAudioIndex, 0);
+        effectAudioBtn.GetComponent<Button>().image.sprite = tempEffectAudio == 1 ? selectSprite : unselectSprite;
 
         // Maps stored minutes to slider steps, e.g. 90 gives step 3. Any other stored value leaves
         // the slider where it was, and OnLearningTimeChanged below then overwrites timelimit from
@@ -346,9 +349,8 @@ public class LearningSettingCtrl : MonoBehaviour {
     /// </summary>
     public void OnEffectAudioBtn()
     {
-        // The encoding is the reverse of background music: here 1 means on. tempEffectAudio is
-        // never read from PlayerPrefs in this class, so it starts at 0 and the first tap turns
-        // effects on.
+        // The encoding is the reverse of background music: here 1 means on. Init reads
+        // tempEffectAudio from PlayerPrefs, so the tap flips the stored state.
         if (tempEffectAudio == 1) //选择播放音效
         {
             tempEffectAudio = 0;

@@ -595,6 +595,7 @@ public class LoginBehaviour : MonoBehaviour
         };
         mobileLogin.MobileLoginClose = () =>
         {
+            btnContainer.SetActive(true);
         };
         ShowNormalButton();
     }

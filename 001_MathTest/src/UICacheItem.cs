@@ -26,11 +26,12 @@ public class UICacheItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The flags are only ever set true here, never cleared, so a second call keeps an earlier
-    /// true; SetdelBtnStatusOff is what resets them.
+    /// The flags are cleared first, so each call shows the current download state.
     /// </summary>
     public void InitLevelResInfo()
     {
+        haveGameRes=false;
+        haveVideoRes=false;
         gameResInfo=LevelResService.getInstance().GetResInfo(levelId, LevelResType.Game);
         if(gameResInfo!=null&&gameResInfo.DownloadStatus==DownloadStatus.DownloadComplete)
         {
@@ -95,10 +96,10 @@ public class UICacheItem : MonoBehaviour
         {
             DelRes();
         }
-        // The config is saved even when nothing was deleted, and the success message and disabled
-        // button are shown in every case.
+        // The config is saved even when nothing was deleted, and the disabled button is shown in
+        // every case; the message says whether the level folder is gone.
         LevelResService.getInstance().SaveConfig();
-        GameManager.GetInstance().ShowMsg("删除成功");
+        GameManager.GetInstance().ShowMsg(Directory.Exists(LevelResService.getInstance().GetItemPath(levelId)) ? "删除失败" : "删除成功");
         statusText.text = "未下载";
         delBtn.GetComponent<Image>().sprite = cantDelbg;
         delBtn.gameObject.GetComponent<Button>().enabled = false;
@@ -116,8 +117,8 @@ public class UICacheItem : MonoBehaviour
         {
             try
             {
-                // A failed delete is only logged; the statuses below are still reset, so the
-                // config may say WaitDownload while files remain.
+                // A failed delete is logged and DelLevel reports it; the statuses below are still
+                // reset, so the config may say WaitDownload while files remain.
                 Directory.Delete(path,true);
             }catch (Exception e)
             {

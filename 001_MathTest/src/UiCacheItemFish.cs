@@ -18,10 +18,11 @@ public class UiCacheItemFish : MonoBehaviour
     }
 
     /// <summary>
-    /// haveRes is only set true here, never cleared; SetdelBtnStatusOff is the only reset.
+    /// haveRes is cleared first, so each call shows the current download state.
     /// </summary>
     public void InitResInfo()
     {
+        haveRes = false;
         ModuleResInfo saveInfo = SingleResService.getInstance().GetResInfo(FishModule.FishModuleId);
         if (saveInfo!=null && saveInfo.DownloadStatus == DownloadStatus.DownloadComplete)
         {
@@ -83,7 +84,7 @@ public class UiCacheItemFish : MonoBehaviour
             DeleteFishConfig();
             DelFishDir();
             SetdelBtnStatusOff();
-            GameManager.Instance.ShowMsg("删除成功");
+            GameManager.Instance.ShowMsg(Directory.Exists(SingleResService.getInstance().GetItemPath(FishModule.FishModuleId)) ? "删除失败" : "删除成功");
             Debug.Log("所有鱼缸资源删除成功");
         }
         else

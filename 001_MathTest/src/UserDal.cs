@@ -286,17 +286,20 @@ public class UserDal
     }
 
     /// <summary>
-    /// Reads the whole file into memory and uploads it as the "data" part. The FileStream is never
-    /// closed here. A single Read call may return fewer bytes than the length.
+    /// Reads the whole file into memory and uploads it as the "data" part. The FileStream is closed
+    /// once read. A single Read call may return fewer bytes than the length.
     /// </summary>
     public IEnumerator UploadPhoto(string imgPath, Action<bool, string> callback)
     {
         var userId = Membership.GetInstance().UserId;
 
-        FileStream fs = File.OpenRead(imgPath);
-        int numBytes = (int) fs.Length;
-        byte[] imageData = new byte[numBytes];
-        fs.Read(imageData, 0, numBytes);
+        byte[] imageData;
+        using (FileStream fs = File.OpenRead(imgPath))
+        {
+            int numBytes = (int) fs.Length;
+            imageData = new byte[numBytes];
+            fs.Read(imageData, 0, numBytes);
+        }
         //获取包括后缀名的文件名
         string name = imgPath.Substring(imgPath.LastIndexOf("/") + 1);
 

@@ -152,8 +152,8 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
     }
 
     /// <summary>
-    /// Highlights one text, sets ageIndex and plays that age's voice clip; a tag outside the list
-    /// greys everything and changes nothing else.
+    /// Highlights one text, sets ageIndex and plays that age's voice clip (while dragging, only when
+    /// the age changes); a tag outside the list greys everything and changes nothing else.
     /// </summary>
     public void ChangeColor(int tag)
     {
@@ -167,6 +167,7 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
             else
             {
                 textList[i].color=Color.black;
+                if (isDrag && ageIndex == (i + 1).ToString()) continue;
                 ageIndex = (i + 1).ToString();
                 MusicManager.Play("Audios/Main/age/age"+(i+1),audioPlayer);
             }

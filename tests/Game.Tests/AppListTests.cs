@@ -124,13 +124,21 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>With no module info the app says so, fetches the list again and then enters.</summary>
+        /// <summary>With no module info the app says so, fetches the list again (once, while the server lacks it) and then enters.</summary>
         [Fact]
         public void FishWithoutModuleInfoRefetchesAndEnters()
         {
             using (var s = Start())
             {
                 SingleResService.getInstance().SetList(new List<ModuleResInfo>());
+                var modules = s.Runner.Server.Packages.Where(p => p.Kind == "module").ToList();
+                s.Runner.Server.Packages.RemoveAll(p => p.Kind == "module");
+                int asked = Session.Requests("v1/module/package");
+                s.Do("tap btnFish"); s.Do("wait 1");
+                Assert.Equal(asked + 1, Session.Requests("v1/module/package"));
+                Assert.Contains("未获取到模块资源信息", s.Screen);
+                Assert.Equal("MainScene", s.Scene);
+                s.Runner.Server.Packages.AddRange(modules);
                 s.Do("tap btnFish");
                 Assert.Contains("未获取到模块资源信息", s.Screen);
                 s.Do("wait 1");

@@ -132,6 +132,10 @@ namespace Game.Tests
             using var s = Agreed();
             s.Do("tap btnOld");
             Assert.DoesNotContain("btnWeixin", s.Screen);
+            // Closing the form brings the sign-in buttons back.
+            s.Do("click MobileLogin.onCloseMobileLogin");
+            Assert.Contains("btnWeixin", Taps(s));
+            s.Do("tap btnOld");
             Captcha(s, "13800000001");
             Assert.Contains("countdown: 59", s.Screen);
             Assert.DoesNotContain("btnVerify", Taps(s));

@@ -73,6 +73,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AvatarListFailureHidesLoading()
+        {
+            using (var s = Setting())
+            {
+                s.Runner.Server.Stop();
+                s.Do("tap babyavatarRight"); s.Do("wait 1");
+                Assert.False(GameObject.Find("GameManager").transform.Find("PanelLoading").gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
         public void UnsavedChangesCanBeDiscarded()
         {
             using (var s = Setting())
@@ -146,6 +157,8 @@ namespace Game.Tests
                 Assert.Equal(3f, GameObject.Find("timeslider").GetComponent<UnityEngine.UI.Slider>().value);
                 Assert.Equal(90, PlayerPrefs.GetInt(UserDefaultKey.TimeLimit));
                 Assert.Equal(1, PlayerPrefs.GetInt(UserDefaultKey.DownloadCheckByParent));
+                s.Do("tap effectAudioBtn");   // stored on: the tap turns effects off
+                Assert.Equal(0, PlayerPrefs.GetInt(UserDefaultKey.EffectAudioIndex));
 
                 Me(s).Progress[1] = new[] { 4, 3, 0 };
                 s.Do("tap btnReset");
