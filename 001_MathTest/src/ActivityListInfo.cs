@@ -28,9 +28,9 @@ public class ActivityListInfo : ListItemInfo
 		activityId = JsonDataConverter.GetString(data, "activity_id");
 		// enable_mina is read as an int flag, not a bool.
 		enableMina = JsonDataConverter.GetInt(data, "enable_mina");
-		// Link target fields are nested under "link_data", so a reply without that object cannot
-		// supply linkUrl, appId or page.
-		JsonData data2 = data["link_data"];
+		// Link target fields are nested under "link_data"; a reply without that object leaves
+		// linkUrl, appId and page empty.
+		JsonData data2 = data.ContainsKey("link_data") ? data["link_data"] : null;
 		linkUrl = JsonDataConverter.GetString(data2, "link_url");
 		appId = JsonDataConverter.GetString(data2, "app_id");
 		page = JsonDataConverter.GetString(data2, "page");

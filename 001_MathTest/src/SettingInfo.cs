@@ -80,9 +80,8 @@ public class SettingInfo : IApiModel
         this.VipBannerImage = JsonDataConverter.GetString(data, "vip_banner_image");
         this.ActivityBgImage = JsonDataConverter.GetString(data, "activity_bg_image");
 
-        // This assumes "product" exists. A missing object gives a null node, and the next reads
-        // then depend on GetString handling null.
-        JsonData product = data["product"];
+        // A missing "product" object gives a null node, and GetString then reads empty strings.
+        JsonData product = data.ContainsKey("product") ? data["product"] : null;
         this.ProductAppId = JsonDataConverter.GetString(product, "app_id");
         this.ProductPage = JsonDataConverter.GetString(product, "page");
         this.ProductLinkUrl = JsonDataConverter.GetString(product, "link_url");
@@ -91,7 +90,7 @@ public class SettingInfo : IApiModel
         this.ProductBtnCloseImage = JsonDataConverter.GetString(product, "btn_close_image");
 
         // This "price" is an object of popup assets, not a number.
-        JsonData price = data["price"];
+        JsonData price = data.ContainsKey("price") ? data["price"] : null;
         this.PriceAppId = JsonDataConverter.GetString(price, "app_id");
         this.PricePage = JsonDataConverter.GetString(price, "page");
         this.PriceLinkUrl = JsonDataConverter.GetString(price, "link_url");
@@ -102,7 +101,7 @@ public class SettingInfo : IApiModel
 
         // DialogEnable defaults to 0 when the key is absent, so a missing dialog section counts as
         // off.
-        JsonData dialog = data["dialog"];
+        JsonData dialog = data.ContainsKey("dialog") ? data["dialog"] : null;
         this.DialogEnable = JsonDataConverter.GetInt(dialog, "enable", 0);
         this.DialogBgImage = JsonDataConverter.GetString(dialog, "bg_image");
         this.DialogRadioCheckedImage = JsonDataConverter.GetString(dialog, "radio_checked_image");

@@ -71,9 +71,8 @@ public class TriggerButtonComponent : MonoBehaviour {
             {
                 if (FindObjectsOfType<StandaloneInputModule>().Length == 0)
                 {
-                    // An EventSystem already exists but has no input module, so a separate object
-                    // is made to hold one.
-                    new GameObject("TriggerButtonObject", typeof(StandaloneInputModule));
+                    // An EventSystem already exists but has no input module, so one is added to it.
+                    FindObjectOfType<EventSystem>().gameObject.AddComponent<StandaloneInputModule>();
                 }
             }
 		}
@@ -236,7 +235,7 @@ public class TriggerButtonComponent : MonoBehaviour {
 	/// </summary>
 	public void OnPointerUp(BaseEventData eventData)
 	{
-		if(Interactable)
+		if(Interactable || scaleAnim)
 		{
 			if(scaleAnim)
 			{

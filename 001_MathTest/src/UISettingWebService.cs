@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 
 /// <summary>
@@ -22,9 +23,9 @@ public class UISettingWebService : MonoBehaviour
         {
             vip = 1;
         }
-        // The user id, nickname and VIP flag (1 or 0) are put into the query string without URL
-        // encoding.
-        webView.Load("https://service.example/h5/service?" + "user_id=" + userId + "&nickname=" + nickname + "&vip=" + vip);
+        // The user id, nickname and VIP flag (1 or 0) are put into the query string; the nickname
+        // is URL-encoded.
+        webView.Load("https://service.example/h5/service?" + "user_id=" + userId + "&nickname=" + UnityWebRequest.EscapeURL(nickname) + "&vip=" + vip);
         webView.Show();
     }
 

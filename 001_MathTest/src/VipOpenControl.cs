@@ -159,6 +159,10 @@ public class VipOpenControl : MonoBehaviour
 
         }));
         }
+        else
+        {
+            imgDiscountLeft.gameObject.SetActive(false);
+        }
 
         if (info.Goods[1].showDiscountImage == "1" && !string.IsNullOrEmpty(info.Goods[1].discountImage))
         {
@@ -170,17 +174,14 @@ public class VipOpenControl : MonoBehaviour
 
         }));
         }
+        else
+        {
+            imgDiscountRight.gameObject.SetActive(false);
+        }
 
-        // These flags are only ever set to true, so a discount stays remembered when the screen
-        // refreshes without one.
-        if (info.Goods[0].showDiscountImage == "1")
-        {
-            haveDiscountsQuarter = true;
-        }
-        if (info.Goods[1].showDiscountImage == "1")
-        {
-            haveDiscountsPermanent = true;
-        }
+        // These flags follow each refresh, so a discount the offer no longer has is dropped.
+        haveDiscountsQuarter = info.Goods[0].showDiscountImage == "1";
+        haveDiscountsPermanent = info.Goods[1].showDiscountImage == "1";
         string priceLeftNumber = info.Goods[0].price;
         string priceRightNumber = info.Goods[1].price;
         // Drops ".00" from whole prices: "30.00" shows as "30". Other fractions are kept, so
@@ -263,8 +264,8 @@ public class VipOpenControl : MonoBehaviour
         int isDialog = 0;
         int isEnable = PlayerPrefs.GetInt(UserDefaultKey.EnableInvite);
         // isDialog is always 0 here, so the banner depends only on VIP status and the EnableInvite
-        // flag. HideTop only runs while the banner is active, so the 120-unit layout shift is
-        // never applied twice.
+        // flag. HideTop only runs while the banner is active and ShowTop only while it is hidden,
+        // so the 120-unit layout shift is never applied twice.
         if (Membership.GetInstance().Vip || isDialog == 1 || isEnable == 0)
         {
             if (imgLinkTop.gameObject.activeInHierarchy)
@@ -272,7 +273,7 @@ public class VipOpenControl : MonoBehaviour
                 HideTop();
             }
         }
-        else
+        else if (!imgLinkTop.gameObject.activeInHierarchy)
         {
             ShowTop();
         }
@@ -434,10 +435,14 @@ public class VipOpenControl : MonoBehaviour
                 param[1] = info.OrderId;
                 param[2] = Membership.Instance.UserId.ToString();
                 // The channel expects the amount in hundredths of the price unit: 19.9 becomes
-                // "1990". The float multiply can produce a value such as 1989.9999 before it is
-                // formatted.
-                param[3] = (payPrice * 100).ToString();
+                // "1990". The float multiply can give a value such as 989.99994 for 9.9, so it is
+                // rounded to whole hundredths before it is formatted.
+                param[3] = Mathf.RoundToInt(payPrice * 100).ToString();
                 jo.Call("XiaomiApiCall", param);
+            }
+            else
+            {
+                GameManager.Instance.ShowMsg(string.IsNullOrEmpty(msg) ? "支付失败" : msg, null);
             }
         }));
     }

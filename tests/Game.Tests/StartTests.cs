@@ -35,5 +35,32 @@ namespace Game.Tests
                 Assert.DoesNotContain("textQuestion", s.Screen);
             }
         }
+
+        /// <summary>A settings reply without the product, price and dialog objects maps with their defaults.</summary>
+        [Fact]
+        public void SettingsWithoutPopupObjectsMap()
+        {
+            var reply = new JsonDataHelper().GetModel<SettingInfo>(true, "{\"err_code\":0,\"err_msg\":\"\",\"data\":{\"service_email\":\"a@b.c\"}}");
+            Assert.Equal("a@b.c", reply.Data.ServiceEmail);
+            Assert.Equal("", reply.Data.ProductAppId);
+            Assert.Equal(0, reply.Data.DialogEnable);
+        }
+
+        /// <summary>AsyncEvent runs an action with a long delay, also when a shorter one is asked for after it.</summary>
+        [Fact]
+        public void AsyncEventRunsLongDelayedActions()
+        {
+            using (var s = new Session())
+            {
+                bool first = false, second = false;
+                AsyncThread.AsyncEvent._instance.Create(() => first = true, 25f);
+                s.Do("wait 26");
+                Assert.True(first);
+                AsyncThread.AsyncEvent._instance.Create(() => second = true, 30f);
+                AsyncThread.AsyncEvent._instance.Create(() => { }, 1f);
+                s.Do("wait 31");
+                Assert.True(second);
+            }
+        }
     }
 }

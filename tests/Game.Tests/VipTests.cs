@@ -138,6 +138,11 @@ namespace Game.Tests
                     Assert.Equal("xiaomi", s.Runner.Server.LastOrder.Payment);
                     Assert.Equal("支付失败", Msg);
                     Assert.Null(GameObject.Find("Payment"));
+                    // A price with cents (the server's) reaches the channel in whole hundredths.
+                    double[] prices = (double[])typeof(GameServer.ServerStub).GetField("Prices", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                    prices[1] = 9.9;
+                    try { s.Do("scene VipScene"); s.Do("wait 1"); s.Do("tap btnBuyLeft"); s.Do("wait 1"); } finally { prices[1] = 30; }
+                    Assert.EndsWith("|990", Calls("XiaomiApiCall").Last());
                     AndroidSide.PayResultForTests = true;
                     AndroidSide.CallbackDelay = 2;
                     s.Do("tap btnBuyLeft");
@@ -220,8 +225,10 @@ namespace Game.Tests
                 Assert.NotNull(GameObject.Find("PaymentNotice(Clone)"));
                 s.Do("tap btnNoticeClose");
                 Assert.Null(GameObject.Find("PaymentNotice(Clone)"));
+                Membership.GetInstance().Nickname = "Tom & Jerry";
                 s.Do("tap btnService");
-                Assert.NotNull(GameObject.Find("SettingWebService(Clone)").GetComponent<UISettingWebService>());
+                string url = GameObject.Find("SettingWebService(Clone)").GetComponent<UISettingWebService>().webView.Url;
+                Assert.Equal("Tom & Jerry", System.Web.HttpUtility.ParseQueryString(new Uri(url).Query)["nickname"]);
                 // With the dialog enabled (the server's setting) a non-member is asked first: nothing picked shakes, a pick sends feedback and leaves.
                 PlayerPrefs.SetInt(UserDefaultKey.IsShowGuide, 1);
                 s.Do("scene VipScene");
@@ -352,6 +359,15 @@ namespace Game.Tests
                 Assert.Equal("MainScene", s.Scene);
                 Assert.Empty(s.Errors);
             }
+        }
+
+        [Fact]
+        public void ActivityWithoutLinkDataKeepsTheList()
+        {
+            // An activity with no link target: the reply item has no link_data object.
+            var reply = new JsonDataHelper().GetModelList<ActivityListInfo>(true, "{\"err_code\":0,\"err_msg\":\"\",\"data\":[{\"activity_id\":\"4\",\"show_rule\":\"always\",\"link_type\":\"url\"}]}");
+            Assert.Equal("4", reply.Data.Single().activityId);
+            Assert.Equal("", reply.Data.Single().linkUrl);
         }
     }
 }

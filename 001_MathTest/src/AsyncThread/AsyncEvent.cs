@@ -52,20 +52,21 @@ namespace AsyncThread {
 
 		public Coroutine Create(Action customer, float delay, bool auto_dispose = true) {
 			// Each call resets one shared timer that destroys this component. The timer waits 20
-			// seconds, or the delay plus 20 when the delay is longer, so pending actions normally
-			// finish first.
+			// seconds, or the time until the last pending action (held in time) plus 20 when that
+			// is longer, so pending actions finish first.
 			Coroutine temp_coro = StartCoroutine(IAsync(customer, delay, "Invoke customer method over thank you to use"));
 			if (auto_dispose) {
+				time = Mathf.Max(time, Time.time + delay);
 				if (current != null) {
-					// Stopping the previous disposal timer means only the latest request sets when
-					// the component is removed.
+					// The previous disposal timer is stopped and a new one waits for the last
+					// pending action, not only for this one.
 					StopCoroutine(current);
-					var temp_time = 20f < delay ? delay + 20f : 20f;
+					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
 					current = StartCoroutine(IAsync(Dispose, temp_time));
 					return temp_coro;
 				}
 				else {
-					current = StartCoroutine(IAsync(Dispose, 20f));
+					current = StartCoroutine(IAsync(Dispose, 20f < delay ? delay + 20f : 20f));
 				}
 			}
 
@@ -76,13 +77,14 @@ namespace AsyncThread {
 			StartCoroutine(IAsync(customer, delay, "Invoke customer method over thank you to use"));
 			Debug.Log("Create AsyncEvent after " + delay + " second to Invoke customer method");
 			if (auto_dispose) {
+				time = Mathf.Max(time, Time.time + delay);
 				if (current != null) {
 					StopCoroutine(current);
-					var temp_time = 20f < delay ? delay + 20f : 20f;
+					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
 					current = StartCoroutine(IAsync(Dispose, temp_time));
 				}
 				else {
-					current = StartCoroutine(IAsync(Dispose, 20f));
+					current = StartCoroutine(IAsync(Dispose, 20f < delay ? delay + 20f : 20f));
 				}
 			}
 		}
@@ -91,13 +93,14 @@ namespace AsyncThread {
 			StartCoroutine(IAsync(customer, delay, result, "Invoke customer method over thank you to use"));
 			Debug.Log("Create AsyncEvent after " + delay + " second to Invoke customer method");
 			if (auto_dispose) {
+				time = Mathf.Max(time, Time.time + delay);
 				if (current != null) {
 					StopCoroutine(current);
-					var temp_time = 20f < delay ? delay + 20f : 20f;
+					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
 					current = StartCoroutine(IAsync(Dispose, temp_time));
 				}
 				else {
-					current = StartCoroutine(IAsync(Dispose, 20f));
+					current = StartCoroutine(IAsync(Dispose, 20f < delay ? delay + 20f : 20f));
 				}
 			}
 		}
