@@ -53,6 +53,7 @@ public class GoldCollectAnimation : MonoBehaviour
 
         //音效
         GameObject player_obj = new GameObject("player",typeof(AudioSource));
+        player_obj.transform.parent = transform;
         // The player object is created at runtime, so any AudioSource assigned in the inspector is
         // replaced here.
         player= player_obj.GetComponent<AudioSource>();
@@ -215,7 +216,7 @@ public class GoldCollectAnimation : MonoBehaviour
         AsyncEvent.reference.Create(() =>
         {
             sender();
-        }, gold.animation.GetState("8")._duration); 
+        }, gold.animation.GetState(gold.animation.lastAnimationName)._duration); 
     }
 
     public void ShowGoldIsCollect(Action sender)

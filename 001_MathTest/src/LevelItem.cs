@@ -392,7 +392,13 @@ public class LevelItem : MonoBehaviour
 		{
 			GameManager.Instance.ShowMsg(errMsg,null, TextAnchor.MiddleCenter, null, null);
 		}
-		// The cleanup waits one frame before the count is released and the badge is reset.
+		// A destroyed item (the map was left) starts no cleanup, as LevelListUI.OnDestroy has reset
+		// the count; otherwise the cleanup waits one frame before the count is released and the
+		// badge is reset.
+		if (this.isDestory)
+		{
+			return;
+		}
 		StartCoroutine(queueQuit(levelId));
 		
 	}

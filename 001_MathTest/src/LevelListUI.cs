@@ -126,7 +126,7 @@ public class LevelListUI : MonoBehaviour
         levelList = LevelListInfoService.getInstance().GetList();
 		CacheTimeInfo cacheTime = CacheTimeService.getInstance().CacheTime;
         // The list is fetched again when the cache is empty or older than the server timestamp; if
-        // the fetch fails, the cached list is still bound.
+        // the fetch fails, the cached list is still bound, and with none cached the failure is shown.
         if (levelList == null || levelList.Count == 0 || cacheTime.LocalSceneTime == 0L || cacheTime.LocalSceneTime < cacheTime.SceneTime)
         {
             MainDal mainDal = new MainDal();
@@ -139,6 +139,11 @@ public class LevelListUI : MonoBehaviour
                     CacheTimeService.getInstance().SaveConfig();
                     LevelListInfoService.getInstance().SetList(list);
                     levelList = list;
+                }
+                else if (levelList == null || levelList.Count == 0)
+                {
+                    GameManager.Instance.HideLoading();
+                    GameManager.Instance.ShowMsg(msg, null, TextAnchor.MiddleCenter, null, null);
                 }
                 this.RquestListComplete();
             }));

@@ -95,8 +95,8 @@ public class LevelTips : MonoBehaviour
 				waitTime=0;
 			} else if (animationName == "2")
 			{
-				Play();
 				armatureLanbetro.animation.Play("3", 0);
+				Play();
 			} else if (animationName == "4")
 			{
 				armatureLanbetro.animation.Play("5", 0);

@@ -119,7 +119,7 @@ public class RocketFlyControl : MonoBehaviour
                 lanbetroRocket.animation.Play("5", 1);
                 AsyncThread.AsyncEvent._instance.Create(() =>
                 {
-                    if (lastAnimation != "6")
+                    if (lanbetroRocket.animation.lastAnimationName == "5")
                     {
                         lanbetroRocket.animation.Play("6", 0);
                     }
@@ -133,7 +133,7 @@ public class RocketFlyControl : MonoBehaviour
                 lanbetroRocket.animation.Play("16", 1);
                 AsyncThread.AsyncEvent._instance.Create(() =>
                 {
-                    if (lastAnimation != "17")
+                    if (lanbetroRocket.animation.lastAnimationName == "16")
                     {
                         lanbetroRocket.animation.Play("17", 0);
                     }

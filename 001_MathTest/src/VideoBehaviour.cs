@@ -204,10 +204,11 @@ public class VideoBehaviour : MonoBehaviour
             }
             else
             {
-                // Skips the missing file; PlayNextVideo then increments again, so one entry after
-                // it is also passed over.
+                // Skips the missing file; the caller's PlayNextVideo increments again once this
+                // returns, so the index is put back by one.
                 videoIndex++;
                 PlayNextVideo();
+                videoIndex--;
               return;
             }
         }

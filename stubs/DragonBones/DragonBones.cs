@@ -37,7 +37,8 @@ namespace DragonBones
         /// <summary>playTimes: 0 loops without end, n plays n times, -1 uses the clip's own setting (one play for a placeholder).</summary>
         public AnimationState Play(string animationName, int playTimes = -1)
         {
-            AnimationState s = GetState(animationName);
+            if (!states.TryGetValue(animationName, out AnimationState s))
+                states[animationName] = s = new AnimationState { name = animationName, _duration = ClipLength };
             s.playTimes = playTimes < 0 ? 1 : playTimes;
             s.currentPlayTimes = 0;
             s.currentTime = 0;
@@ -47,12 +48,10 @@ namespace DragonBones
             return s;
         }
 
-        /// <summary>The state of the named clip (every name is a clip of the placeholder armature).</summary>
+        /// <summary>The state of the named clip while it is the one played, else null (the runtime keeps states only for what it plays).</summary>
         public AnimationState GetState(string animationName)
         {
-            if (!states.TryGetValue(animationName, out AnimationState s))
-                states[animationName] = s = new AnimationState { name = animationName, _duration = ClipLength };
-            return s;
+            return current != null && current.name == animationName ? current : null;
         }
 
         /// <summary>Each finished play sends LOOP_COMPLETE; the last one also COMPLETE (queued, then sent, as the runtime does).</summary>

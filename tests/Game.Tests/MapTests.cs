@@ -84,6 +84,7 @@ namespace Game.Tests
                 s.Do("click LevelTool.ClickNext");
                 s.Do("wait 4");
                 Assert.Equal("scene_1", s.Scene);
+                Assert.Null(GameObject.Find("TransitionMath"));
                 Assert.Empty(s.Errors);
             }
         }
@@ -177,6 +178,41 @@ namespace Game.Tests
                 s.Do("tap levelItem2");
                 s.Do("wait 3");
                 Assert.Equal("VideoScene", s.Scene);
+                Assert.Empty(s.Errors);
+            }
+        }
+
+        /// <summary>A queue that fails after the map was left alerts, and starts no cleanup on the item that is gone.</summary>
+        [Fact]
+        public void DownloadFailingAfterTheMapIsLeftAlertsWithoutError()
+        {
+            using (var s = Map(vip: true))
+            {
+                Guided();
+                bool hold = true;
+                UnityWebRequest.Held = url => hold && url.Contains("/files/");
+                s.Do("tap levelItem2");
+                s.Do("scene SettingScene");
+                s.Runner.Server.Stop();
+                hold = false;
+                s.Do("wait 2");
+                Assert.Contains(AppConst.NoNetworkAlertMsg, s.Screen);
+                Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Error"));
+            }
+        }
+
+        /// <summary>With no list cached (a first launch) and the list request failing, the map says so.</summary>
+        [Fact]
+        public void LevelListFailingWithNoneCachedShowsTheFailure()
+        {
+            using (var s = Map())
+            {
+                s.Runner.Server.Stop();
+                LevelListInfoService.getInstance().SetList(null);
+                File.Delete(PathHelper.GetConfigPath() + "LevelListInfoList.txt");
+                s.Do("scene MainScene");
+                s.Do("wait 1");
+                Assert.Contains("PanelMessage/textMsg: " + AppConst.NoNetworkAlertMsg, s.Screen);
                 Assert.Empty(s.Errors);
             }
         }
