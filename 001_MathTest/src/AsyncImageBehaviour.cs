@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
@@ -30,6 +33,9 @@ public class AsyncImageBehaviour : MonoBehaviour
     }
     //默认没有图片的图片展示
     public Sprite placeholder;
+    // The URL last asked for on each Image, so an older download that ends later does not replace
+    // the newer picture.
+    private Dictionary<Image, string> imageUrls = new Dictionary<Image, string>();
     private static AsyncImageBehaviour _instance;
     
     public static AsyncImageBehaviour GetInstance()
@@ -103,8 +109,7 @@ public class AsyncImageBehaviour : MonoBehaviour
                 var downLoadTextureHandler = new DownloadHandlerTexture(true);
                 request.downloadHandler = downLoadTextureHandler;
                 yield return request.SendWebRequest();
-                // On a failed request the callback is never called, so a caller waiting on this
-                // coroutine only sees it finish.
+                // On a failed request the callback gets null.
                 if (string.IsNullOrEmpty(request.error))
                 {
                     var texture = downLoadTextureHandler.texture;
@@ -129,6 +134,10 @@ public class AsyncImageBehaviour : MonoBehaviour
                         callback(sprite);
                     }
                 }
+                else
+                {
+                    callback(null);
+                }
             }
         }
         else
@@ -147,6 +156,10 @@ public class AsyncImageBehaviour : MonoBehaviour
                     var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
                         new Vector2(0f, 0f));
                     callback(sprite);
+                }
+                else
+                {
+                    callback(null);
                 }
             }
         }
@@ -173,6 +186,11 @@ public class AsyncImageBehaviour : MonoBehaviour
         if (placeholder != null && image != null)
         {
             image.sprite = placeholder;
+        }
+
+        if (image != null)
+        {
+            imageUrls[image] = url;
         }
 
         if (string.IsNullOrEmpty(url))
@@ -213,10 +231,16 @@ public class AsyncImageBehaviour : MonoBehaviour
                     new Vector2(0f, 0f));
 
                 // Unity's null check also fails for a destroyed Image, so a screen closed
-                // mid-download is left alone.
-                if (sprite != null && image != null)
+                // mid-download is left alone, as is an Image asked for another URL since; the
+                // picture nothing shows is destroyed.
+                if (sprite != null && image != null && imageUrls[image] == url)
                 {
                     image.sprite = sprite;
+                }
+                else
+                {
+                    Destroy(sprite);
+                    Destroy(texture);
                 }
             }
         }
@@ -233,11 +257,15 @@ public class AsyncImageBehaviour : MonoBehaviour
             if (string.IsNullOrEmpty(request.error))
             {
                 var texture = downLoadTextureHandler.texture;
-                if (image != null)
+                if (image != null && imageUrls[image] == url)
                 {
                     var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
                         new Vector2(0f, 0f));
                     image.sprite = sprite;
+                }
+                else
+                {
+                    Destroy(texture);
                 }
             }
         }
@@ -245,8 +273,10 @@ public class AsyncImageBehaviour : MonoBehaviour
 
     public  string GetFileName(string url)
     {
-        // The cache key is only the URL's hash code, so a hash of -42 gives "-42.png", and the
-        // same URL maps to the same file within a run.
-        return url.GetHashCode() + ".png";
+        // The cache key is the URL's MD5 in hex, so only the same URL maps to the same file.
+        using (MD5 md5 = MD5.Create())
+        {
+            return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(url))).Replace("-", "") + ".png";
+        }
     }
 }

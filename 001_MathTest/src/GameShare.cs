@@ -168,6 +168,7 @@ public class GameShare : MonoBehaviour
         var bytes = m_texture2d.EncodeToPNG();
         // Overwrites any existing file with the same name.
         System.IO.File.WriteAllBytes(imgPath, bytes);
+        Destroy(m_texture2d);
         m_camera.enabled = false;
     }
 }

@@ -105,10 +105,10 @@ public class ImageHC:MonoBehaviour {
                 narrowW = m_camera.pixelHeight / m_multiplyNum;
                 narrow = narrowH / imgh;
             }
-            // Offsets and scales are multiplied by narrow on every call, so calling this again on
-            // the same objects shrinks them again instead of resetting them.
-            masekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(masekimg.GetComponent<RectTransform>().anchoredPosition3D.x* narrow, masekimg.GetComponent<RectTransform>().anchoredPosition3D.y* narrow, 0);
-            headmasekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.x* narrow, headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.y* narrow, 0);
+            // Offsets are divided by the scale an earlier call left before they are multiplied by
+            // narrow, so calling this again on the same objects scales from the design layout.
+            masekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(masekimg.GetComponent<RectTransform>().anchoredPosition3D.x* narrow / masekimg.GetComponent<RectTransform>().localScale.x, masekimg.GetComponent<RectTransform>().anchoredPosition3D.y* narrow / masekimg.GetComponent<RectTransform>().localScale.y, 0);
+            headmasekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.x* narrow / headmasekimg.GetComponent<RectTransform>().localScale.x, headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.y* narrow / headmasekimg.GetComponent<RectTransform>().localScale.y, 0);
 
             masekimg.GetComponent<RectTransform>().localScale = new Vector3(narrow, narrow, 0);
             headmasekimg.GetComponent<RectTransform>().localScale = new Vector3(narrow, narrow, 0);
@@ -167,12 +167,13 @@ public class ImageHC:MonoBehaviour {
                     narrow = narrowH / imgh;
                 }
                 // Positions are scaled by the same factor as the image so text and masks stay at
-                // the same relative spot on the smaller picture; z is forced to 0.
-                nameText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(nameText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow, nameText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow, 0);
-                dateText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(dateText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow, dateText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow, 0);
-                desText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(desText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow, desText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow, 0);
-                masekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(masekimg.GetComponent<RectTransform>().anchoredPosition3D.x * narrow, masekimg.GetComponent<RectTransform>().anchoredPosition3D.y * narrow, 0);
-                headmasekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.x * narrow, headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.y * narrow, 0);
+                // the same relative spot on the smaller picture; z is forced to 0. The scale an
+                // earlier call left is divided out first, so a second share does not shrink again.
+                nameText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(nameText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow / nameText.GetComponent<RectTransform>().localScale.x, nameText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow / nameText.GetComponent<RectTransform>().localScale.y, 0);
+                dateText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(dateText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow / dateText.GetComponent<RectTransform>().localScale.x, dateText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow / dateText.GetComponent<RectTransform>().localScale.y, 0);
+                desText.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(desText.GetComponent<RectTransform>().anchoredPosition3D.x * narrow / desText.GetComponent<RectTransform>().localScale.x, desText.GetComponent<RectTransform>().anchoredPosition3D.y * narrow / desText.GetComponent<RectTransform>().localScale.y, 0);
+                masekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(masekimg.GetComponent<RectTransform>().anchoredPosition3D.x * narrow / masekimg.GetComponent<RectTransform>().localScale.x, masekimg.GetComponent<RectTransform>().anchoredPosition3D.y * narrow / masekimg.GetComponent<RectTransform>().localScale.y, 0);
+                headmasekimg.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.x * narrow / headmasekimg.GetComponent<RectTransform>().localScale.x, headmasekimg.GetComponent<RectTransform>().anchoredPosition3D.y * narrow / headmasekimg.GetComponent<RectTransform>().localScale.y, 0);
 
                 // The z scale is set to 0; this only works because these UI elements are flat and
                 // are drawn without depth.
@@ -215,6 +216,7 @@ public class ImageHC:MonoBehaviour {
         // image rect, so the image must sit in that area of the camera view.
         Texture2D shareimg = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGBA32, true);
         shareimg.ReadPixels(new Rect(0, 0, shareimg.width, shareimg.height), 0, 0);
+        Destroy(shareimg);
         string str = System.DateTime.Now.ToString().Replace("/", "_").Replace(" ", "_").Replace(":", "_");
         string path = "";
 

@@ -61,11 +61,15 @@ public class ShareCtl : MonoBehaviour
                 GameManager.Instance.ShowLoading("正在保存音频...");
                 // Unlike the save button, this does not set isSave, so the prompt can appear again
                 // after this confirmation.
-                StartCoroutine(WaitFortime(1));
+                StartCoroutine(WaitFortime(3));
             }, () =>
             {
             });
 
+        }
+        else
+        {
+            StartCoroutine(WaitFortime(3));
         }
     }
 

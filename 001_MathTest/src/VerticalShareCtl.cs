@@ -75,6 +75,9 @@ public class VerticalShareCtl : MonoBehaviour
         RenderTexture.active = rt;
         tex2.ReadPixels(new Rect(0, 0, tex2.width, tex2.height), 0, 0);
         tex2.Apply();
+        RenderTexture.active = null;
+        Destroy(rt);
+        Destroy(m);
 
         return tex2;
 
@@ -155,9 +158,8 @@ public class VerticalShareCtl : MonoBehaviour
 
 
         Debug.Log("strSaveFile->" + strSaveFile);
-        // OpenOrCreate does not truncate, so a shorter PNG leaves trailing bytes from an older,
-        // larger file.
-        FileStream fsPng = File.Open(strSaveFile, FileMode.OpenOrCreate);
+        // Create truncates an older file, so a shorter PNG leaves none of its bytes behind.
+        FileStream fsPng = File.Open(strSaveFile, FileMode.Create);
         fsPng.Write(dataPng, 0, dataPng.Length);
         fsPng.Flush();
         fsPng.Close();

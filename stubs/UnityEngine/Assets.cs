@@ -13,6 +13,10 @@ namespace UnityEngine
 
     public partial class Texture : Object
     {
+        /// <summary>Every texture made since the start; Resources.FindObjectsOfTypeAll lists the ones not destroyed, as the engine does.</summary>
+        internal static readonly List<Texture> Made = new List<Texture>();
+        static Texture() { EngineHost.ResetStatics += () => Made.Clear(); }
+        public Texture() { Made.Add(this); }
         public virtual int width { get; set; } = 2;
         public virtual int height { get; set; } = 2;
         public FilterMode filterMode { get; set; }
@@ -217,7 +221,7 @@ namespace UnityEngine
         }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.SetDone(); return op; }
         public static void UnloadAsset(Object asset) { }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfType<T>().Concat(Texture.Made.OfType<T>().Where(t => t)).ToArray(); }
 
         /// <summary>A blank asset of the given type: the placeholder for art and sound that is not in the repository.</summary>
         public static Object Blank(Type type, string name)

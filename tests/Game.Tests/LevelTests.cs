@@ -180,6 +180,7 @@ namespace Game.Tests
             var calls = AndroidSide.Calls.Where(c => c.Method == "weChatShare" || c.Method == "qqShare").ToList();
             Assert.Equal(new[] { "weChatShare", "qqShare" }, calls.Select(c => c.Method));
             Assert.True(File.Exists(calls[0].Args[1]));
+            Assert.DoesNotContain(Resources.FindObjectsOfTypeAll<Texture2D>(), t => t.format == TextureFormat.ARGB32);   // the capture, once its PNG is written
 
             s.Do("click LevelOverBehaviour.ClickRePlay");
             Until(s, () => s.Scene == "scene_1");

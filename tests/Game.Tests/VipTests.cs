@@ -308,10 +308,13 @@ namespace Game.Tests
                 s.Do("click GiftCtl.AndroidGotoShare 0");
                 Assert.Equal("邀请信息不完整", Calls("WebShowLoadError").Single());
                 s.Do("click GiftCtl.AndroidGetUid " + Uid);
+                Directory.CreateDirectory(Application.persistentDataPath + "/GameShare");
+                File.WriteAllBytes(Application.persistentDataPath + "/GameShare/gift.png", new byte[1 << 16]);   // an older, larger picture
                 s.Do("click GiftCtl.AndroidGotoShare 1");
                 s.Do("wait 2");
                 string png = Application.persistentDataPath + "/GameShare/gift.png";
                 Assert.True(File.Exists(png));
+                Assert.Equal(new byte[] { 0xAE, 0x42, 0x60, 0x82 }, File.ReadAllBytes(png)[^4..]);   // the new PNG's end is the file's end
                 Assert.StartsWith("2|" + png, Calls("weChatShare").Single());
                 Assert.Single(Calls("CloseShareLoading"));
                 s.Do("click GiftCtl.GoBack 0");

@@ -11,9 +11,8 @@ namespace ToolsCache {
 		string cachePath = "";
 
 		/// <summary>
-		/// The callbacks are static and single-slot: a new DownLoad call of the same kind replaces
-		/// the pending callback, and a callback set earlier of another kind also fires for later
-		/// requests.
+		/// The callbacks are static and single-slot: a DownLoad call sets one, and its request takes
+		/// it over and clears the slots when it starts, so each request answers its own caller only.
 		/// </summary>
 		static UnityAction<Texture2D> textureCacheEvent;
 		static UnityAction<Sprite>    spriteCacheEvent;
@@ -111,32 +110,36 @@ namespace ToolsCache {
 		IEnumerator DownLoadByUnityWebRequest(string url, System.Action<byte[]> callback = null) {
 			Debug.Log("url >>>" + url);
 			UnityWebRequest uwr = new UnityWebRequest(url);
+			UnityAction<Texture2D> textureEvent = textureCacheEvent;
+			UnityAction<Sprite>    spriteEvent  = spriteCacheEvent;
+			UnityAction<AudioClip> clipEvent    = clipCacheEvent;
+			textureCacheEvent = null;
+			spriteCacheEvent  = null;
+			clipCacheEvent    = null;
 
-			if (textureCacheEvent != null) {
+			if (textureEvent != null) {
 				DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
 				uwr.downloadHandler = downloadTexture;
 				yield return uwr.SendWebRequest();
 
 				Texture2D _read_texture = null;
-				// Only network errors are checked, so an HTTP error response still reaches the
+				// An HTTP error response counts as a failure too, so its body never reaches the
 				// handler.
-				if (!uwr.isNetworkError) {
+				if (!uwr.isNetworkError && !uwr.isHttpError) {
 					_read_texture = downloadTexture.texture;
 				}
 
-				textureCacheEvent(_read_texture);
+				textureEvent(_read_texture);
 			}
 
 
-			// One request object can be sent several times here; if more than one callback kind is
-			// set, each block re-sends it with its own handler.
-			if (spriteCacheEvent != null) {
+			if (spriteEvent != null) {
 				DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
 				uwr.downloadHandler = downloadTexture;
 				yield return uwr.SendWebRequest();
 
 				Texture2D _read_texture = null;
-				if (!uwr.isNetworkError) {
+				if (!uwr.isNetworkError && !uwr.isHttpError) {
 					_read_texture = downloadTexture.texture;
 				}
 
@@ -146,11 +149,11 @@ namespace ToolsCache {
 					_read_sprite = Sprite.Create(_read_texture, new Rect(0f, 0f, _read_texture.width, _read_texture.height), Vector2.one * 0.5f);
 				}
 
-				spriteCacheEvent(_read_sprite);
+				spriteEvent(_read_sprite);
 			}
 
 
-			if (clipCacheEvent != null) {
+			if (clipEvent != null) {
 				// Audio is always decoded as MPEG, whatever the file extension says.
 				AudioType _type = AudioType.MPEG;
 
@@ -158,19 +161,22 @@ namespace ToolsCache {
 				uwr.downloadHandler = downloadAudioClip;
 				yield return uwr.SendWebRequest();
 				AudioClip _read_clip = null;
-				if (!uwr.isNetworkError) {
+				if (!uwr.isNetworkError && !uwr.isHttpError) {
 					_read_clip = downloadAudioClip.audioClip;
-					clipCacheEvent(_read_clip);
+					clipEvent(_read_clip);
 				}
 				else {
-					clipCacheEvent(null);
+					clipEvent(null);
 				}
 			}
 
 			if (callback != null) {
-				// The raw bytes come from the last handler used and go to the cache writer.
-				callback(uwr.downloadHandler.data);
+				// The raw bytes of a good answer go to the cache writer; a failed one passes null,
+				// so nothing is cached.
+				callback(uwr.isNetworkError || uwr.isHttpError ? null : uwr.downloadHandler.data);
 			}
+
+			uwr.Dispose();
 		}
 
 		IEnumerator DownLoadByWWW(string url, System.Action<byte[]> callback = null) {
