@@ -64,9 +64,9 @@ public class ExamListItem : MonoBehaviour {
       // unknown index gives a null sprite.
       Sprite indexSprite = Resources.Load<Sprite>("Sprites/ExamList/num" + index);
       examLabelNum.sprite = indexSprite;
-      // SceneId must be an integer string, or int.Parse throws. The score badge is only shown here
-      // and never hidden, so a reused item keeps an old score.
+      // SceneId must be an integer string, or int.Parse throws.
       var progress = StudyProgressService.getInstance().GetProgress(int.Parse(examListInfo.SceneId));
+      examScoreBg.SetActive(false);
       if (progress != null)
       {
          var score = progress.Exam;
@@ -170,8 +170,8 @@ public class ExamListItem : MonoBehaviour {
          return;
       }
       // A thumbnail already cached on disk is loaded from there; otherwise it is downloaded and
-      // cached. thumbFilePath is a field, so a second SetImage call before a download ends changes
-      // where that download is written.
+      // cached. Each download keeps the path it was started for, and shows its picture only while
+      // the item still wants that path.
       if (!File.Exists(thumbFilePath)){
          StartCoroutine(DownloadImage(url, image));
       }else{
@@ -180,6 +180,7 @@ public class ExamListItem : MonoBehaviour {
    }
 
    IEnumerator DownloadImage(string url, Image image) {
+      var filePath = thumbFilePath;
       using (var request = new UnityEngine.Networking.UnityWebRequest(url)) {
 
          var texHandler = new UnityEngine.Networking.DownloadHandlerTexture(true);
@@ -192,11 +193,11 @@ public class ExamListItem : MonoBehaviour {
             // texture.
             try{
                var png = texture.EncodeToPNG();   
-               File.WriteAllBytes(thumbFilePath, png);
+               File.WriteAllBytes(filePath, png);
             }catch(Exception){
             }
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-            if (sprite != null && image != null) {
+            if (sprite != null && image != null && filePath == thumbFilePath) {
                   image.sprite = sprite;
             }
          };

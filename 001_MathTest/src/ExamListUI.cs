@@ -162,6 +162,14 @@ public class ExamListUI : MonoBehaviour
 			GameManager.Instance.HideLoading();
 			if (examList != null && examList.Count > 0)
 			{
+				// A rebuild (the retry for missing resource info) first drops the pages and items
+				// built before.
+				foreach (Transform child in scrollContent.transform)
+				{
+					Destroy(child.gameObject);
+				}
+				scrollContent.transform.DetachChildren();
+				dicExamItem.Clear();
 				//绑定显示列表
 				float scrollW = 970;
 				float scrollH = 565;
@@ -446,6 +454,7 @@ public class ExamListUI : MonoBehaviour
 		// on both queue completion and quit.
 		if (playingGame)
 		{
+			clickList.Remove(assessmentId);
 			return;
 		}
 		playingGame = true;

@@ -36,7 +36,7 @@ namespace Game.Tests
 
         static void Submit(Session s) { s.Do("tap button"); s.Do("wait 2.5"); }
 
-        /// <summary>Answers the five questions (single choice, up and down, multi-select, draw line, drag), each right or wrong.</summary>
+        /// <summary>Answers the five questions (single choice, up and down, multi-select, draw line, drag), each right or wrong; given four, stops at the drag.</summary>
         static void Answer(Session s, bool[] right)
         {
             s.Do("wait 1.5");
@@ -54,6 +54,7 @@ namespace Game.Tests
                 s.Do("contact line_" + n + "/tip object-" + (right[3] ? n : 6 - n));
             }
             Submit(s);
+            if (right.Length < 5) return;
             foreach (string item in new[] { "11", "21", "31", "12", "22", "32" })
                 s.Do("contact object_" + item + " " + ((item.EndsWith("1") == (right[4] || item == "21" || item == "22")) ? "left" : "right"));
             s.Do("wait 1");
@@ -266,6 +267,96 @@ namespace Game.Tests
                 Assert.True(pages.GetChild(5).gameObject.activeSelf);
                 // The best score is kept.
                 Assert.Equal(60, StudyProgressService.getInstance().GetProgress(1).Exam);
+                Assert.Empty(s.Errors);
+            }
+        }
+
+        [Fact]
+        public void RetryForMissingResourceInfoBuildsTheListAnew()
+        {
+            using (var s = List(false, 1))
+            {
+                // No resource info for exam 1: the retry fetches it and builds the list again, in place of the old one.
+                ExamListResService.getInstance().GetList().Remove(Res(1));
+                s.Do("tap Item0");
+                Assert.Contains("未获取到资源信息", s.Screen);
+                s.Runner.Server.BumpCacheTimes();
+                CacheTimeService.getInstance().RequestCacheTime();
+                s.Do("wait 1");
+                s.Do("click MessageBoxBehaviour.OnClickConfirm");
+                s.Do("wait 1");
+                Assert.Equal(2, GameObject.Find("scrollContent").transform.childCount);
+                s.Do("tap Item0");
+                Started(s);
+                Assert.Empty(s.Errors);
+            }
+        }
+
+        [Fact]
+        public void QuizTakesWhatIsChangedBeforeSubmit()
+        {
+            using (var s = List(false, 1))
+            {
+                s.Do("tap Item0");
+                Started(s);
+                s.Do("wait 1.5");
+                for (int q = 0; q < 2; q++) { s.Do("tap object_1"); Submit(s); }
+                // A picture picked, the selection cleared, then picked again with the right one: graded right.
+                s.Do("tap object_1");
+                s.Do("click MultiSelect.CleanSelect");
+                s.Do("tap object_1");
+                s.Do("tap object_3");
+                Submit(s);
+                // A line's end takes the point where its tip touched.
+                for (int n = 1; n <= 5; n++)
+                {
+                    s.Do("tap object_" + n);
+                    s.Do("contact line_" + n + "/tip object-" + n);
+                }
+                Transform tip = GameObject.Find("line_1").transform.Find("tip");
+                Assert.Equal(tip.position, tip.parent.GetComponent<DrawLine>().triggerPoint);
+                Submit(s);
+                // A press on the empty space below an item does not pick it up.
+                Transform item = GameObject.Find("object_11").transform;
+                Vector3 home = item.position;
+                Input.Press(Camera.main.WorldToScreenPoint(home + Vector3.down * 2));
+                s.Do("wait 0.05");
+                Input.Move(Camera.main.WorldToScreenPoint(home + Vector3.right * 3));
+                s.Do("wait 0.05");
+                Assert.Equal(home, item.position);
+                Input.Release();
+                s.Do("wait 1");
+                // Two items put on their sides, then taken out and swapped: graded wrong.
+                s.Do("contact object_11 left");
+                s.Do("contact object_12 right");
+                Physics2D.ReportExit(item.gameObject, GameObject.Find("left"));
+                Physics2D.ReportExit(GameObject.Find("object_12"), GameObject.Find("right"));
+                s.Do("contact object_11 right");
+                s.Do("contact object_12 left");
+                foreach (string other in new[] { "21", "31" }) s.Do("contact object_" + other + " left");
+                foreach (string other in new[] { "22", "32" }) s.Do("contact object_" + other + " right");
+                s.Do("wait 1");
+                Submit(s);
+                Assert.Contains("overPage/title/userScore: 80", s.Screen);
+                Assert.Contains("feedback/title: 错误1/1", s.Screen);
+                Assert.Empty(s.Errors);
+            }
+        }
+
+        [Fact]
+        public void LeavingTheQuizAtTheDragQuestionLetsGoOfItsTriggerHandlers()
+        {
+            Func<string, object> handlers = e => typeof(TriggerEventSystem).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            using (var s = List(false, 1))
+            {
+                s.Do("tap Item0");
+                Started(s);
+                Answer(s, new[] { true, true, true, true });
+                Assert.NotNull(handlers("OnTriggerEnter2D"));
+                s.Do("tap back");
+                Assert.Equal("ExamListScene", s.Scene);
+                Assert.Null(handlers("OnTriggerEnter2D"));
+                Assert.Null(handlers("OnTriggerExit2D"));
                 Assert.Empty(s.Errors);
             }
         }

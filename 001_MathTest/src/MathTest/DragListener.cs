@@ -23,7 +23,7 @@ namespace MathTest
         public int indexDeep = 6;
         /// <summary>
         /// Per item, whether it last landed on its matching side; an item ending in "1" belongs
-        /// left, one ending in "2" belongs right. It is never set back to false.
+        /// left, one ending in "2" belongs right. Landing on the other side sets it back to false.
         /// </summary>
         private Dictionary<string, bool> right = new Dictionary<string, bool>();
 
@@ -83,8 +83,7 @@ namespace MathTest
         void OnEnable()
         {
             Debug.Log("添加事件: " + this.gameObject.name);
-            // Handlers are removed in Submit, not in OnDisable, so enabling twice before a Submit
-            // subscribes them twice.
+            // Handlers are removed in OnDisable and in Submit.
             TriggerEventSystem.OnTriggerEnter2D += TriggerEventSystem_OnTriggerEnter;
             TriggerEventSystem.OnTriggerExit2D += TriggerEventSystem_OnTriggerExit;
         }
@@ -92,6 +91,8 @@ namespace MathTest
         void OnDisable()
         {
             Debug.Log("释放: " + this.gameObject.name);
+            TriggerEventSystem.OnTriggerEnter2D -= TriggerEventSystem_OnTriggerEnter;
+            TriggerEventSystem.OnTriggerExit2D -= TriggerEventSystem_OnTriggerExit;
         }
 
 
@@ -132,6 +133,10 @@ namespace MathTest
             else if (self.name.EndsWith("2") && o.name == "right")
             {
                 right[self.name] = true;
+            }
+            else
+            {
+                right[self.name] = false;
             }
 
             int object_index = -1;
@@ -265,9 +270,9 @@ namespace MathTest
 
             if (Input.GetMouseButtonDown(0))
             {
-                // A ray cast upward from the pointer point picks any "object_" collider; only this
-                // item becomes the drag candidate.
-                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.up);
+                // A zero-length ray at the pointer point picks the "object_" collider under it; only
+                // this item becomes the drag candidate.
+                RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                 {
                     if (hit.collider != null && hit.collider.gameObject.name.StartsWith("object_"))
                     {

@@ -97,6 +97,11 @@ namespace MathTest
             {
                 v.GetComponent<SpriteRenderer>().sortingOrder = 0;
             }
+            foreach (var key in new List<string>(select.Keys))
+            {
+                select[key] = false;
+            }
+            MathGameManager.ProxyFace.temp_multiObject.Clear();
         }
 
         public void Submit(System.Action<bool> sender)

@@ -12,8 +12,7 @@ namespace MathTest
             if (transform.parent?.GetComponent<DrawLine>())
             {
                 this.transform.parent.GetComponent<DrawLine>().isTrigger = true;
-                // Stores the child's localScale, not a world position.
-                this.transform.parent.GetComponent<DrawLine>().triggerPoint = transform.localScale;
+                this.transform.parent.GetComponent<DrawLine>().triggerPoint = transform.position;
 
             }
 

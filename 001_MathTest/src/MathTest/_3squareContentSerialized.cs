@@ -43,11 +43,12 @@ namespace MathTest
             mark1.gameObject.SetActive(false);
             mark2.gameObject.SetActive(false);
             mark3.gameObject.SetActive(false);
+            mark4.gameObject.SetActive(false);
             mark1.sprite = null;
             mark2.sprite = null;
             mark3.sprite = null;
-            // 0 to 2 pick marks one to three; any other value goes to mark4, which is never
-            // cleared beforehand.
+            mark4.sprite = null;
+            // 0 to 2 pick marks one to three; any other value goes to mark4.
             if (value == 0)
             {
                 mark1.gameObject.SetActive(true);
