@@ -108,7 +108,7 @@ public class AvatarSelectCtrl : MonoBehaviour
         bool isY2 = false;
         for (int i = 0; i < imgUrlList.Count; i++)
         {
-            GameObject goItem = GameObject.Instantiate(avatarItem) as GameObject;
+            GameObject goItem = GameObject.Instantiate(avatarItem);
             goItem.transform.parent = avatarContent.transform;
             if(i % 2 == 1)
             {
@@ -152,15 +152,15 @@ public class AvatarSelectCtrl : MonoBehaviour
 	{
 		for (int i = 0; i < imgUrlList.Count; i++)
 		{
-			GameObject goX = avatarContent.transform.GetChild(i).gameObject;
-			if (goX != null)
+			GameObject goItem = avatarContent.transform.GetChild(i).gameObject;
+			if (goItem != null)
 			{
-				UIImgItem itObj = goX.GetComponent<UIImgItem>();
-				if (itObj != null)
+				UIImgItem imgItem = goItem.GetComponent<UIImgItem>();
+				if (imgItem != null)
 				{
-					itObj.itemIndex = i;
+					imgItem.itemIndex = i;
 				}
-				StartCoroutine(SetImageAvatar(imgUrlList[i].AvatarUrl, goX, (Sprite sprite, GameObject item) =>
+				StartCoroutine(SetImageAvatar(imgUrlList[i].AvatarUrl, goItem, (Sprite sprite, GameObject item) =>
 				{
                     if (item != null)
                     {
@@ -191,28 +191,28 @@ public class AvatarSelectCtrl : MonoBehaviour
         // The file name is derived from the URL, so the same URL reuses a cached PNG.
         if (!File.Exists(AsyncImageBehaviour.GetInstance().path + AsyncImageBehaviour.GetInstance().GetFileName(url)))
         {
-            WWW wwwx = new WWW(url);
-            yield return wwwx;
-            if (wwwx.error != null)
+            WWW www = new WWW(url);
+            yield return www;
+            if (www.error != null)
             {
                 // On a download error the callback is never called, so the item keeps its old
                 // sprite.
-                wwwx.Dispose();
+                www.Dispose();
                 yield break;
             }
 
-            Texture2D texturex = wwwx.texture;
-            wwwx.Dispose();
+            Texture2D texture = www.texture;
+            www.Dispose();
             Sprite sprite;
             try
             {
-                byte[] pngData = texturex.EncodeToPNG();
+                byte[] pngData = texture.EncodeToPNG();
                 File.WriteAllBytes(AsyncImageBehaviour.GetInstance().path + AsyncImageBehaviour.GetInstance().GetFileName(url), pngData);
             }
             catch (Exception)
             {
             }
-            sprite = Sprite.Create(texturex, new Rect(0, 0, texturex.width, texturex.height), new Vector2(0, 0));
+            sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             if (sprite != null)
             {
                 callback(sprite, goItem);
@@ -223,10 +223,10 @@ public class AvatarSelectCtrl : MonoBehaviour
         {
             string uriPath = PathHelper.AddFileProtocol(AsyncImageBehaviour.GetInstance().path + AsyncImageBehaviour.GetInstance().GetFileName(url));
             Debug.Log("加载缓存");
-            WWW www2 = new WWW(uriPath);
-            yield return www2;
-            Texture2D texture = www2.texture;
-            www2.Dispose();
+            WWW www = new WWW(uriPath);
+            yield return www;
+            Texture2D texture = www.texture;
+            www.Dispose();
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             callback(sprite, goItem);
         }

@@ -44,8 +44,7 @@ public class BindingPhone : MonoBehaviour
         // The button stays disabled until the request fails or the countdown ends, so a second
         // code request cannot start meanwhile.
         btnCode.GetComponent<Button>().enabled = false;
-        Sprite pic = Resources.Load("Sprites/Vip/code_off", typeof(Sprite)) as Sprite;
-        btnCode.GetComponent<Image>().sprite = pic;
+        btnCode.GetComponent<Image>().sprite = Resources.Load("Sprites/Vip/code_off", typeof(Sprite)) as Sprite;
         textCode.gameObject.SetActive(false);
         textCountdown.fontSize = 22;
         textCountdown.text = "正在获取";
@@ -79,8 +78,7 @@ public class BindingPhone : MonoBehaviour
                     btnCode.GetComponent<Button>().enabled = true;
                     textCountdown.gameObject.SetActive(false);
                     textCode.gameObject.SetActive(true);
-                    Sprite pic2 = Resources.Load("Sprites/Vip/code_on", typeof(Sprite)) as Sprite;
-                    btnCode.GetComponent<Image>().sprite = pic2;
+                    btnCode.GetComponent<Image>().sprite = Resources.Load("Sprites/Vip/code_on", typeof(Sprite)) as Sprite;
                 }
 			}));
 	}
@@ -96,8 +94,7 @@ public class BindingPhone : MonoBehaviour
             btnCode.GetComponent<Button>().enabled = true;
             textCountdown.gameObject.SetActive(false);
             textCode.gameObject.SetActive(true);
-            Sprite pic = Resources.Load("Sprites/Vip/code_on", typeof(Sprite)) as Sprite;
-            btnCode.GetComponent<Image>().sprite = pic;
+            btnCode.GetComponent<Image>().sprite = Resources.Load("Sprites/Vip/code_on", typeof(Sprite)) as Sprite;
             CancelInvoke("BeginCountdown");
         }
     }

@@ -18,9 +18,9 @@ public class CustomerserviceCtrl : MonoBehaviour
         GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Setting/SettingWebService"));
 		obj.transform.parent = gameObject.transform.parent;
 		obj.GetComponent<UISettingWebService>().ActionClose = new System.Action(WebServiceCloseCallback);
-		RectTransform rtr = obj.GetComponent<RectTransform>();
-		rtr.offsetMin = new Vector2(0, 0);
-		rtr.offsetMax = new Vector2(0, 0);
+		RectTransform rect = obj.GetComponent<RectTransform>();
+		rect.offsetMin = new Vector2(0, 0);
+		rect.offsetMax = new Vector2(0, 0);
 		obj.transform.localPosition = new Vector3(-20, 0, 0);
 		obj.transform.localScale = Vector3.one;
 		Debug.Log("选择联系在线客服");

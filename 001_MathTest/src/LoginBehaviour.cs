@@ -115,8 +115,7 @@ public class LoginBehaviour : MonoBehaviour
             // 小米 渠道的联合运营按钮显示为退出
             if (UmConfigTag == UmChannelXiaomi)
             {
-                Sprite tr = Resources.Load<Sprite>("Sprites/ThirdLogin/xiaomi");
-                btnJointOperation.sprite = tr;
+                btnJointOperation.sprite = Resources.Load<Sprite>("Sprites/ThirdLogin/xiaomi");
                 btnMobileJo.SetActive(true);
                 // On the Xiaomi channel the three visible buttons are laid out 310 units apart:
                 // mobile at -310, QQ at 0, WeChat at 310.
@@ -284,9 +283,8 @@ public class LoginBehaviour : MonoBehaviour
     public void ClickProtocol()
     {
         panel.SetActive(true);
-        string engURL = null;
         // A 0.03 s delay shows the consent dialog almost at once when the user asks for it.
-        StartCoroutine(FadeProtocol(engURL, 0.03f));
+        StartCoroutine(FadeProtocol(null, 0.03f));
     }
 
     public void LoadProtocolWebView()
@@ -297,8 +295,7 @@ public class LoginBehaviour : MonoBehaviour
             // On automatic display the dim panel starts fully transparent, and FadeProtocol
             // darkens it to 40 % after the 1.2 s delay.
             panel.GetComponent<Image>().color = new Color(0, 0, 0, 0);
-            string engURL = null;
-            StartCoroutine(FadeProtocol(engURL, 1.2f));
+            StartCoroutine(FadeProtocol(null, 1.2f));
         }
     }
 
@@ -324,15 +321,15 @@ public class LoginBehaviour : MonoBehaviour
 
         yield return new WaitForSeconds(time);
         panel.GetComponent<Image>().color = new Color(0f / 255, 0f / 255, 0f / 255, 0.4f);
-        GameObject login = Instantiate(Resources.Load("Prefabs/Login/Protocol1")) as GameObject;
-        login.transform.parent = gameObject.transform;
-        RectTransform dialogRect = login.GetComponent<RectTransform>();
+        GameObject protocol = Instantiate(Resources.Load("Prefabs/Login/Protocol1")) as GameObject;
+        protocol.transform.parent = gameObject.transform;
+        RectTransform dialogRect = protocol.GetComponent<RectTransform>();
         dialogRect.offsetMin = new Vector2(0, 0);
         dialogRect.offsetMax = new Vector2(0, 0);
         // Placed 22 units above the centre of this object after it is stretched to fill it.
-        login.transform.localPosition = new Vector3(0f, 22f, 0f);
-        login.transform.localScale = prefabScale;
-        ProtocolOne protocolOne = login.GetComponent<ProtocolOne>();
+        protocol.transform.localPosition = new Vector3(0f, 22f, 0f);
+        protocol.transform.localScale = prefabScale;
+        ProtocolOne protocolOne = protocol.GetComponent<ProtocolOne>();
         // Cancelling clears consent and hides the panel; confirming stores consent and then hands
         // over to Android.
         protocolOne.actionCancel = ProtocolWebViewClose;
@@ -509,8 +506,7 @@ public class LoginBehaviour : MonoBehaviour
         if (PlayerPrefs.GetInt(UserDefaultKey.ProtocolIndex, 0) == 0)
         {
             panel.SetActive(true);
-            string engURL = null;
-            StartCoroutine(FadeProtocol(engURL, 0.03f));
+            StartCoroutine(FadeProtocol(null, 0.03f));
         }
         else
         {
@@ -525,8 +521,7 @@ public class LoginBehaviour : MonoBehaviour
         if (PlayerPrefs.GetInt(UserDefaultKey.ProtocolIndex, 0) == 0)
         {
             panel.SetActive(true);
-            string engURL = null;
-            StartCoroutine(FadeProtocol(engURL, 0.03f));
+            StartCoroutine(FadeProtocol(null, 0.03f));
         }
         else
         {
@@ -544,8 +539,7 @@ public class LoginBehaviour : MonoBehaviour
         if (PlayerPrefs.GetInt(UserDefaultKey.ProtocolIndex, 0) == 0)
         {
             panel.SetActive(true);
-            string engURL = null;
-            StartCoroutine(FadeProtocol(engURL, 0.03f));
+            StartCoroutine(FadeProtocol(null, 0.03f));
         }
         else
         {
@@ -609,40 +603,40 @@ public class LoginBehaviour : MonoBehaviour
         GameManager.GetInstance().ShowLoading("正在一键登录");
         // OneClickLogin takes two callbacks: the first returns a temporary token that still needs
         // real-name verification, the second a finished login.
-        StartCoroutine(dal.OneClickLogin(token, delegate(string token1, bool isOk, string msg)
+        StartCoroutine(dal.OneClickLogin(token, delegate(string tempToken, bool isOk, string msg)
         {
             GameManager.GetInstance().HideLoading();
             if (isOk)
             {
-                GameObject mobileCodePrefab = Instantiate(
+                GameObject realNamePrefab = Instantiate(
                         Resources.Load("Prefabs/RealName/realNamePrefabsLogin")) as GameObject;
-                mobileCodePrefab.transform.parent = gameObject.transform;
-                RealNameManager realNameManager = mobileCodePrefab.GetComponent<RealNameManager>();
-                realNameManager.loginCallback = delegate(bool isOk2, string msg1, UserInfo userInfo)
+                realNamePrefab.transform.parent = gameObject.transform;
+                RealNameManager realNameManager = realNamePrefab.GetComponent<RealNameManager>();
+                realNameManager.loginCallback = delegate(bool realNameOk, string realNameMsg, UserInfo userInfo)
                 {
                     GameManager.GetInstance().HideLoading();
 
-                    if (isOk2)
+                    if (realNameOk)
                     {
                         UserService.GetInstance().SetLoginType(UserService.LoginType.Guest);
                         LoginSuccess(userInfo);
                     }
                     else
                     {
-                        if (!string.IsNullOrEmpty(msg1))
-                            GameManager.GetInstance().ShowMsg(msg1);
+                        if (!string.IsNullOrEmpty(realNameMsg))
+                            GameManager.GetInstance().ShowMsg(realNameMsg);
                     }
                 };
               
                 // The real-name prefab gets the module name and temporary token it uses to finish
                 // the one-tap login.
                 realNameManager.moduleName = "onelogin";
-                realNameManager.tempToken = token1;
-                RectTransform dialogRect = mobileCodePrefab.GetComponent<RectTransform>();
+                realNameManager.tempToken = tempToken;
+                RectTransform dialogRect = realNamePrefab.GetComponent<RectTransform>();
                 dialogRect.offsetMin = new Vector2(0, 0);
                 dialogRect.offsetMax = new Vector2(0, 0);
-                mobileCodePrefab.transform.localPosition = new Vector3(0f, 0f, 0f);
-                mobileCodePrefab.transform.localScale = Vector3.one;
+                realNamePrefab.transform.localPosition = new Vector3(0f, 0f, 0f);
+                realNamePrefab.transform.localScale = Vector3.one;
                 Debug.Log("加载实名认证");
             }
             else
@@ -925,8 +919,7 @@ public class LoginBehaviour : MonoBehaviour
         if (PlayerPrefs.GetInt(UserDefaultKey.ProtocolIndex, 0) == 0)
         {
             panel.SetActive(true);
-            string engURL = null;
-            StartCoroutine(FadeProtocol(engURL, 0.03f));
+            StartCoroutine(FadeProtocol(null, 0.03f));
         }
         else
         {

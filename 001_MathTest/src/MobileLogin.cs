@@ -76,8 +76,7 @@ public class MobileLogin : MonoBehaviour
         // This disables the Button component while leaving the object visible, so the greyed
         // sprite and the countdown stay on screen.
         btnVerify.GetComponent<Button>().enabled = false;
-        Sprite s1 = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_off");
-        btnVerify.GetComponent<Image>().sprite = s1;
+        btnVerify.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_off");
         textCountdown.text = "正在获取";
         textCountdown.fontSize = 20; ;
         btnVerify.transform.Find("Text").gameObject.SetActive(false);
@@ -114,8 +113,7 @@ public class MobileLogin : MonoBehaviour
                 btnVerify.GetComponent<Button>().enabled = true;
                 countdown.SetActive(false);
                 btnVerify.transform.Find("Text").gameObject.SetActive(true);
-                Sprite s2 = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_on");
-                btnVerify.GetComponent<Image>().sprite = s2;
+                btnVerify.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_on");
             }
 
         }));
@@ -131,8 +129,7 @@ public class MobileLogin : MonoBehaviour
             btnVerify.GetComponent<Button>().enabled = true;
             countdown.SetActive(false);
             btnVerify.transform.Find("Text").gameObject.SetActive(true);
-            Sprite s = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_on");
-            btnVerify.GetComponent<Image>().sprite = s;
+            btnVerify.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Mobile/mobile_verifi_on");
         }
     }
     /// <summary>

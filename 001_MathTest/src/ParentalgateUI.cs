@@ -63,12 +63,12 @@ public class ParentalgateUI : MonoBehaviour
     void OnEnable()
     {
         // The upper bound is exclusive, so both factors are 4 to 8 and the answer is 16 to 64.
-        int num = UnityEngine.Random.Range(4, 9);
-        int num2 = UnityEngine.Random.Range(4, 9);
+        int factor1 = UnityEngine.Random.Range(4, 9);
+        int factor2 = UnityEngine.Random.Range(4, 9);
 
-        answer = num * num2;
+        answer = factor1 * factor2;
 
-        textQuestion.text = num + "  X  " + num2 + "  =  ";
+        textQuestion.text = factor1 + "  X  " + factor2 + "  =  ";
         textAnswerUnit.text = string.Empty;
         textAnswerTens.text = string.Empty;
         // The answer is always at least 16, so only the two-digit branch is reached with these
@@ -88,7 +88,7 @@ public class ParentalgateUI : MonoBehaviour
         PlayAudio(audioSource, "Common/unlock");
     }
 
-    void CheckAnswer(int num)
+    void CheckAnswer(int digit)
     {
         // The first tap fills the tens, the second the units, e.g. 6 x 7 needs 4 then 2. A leading
         // 0 fails at once.
@@ -96,12 +96,12 @@ public class ParentalgateUI : MonoBehaviour
         {
             if (result == -1)
             {
-                result = num;
+                result = digit;
                 textAnswerTens.text = result + "";
             }
             else
             {
-                secondResult = num;
+                secondResult = digit;
                 textAnswerUnit.text = secondResult + "";
             }
             if (result == 0)
@@ -125,7 +125,7 @@ public class ParentalgateUI : MonoBehaviour
         }
         else
         {
-            result = num;
+            result = digit;
             textAnswerUnit.text = result + "";
             if (result == answer)
             {

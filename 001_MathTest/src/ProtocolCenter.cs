@@ -24,7 +24,6 @@ public class ProtocolCenter : MonoBehaviour {
         // full-size, shifted 20 units left.
         obj.transform.parent = gameObject.transform.parent;
 
-        UISettingWebService sww = obj.GetComponent<UISettingWebService>();
         RectTransform objRect = obj.GetComponent<RectTransform>();
         objRect.offsetMin = new Vector2(0, 0);
         objRect.offsetMax = new Vector2(0, 0);

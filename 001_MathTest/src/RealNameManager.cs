@@ -138,9 +138,9 @@ public class RealNameManager : MonoBehaviour
         obj.transform.localPosition = new Vector3(0, 22f, 0);
 
         obj.transform.localScale = Vector3.one;
-        ProtocolOne ctr1 = obj.GetComponent<ProtocolOne>();
-        ctr1.actionCancel = new Action(ProtocolWebViewClose);
-        ctr1.actionConfirm = new Action(ProtocolWebViewConfirm);
+        ProtocolOne protocolDialog = obj.GetComponent<ProtocolOne>();
+        protocolDialog.actionCancel = ProtocolWebViewClose;
+        protocolDialog.actionConfirm = ProtocolWebViewConfirm;
     }
 
     private void ProtocolWebViewClose()
@@ -167,7 +167,7 @@ public class RealNameManager : MonoBehaviour
             // sending.
             if (moduleName == "login")
             {
-                StartCoroutine(dal.PostRealNameLogin(tempName, tempNum, tempMobile, tempCaptcha, (isok, msg, rlinfo,text2) => {
+                StartCoroutine(dal.PostRealNameLogin(tempName, tempNum, tempMobile, tempCaptcha, (isok, msg, rlinfo,responseText) => {
 
                     if (isok)
                     {
@@ -181,7 +181,7 @@ public class RealNameManager : MonoBehaviour
                                 JsonDataHelper jsonDataHelper = new JsonDataHelper();
                                 // The full response text is parsed again as UserInfo, and Code 0
                                 // becomes the success flag later passed to loginCallback.
-                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, text2);
+                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, responseText);
 
                                 tempIsok = apiResult.Code == 0 ? true : false;
                                 tempMsg = apiResult.ErrMsg;
@@ -215,7 +215,7 @@ public class RealNameManager : MonoBehaviour
             }
             else if (moduleName == "binding")
             {
-                StartCoroutine(dal.PostRealNameBinding(tempName, tempNum, tempMobile, tempCaptcha, tempLoginType, tempSnsInfo, (isok, msg, rlinfo,text2) => {
+                StartCoroutine(dal.PostRealNameBinding(tempName, tempNum, tempMobile, tempCaptcha, tempLoginType, tempSnsInfo, (isok, msg, rlinfo,responseText) => {
 
                     if (isok)
                     {
@@ -224,7 +224,7 @@ public class RealNameManager : MonoBehaviour
                             if (rlinfo.real_verify == 1)
                             {
                                 JsonDataHelper jsonDataHelper = new JsonDataHelper();
-                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, text2);
+                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, responseText);
 
                                 tempIsok = apiResult.Code == 0 ? true : false;
                                 tempMsg = apiResult.ErrMsg;
@@ -259,7 +259,7 @@ public class RealNameManager : MonoBehaviour
             }
             else if (moduleName == "onelogin")
             {
-                StartCoroutine(dal.PostRealNameOneLogin(tempToken,tempName, tempNum, (isok, msg, rlinfo, text2) => {
+                StartCoroutine(dal.PostRealNameOneLogin(tempToken,tempName, tempNum, (isok, msg, rlinfo, responseText) => {
                 
                     if (isok)
                     {
@@ -268,7 +268,7 @@ public class RealNameManager : MonoBehaviour
                             if (rlinfo.real_verify == 1)
                             {
                                 JsonDataHelper jsonDataHelper = new JsonDataHelper();
-                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, text2);
+                                var apiResult = jsonDataHelper.GetModel<UserInfo>(isok, responseText);
 
                                 tempIsok = apiResult.Code == 0 ? true : false;
                                 tempMsg = apiResult.ErrMsg;

@@ -20,7 +20,6 @@ public class UserDal
     public IEnumerator OneClickLogin(string token, Action<string, bool, string> callbackRN,
         Action<bool, string, UserInfo> callback)
     {
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-quick-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -35,7 +34,7 @@ public class UserDal
         {
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<RealNameInfo>(isOk, text);
-            Debug.Log("textooooo:" + text);
+            Debug.Log("OneClickLogin text=" + text);
 
             // The same response text is parsed twice: first as RealNameInfo to read
             // need_real_verify, then as UserInfo for the logged-in user. Data is null on failed or
@@ -49,15 +48,15 @@ public class UserDal
                     callbackRN(token, isOk, model.ErrMsg);
                     return;
                 }
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
             else
             {
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
         });
     }
@@ -68,7 +67,6 @@ public class UserDal
     /// </summary>
     public IEnumerator GuestLoagin(Action<bool, string, UserInfo> callback)
     {
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-guest" + "?version=" + Application.version;
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -111,7 +109,7 @@ public class UserDal
         NetworkService networkService = new NetworkService();
         yield return networkService.CallAPI(url, (isOk, text) =>
         {
-            Debug.Log("111:" + text);
+            Debug.Log("GetUserInfo text=" + text);
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<UserInfo>(isOk, text);
             callback(model.Code == 0, model.ErrMsg, model.Data);
@@ -144,22 +142,21 @@ public class UserDal
     /// now with the name and id card number. The raw text is passed on so the caller can parse the
     /// user from it.
     /// </summary>
-    public IEnumerator PostRealNameOneLogin(string token, string name, string num,
+    public IEnumerator PostRealNameOneLogin(string token, string name, string idCard,
         Action<bool, string, RealNameInfo, string> callback)
     {
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-quick-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
         wForm.AddField("token", token);
         wForm.AddField("real_verify_ver", 1);
         wForm.AddField("name", name);
-        wForm.AddField("id_card", num);
+        wForm.AddField("id_card", idCard);
 
         NetworkService networkService = new NetworkService();
         yield return networkService.PostAPI(url, wForm, (isOk, text) =>
         {
-            Debug.Log("textone:" + text);
+            Debug.Log("PostRealNameOneLogin text=" + text);
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<RealNameInfo>(isOk, text);
             callback(model.Code == 0, model.ErrMsg, model.Data, text);
@@ -170,10 +167,9 @@ public class UserDal
     /// Second step of phone-code login after the real-name check; it resends the same mobile and
     /// captcha together with the identity fields.
     /// </summary>
-    public IEnumerator PostRealNameLogin(string name, string num, string mobile, string captcha,
+    public IEnumerator PostRealNameLogin(string name, string idCard, string mobile, string captcha,
         Action<bool, string, RealNameInfo, string> callback)
     {
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -181,12 +177,12 @@ public class UserDal
         wForm.AddField("captcha", captcha);
         wForm.AddField("real_verify_ver", 1);
         wForm.AddField("name", name);
-        wForm.AddField("id_card", num);
+        wForm.AddField("id_card", idCard);
 
         NetworkService networkService = new NetworkService();
         yield return networkService.PostAPI(url, wForm, (isOk, text) =>
         {
-            Debug.Log("text222222:" + text);
+            Debug.Log("PostRealNameLogin text=" + text);
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<RealNameInfo>(isOk, text);
             callback(model.Code == 0, model.ErrMsg, model.Data, text);
@@ -197,7 +193,7 @@ public class UserDal
     /// Real-name step for a social account that is being bound to a phone number. Any LoginType not
     /// listed below, xiaomi included, sends an empty sns_type.
     /// </summary>
-    public IEnumerator PostRealNameBinding(string name, string num, string mobile, string captcha,
+    public IEnumerator PostRealNameBinding(string name, string idCard, string mobile, string captcha,
         UserService.LoginType loginType, string snsInfo,
         Action<bool, string, RealNameInfo, string> callback)
     {
@@ -218,7 +214,6 @@ public class UserDal
         {
             loginTypeStr = "oppo";
         }
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -226,17 +221,17 @@ public class UserDal
         wForm.AddField("captcha", captcha);
         wForm.AddField("real_verify_ver", 1);
         wForm.AddField("name", name);
-        wForm.AddField("id_card", num);
+        wForm.AddField("id_card", idCard);
         wForm.AddField("sns_type", loginTypeStr);
         // snsInfo is "key=value" pairs joined by commas, and each pair becomes a form field. Pairs
         // without "=" are dropped, and a value that holds "=" keeps only its text up to the second
         // "=". For example "openid=a,token=b" adds openid=a and token=b.
         if (!string.IsNullOrEmpty(snsInfo))
         {
-            string[] array = snsInfo.Split(',');
-            if (array != null && array.Length > 0)
+            string[] pairs = snsInfo.Split(',');
+            if (pairs != null && pairs.Length > 0)
             {
-                foreach (string s in array)
+                foreach (string s in pairs)
                 {
                     if (!string.IsNullOrEmpty(s))
                     {
@@ -253,7 +248,7 @@ public class UserDal
         NetworkService networkService = new NetworkService();
         yield return networkService.PostAPI(url, wForm, (isOk, text) =>
         {
-            Debug.Log("text333333:" + text);
+            Debug.Log("PostRealNameBinding text=" + text);
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<RealNameInfo>(isOk, text);
             callback(model.Code == 0, model.ErrMsg, model.Data, text);
@@ -264,7 +259,7 @@ public class UserDal
     /// Real-name check for a member who is already signed in; the user id comes from Membership at
     /// the moment of the call.
     /// </summary>
-    public IEnumerator PostRealName(string name, string num, Action<bool, string, RealNameInfo> callback)
+    public IEnumerator PostRealName(string name, string idCard, Action<bool, string, RealNameInfo> callback)
     {
         var userId = Membership.GetInstance().UserId;
         Debug.Log("userId >>>" + userId);
@@ -273,7 +268,7 @@ public class UserDal
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
         wForm.AddField("name", name);
-        wForm.AddField("id_card", num);
+        wForm.AddField("id_card", idCard);
         wForm.AddField("user_id", userId);
 
         NetworkService networkService = new NetworkService();
@@ -355,10 +350,10 @@ public class UserDal
         WWWForm wForm = new WWWForm();
         // data must not be null, because Split would throw. The pairs are parsed as in
         // PostRealNameBinding, and fields added later with the same key are not deduplicated.
-        string[] array = data.Split(',');
-        if (array != null && array.Length > 0)
+        string[] pairs = data.Split(',');
+        if (pairs != null && pairs.Length > 0)
         {
-            foreach (string s in array)
+            foreach (string s in pairs)
             {
                 if (!string.IsNullOrEmpty(s))
                 {
@@ -376,7 +371,6 @@ public class UserDal
         AddUserData(wForm);
         wForm.AddField("sns_type", loginType);
 
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-sns";
         NetworkService networkService = new NetworkService();
         yield return networkService.PostAPI(url, wForm, (isOk, text) =>
@@ -409,7 +403,6 @@ public class UserDal
     public IEnumerator MobileLogin(string mobile, string captcha, Action<bool, string, string, string> callbackRN,
         Action<bool, string, UserInfo> callback)
     {
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -422,7 +415,7 @@ public class UserDal
         {
             JsonDataHelper jsonDataHelper = new JsonDataHelper();
             var model = jsonDataHelper.GetModel<RealNameInfo>(isOk, text);
-            Debug.Log("textttttt:" + text);
+            Debug.Log("MobileLogin text=" + text);
 
             if (model.Data != null)
             {
@@ -431,15 +424,15 @@ public class UserDal
                     callbackRN(isOk, model.ErrMsg, mobile, captcha);
                     return;
                 }
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
             else
             {
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
         });
     }
@@ -472,7 +465,6 @@ public class UserDal
         {
             loginTypeStr = "xiaomi";
         }
-        var device = ApplicationUtil.GetDevice();
         var url = AppConst.ApiHost + "v1/user/login-by-mobile";
         WWWForm wForm = new WWWForm();
         AddUserData(wForm);
@@ -482,10 +474,10 @@ public class UserDal
         wForm.AddField("real_verify_ver", 1);
         if (!string.IsNullOrEmpty(snsInfo))
         {
-            string[] array = snsInfo.Split(',');
-            if (array != null && array.Length > 0)
+            string[] pairs = snsInfo.Split(',');
+            if (pairs != null && pairs.Length > 0)
             {
-                foreach (string s in array)
+                foreach (string s in pairs)
                 {
                     if (!string.IsNullOrEmpty(s))
                     {
@@ -513,15 +505,15 @@ public class UserDal
                     callbackRN(isOk, model.ErrMsg, mobile, captcha, loginType, snsInfo);
                     return;
                 }
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
             else
             {
-                var model2 = jsonDataHelper.GetModel<UserInfo>(isOk, text);
+                var userModel = jsonDataHelper.GetModel<UserInfo>(isOk, text);
 
-                callback(model2.Code == 0, model2.ErrMsg, model2.Data);
+                callback(userModel.Code == 0, userModel.ErrMsg, userModel.Data);
             }
         });
     }

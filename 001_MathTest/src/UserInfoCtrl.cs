@@ -134,10 +134,10 @@ public class UserInfoCtrl : MonoBehaviour
         go.transform.parent = gameObject.transform.parent;
         go.transform.localPosition = new Vector3(0, 0, 0);
         go.transform.localScale = Vector3.one;
-        SexSelectCtrl SexSelectCtrl = go.GetComponent<SexSelectCtrl>();
-        SexSelectCtrl.audio = audioPlayer;
-        SexSelectCtrl.OnConfirm = OnBabySexConfirm;
-        SexSelectCtrl.OnClose = OnBabySexCloseBtn;
+        SexSelectCtrl sexSelectCtrl = go.GetComponent<SexSelectCtrl>();
+        sexSelectCtrl.audio = audioPlayer;
+        sexSelectCtrl.OnConfirm = OnBabySexConfirm;
+        sexSelectCtrl.OnClose = OnBabySexCloseBtn;
         Debug.Log("点击性别选择");
     }
     public void OnBabySexConfirm(string sex)

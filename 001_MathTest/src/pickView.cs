@@ -11,7 +11,7 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
     private ScrollRect rect;
     private List<float> posList = new List<float>();
 
-    private float targethorizontal;
+    private float targetVertical;
 
     /// <summary>
     /// Starts on index 4, which ChangeColor maps to age 5, matching ageIndex.
@@ -29,7 +29,7 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
     public float smooting = 4;
     public string ageIndex = "5";
     float startTime;
-    float startDragHorizontal;
+    float startDragVertical;
 
     public List<Text> textList;
     /// <summary>
@@ -56,7 +56,7 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
             float t = startTime * smooting;
             // t grows from zero, so the ease ends once t reaches 1; with smooting 4 that takes
             // 0.25 s.
-            rect.verticalNormalizedPosition = Mathf.Lerp(rect.verticalNormalizedPosition, targethorizontal, t);
+            rect.verticalNormalizedPosition = Mathf.Lerp(rect.verticalNormalizedPosition, targetVertical, t);
             if (t >= 1)
             {
                 stopMove = true;
@@ -102,7 +102,7 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
     public void OnBeginDrag(PointerEventData eventData)
     {
         isDrag = true;
-        startDragHorizontal = rect.verticalNormalizedPosition;
+        startDragVertical = rect.verticalNormalizedPosition;
         
     }
 
@@ -111,29 +111,29 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
         float posY = rect.verticalNormalizedPosition;
         // Extends the drag by sensitivity times its length and clamps to 0..1, then picks the
         // nearest snap point.
-        posY += (posY - startDragHorizontal) * sensitivity;
+        posY += (posY - startDragVertical) * sensitivity;
         posY = posY < 1 ? posY : 1;
         posY = posY >0 ? posY : 0;
         int index = 0;
-        float offset = Mathf.Abs(posList[index] - posY);
+        float nearestDistance = Mathf.Abs(posList[index] - posY);
 
         for (int i = 1; i < posList.Count; i++)
         {
-            float temp = Mathf.Abs(posList[i] - posY);
-            if (temp < offset)
+            float distance = Mathf.Abs(posList[i] - posY);
+            if (distance < nearestDistance)
             {
                 index = i;
-                offset = temp;
+                nearestDistance = distance;
             }
         }
 
         // Holds 10 down to 1, so the entry at index is the age 10 - index; index must stay below
         // 10.
-        ArrayList arrayList=new ArrayList();
+        ArrayList ages=new ArrayList();
         for (int i = 10; i >0; i--)
         {
             Debug.Log("index->"+i);
-            arrayList.Add(i);
+            ages.Add(i);
         }
         
         SetPageIndex(index);
@@ -141,26 +141,26 @@ public class pickView : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
         // Text i stands for age i + 1, so 9 - index highlights the same age, 10 - index, that
         // ageIndex gets below.
         ChangeColor(9-index);
-        targethorizontal = posList[index];
+        targetVertical = posList[index];
         isDrag = false;
         startTime = 0;
         stopMove = false;
         Debug.Log("index->"+index);
-        Debug.Log("arraylist[index]->"+arrayList[index]);
+        Debug.Log("arraylist[index]->"+ages[index]);
 
-        ageIndex = arrayList[index].ToString();
+        ageIndex = ages[index].ToString();
     }
 
     /// <summary>
     /// Highlights one text, sets ageIndex and plays that age's voice clip (while dragging, only when
-    /// the age changes); a tag outside the list greys everything and changes nothing else.
+    /// the age changes); an index outside the list greys everything and changes nothing else.
     /// </summary>
-    public void ChangeColor(int tag)
+    public void ChangeColor(int index)
     {
 
         for (int i = 0; i < textList.Count; i++)
         {
-            if (i != tag)
+            if (i != index)
             {
                 textList[i].color=Color.gray;
             }
