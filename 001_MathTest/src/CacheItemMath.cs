@@ -104,18 +104,18 @@ public class CacheItemMath : MonoBehaviour
 
     private void DelRes()
     {
-        string tfilePath = ExamListResService.getInstance().GetItemPath(levelId);
-        if (Directory.Exists(tfilePath))//如果文件夹存在
+        string folderPath = ExamListResService.getInstance().GetItemPath(levelId);
+        if (Directory.Exists(folderPath))//如果文件夹存在
         {
             //删除文件夹
             try
             {
-                Directory.Delete(tfilePath, true);
+                Directory.Delete(folderPath, true);
             }
             catch (System.Exception e)
             {
                 // A delete failure is logged and reported by DelLevel; the record is still reset.
-                Debug.LogException(new System.Exception("删除资源文件夹失败，Path=" + tfilePath, e));
+                Debug.LogException(new System.Exception("删除资源文件夹失败，Path=" + folderPath, e));
             }
         }
         else

@@ -71,8 +71,8 @@ public class ExamListUI : MonoBehaviour
 			{
 				if (isOk)
 				{
-					CacheTimeInfo cacheTimeInfo2 = CacheTimeService.getInstance().CacheTime;
-					cacheTimeInfo2.LocalExamTime = cacheTimeInfo2.ExamTime;
+					CacheTimeInfo currCacheTime = CacheTimeService.getInstance().CacheTime;
+					currCacheTime.LocalExamTime = currCacheTime.ExamTime;
 					CacheTimeService.getInstance().SaveConfig();
 					ExamListService.getInstance().SetList(list);
 					examList = list;
@@ -109,15 +109,14 @@ public class ExamListUI : MonoBehaviour
 		if (list == null || list.Count == 0 || cacheTimeInfo.LocalExamResTime == 0 || cacheTimeInfo.LocalExamResTime < cacheTimeInfo.ExamResTime)
 		{
 			GameManager.Instance.ShowLoading("正在获取同步测试资源信息");
-			StartCoroutine(examDal.GetResList(delegate (bool isOk, string msg, IList<ModuleResInfo> list2)
+			StartCoroutine(examDal.GetResList(delegate (bool isOk, string msg, IList<ModuleResInfo> resList)
 			{
 				if (isOk)
 				{
-					IList<ModuleResInfo> list3 = list2;
-					CacheTimeInfo cacheTimeInfo2 = CacheTimeService.getInstance().CacheTime;
-					cacheTimeInfo2.LocalExamResTime = cacheTimeInfo2.ExamResTime;
+					CacheTimeInfo currCacheTime = CacheTimeService.getInstance().CacheTime;
+					currCacheTime.LocalExamResTime = currCacheTime.ExamResTime;
 					CacheTimeService.getInstance().SaveConfig();
-					ExamListResService.getInstance().UpdateList(list3);
+					ExamListResService.getInstance().UpdateList(resList);
 					requestResComplete = true;
 					BindingList();
 				}
@@ -175,9 +174,9 @@ public class ExamListUI : MonoBehaviour
 				float scrollH = 565;
 				// Page count is a ceiling division by 8, so 1 to 8 tests give 1 page, 9 give 2 and
 				// 17 give 3; the content strip is that many 970-wide pages.
-				float totaoNum = (examList.Count - 1) / 8 + 1;
-				Debug.Log("totaoNum=" + totaoNum);
-				scrollContent.GetComponent<RectTransform>().sizeDelta = new Vector3(scrollW * totaoNum, scrollH);
+				float pageCount = (examList.Count - 1) / pageSize + 1;
+				Debug.Log("pageCount=" + pageCount);
+				scrollContent.GetComponent<RectTransform>().sizeDelta = new Vector3(scrollW * pageCount, scrollH);
 				GameObject pagePrefab = Resources.Load<GameObject>("Prefabs/ExamList/ExamListPage");
 				GameObject prefab = Resources.Load<GameObject>("Prefabs/ExamList/ExamListItem");
 				GameObject goPage = null;
@@ -198,7 +197,7 @@ public class ExamListUI : MonoBehaviour
 					//一页一页的显示,如果循环到一页的第一项则创建单独的
 					if (i % pageSize == 0)
 					{
-						posLeft = 970 * pageIndex;
+						posLeft = scrollW * pageIndex;
 						goPage = Instantiate(pagePrefab);
 						goPage.name = "page" + pageIndex;
 						goPage.transform.parent = scrollContent.transform;
@@ -322,7 +321,6 @@ public class ExamListUI : MonoBehaviour
 			{
 				if (dicExamItem.ContainsKey(examId))
 				{
-					ExamListItem script = dicExamItem[examId];
 					Debug.Log("正在文件初始化");
 				}
 				PlayGame(examId, resInfo);
@@ -467,13 +465,13 @@ public class ExamListUI : MonoBehaviour
 		string zipPath = ExamListResService.getInstance().GetDownloadSavePath(resInfo.LevelFile);
 		// The zip is unpacked first and then the manifest bundle is checked for, in that order,
 		// before the scene loads.
-		UnZipResQueueItem item1 = new UnZipResQueueItem(resInfo, false, zipPath, levelResPath);
-		item1.ActionSaveConfig = SaveConfig;
-		levelQueue.AddItem(item1);
+		UnZipResQueueItem unZipResQueueItem = new UnZipResQueueItem(resInfo, false, zipPath, levelResPath);
+		unZipResQueueItem.ActionSaveConfig = SaveConfig;
+		levelQueue.AddItem(unZipResQueueItem);
 		string manifestPath = ExamListResService.getInstance().GetAssetBundleFilePath(assessmentId, "levelresources");
-		FileExistQueueItem item2 = new FileExistQueueItem(resInfo, false, manifestPath, "同步测试资源");
-		item2.ActionSaveConfig = SaveConfig;
-		levelQueue.AddItem(item2);
+		FileExistQueueItem fileExistQueueItem = new FileExistQueueItem(resInfo, false, manifestPath, "同步测试资源");
+		fileExistQueueItem.ActionSaveConfig = SaveConfig;
+		levelQueue.AddItem(fileExistQueueItem);
 		levelQueue.Start();
 	}
 
@@ -528,7 +526,7 @@ public class ExamListUI : MonoBehaviour
 			}
 		}
 		clickList.Remove(levelQueue.LevelId);
-		Debug.Log("clickList.Remove 7");
+		Debug.Log("clickList.Remove OnQueueQuit");
 	}
 
 	/// <summary>
@@ -586,7 +584,7 @@ public class ExamListUI : MonoBehaviour
 						BeginLevel(resInfo.LevelId);
 					}
 				}
-				Debug.Log("clickList.Remove 5");
+				Debug.Log("clickList.Remove VerifyFile");
 			});
 		});
 	}

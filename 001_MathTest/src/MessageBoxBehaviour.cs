@@ -108,8 +108,8 @@ public class MessageBoxBehaviour : MonoBehaviour
         cancelAction = actionCancel;
         textMsg.alignment = textAlign;
 
-        float leftMsgX = 0;
-        float rightMsgX = 0;
+        float leftButtonWidth = 0;
+        float rightButtonWidth = 0;
         if (!String.IsNullOrEmpty(leftButtonTitle))
         {
             GameObject goLeft = btnConfirm.transform.Find("Text").gameObject;
@@ -120,7 +120,7 @@ public class MessageBoxBehaviour : MonoBehaviour
 
             // The width is the text width plus 80 padding, e.g. text 100 wide gives a button 180
             // wide.
-            leftMsgX = textLeft.preferredWidth + 80;
+            leftButtonWidth = textLeft.preferredWidth + 80;
         }
         else
         {
@@ -136,7 +136,7 @@ public class MessageBoxBehaviour : MonoBehaviour
             Text textRight = goRight.GetComponent<Text>();
             textRight.text = rightButtonTitle;
 
-            rightMsgX = textRight.preferredWidth + 80;
+            rightButtonWidth = textRight.preferredWidth + 80;
         }
         else
         {
@@ -148,25 +148,25 @@ public class MessageBoxBehaviour : MonoBehaviour
         // widths 150 and 200 both become 200. Otherwise button sizes stay as they were.
         if (!String.IsNullOrEmpty(leftButtonTitle) && !String.IsNullOrEmpty(rightButtonTitle))
         {
-            if (leftMsgX < 140)
+            if (leftButtonWidth < 140)
             {
-                leftMsgX = 140;
+                leftButtonWidth = 140;
             }
-            if (rightMsgX < 140)
+            if (rightButtonWidth < 140)
             {
-                rightMsgX = 140;
+                rightButtonWidth = 140;
             }
-            if (leftMsgX > rightMsgX)
+            if (leftButtonWidth > rightButtonWidth)
             {
-                rightMsgX = leftMsgX;
+                rightButtonWidth = leftButtonWidth;
             }
-            if (rightMsgX > leftMsgX)
+            if (rightButtonWidth > leftButtonWidth)
             {
-                leftMsgX = rightMsgX;
+                leftButtonWidth = rightButtonWidth;
             }
 
-            btnConfirm.GetComponent<RectTransform>().sizeDelta = new Vector2(leftMsgX, 70);
-            btnCancel2.GetComponent<RectTransform>().sizeDelta = new Vector2(rightMsgX, 70);
+            btnConfirm.GetComponent<RectTransform>().sizeDelta = new Vector2(leftButtonWidth, 70);
+            btnCancel2.GetComponent<RectTransform>().sizeDelta = new Vector2(rightButtonWidth, 70);
         }
 
         if (!String.IsNullOrEmpty(title))

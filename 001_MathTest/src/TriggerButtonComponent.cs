@@ -37,8 +37,8 @@ public class TriggerButtonComponent : MonoBehaviour {
 	/// Holds the last Interactable value that was applied to the tint, so that Update recolours
 	/// only when the flag changes.
 	/// </summary>
-	private bool isChange = false;
-    private bool isChangeIgnoreUI = false;
+	private bool appliedInteractable = false;
+    private bool appliedIgnoreUI = false;
     private bool isEnter = false;
 	void Start () {
 		// EventTrigger dispatches the pointer events. A raycaster of the matching kind on
@@ -84,32 +84,27 @@ public class TriggerButtonComponent : MonoBehaviour {
 
 		EventTrigger.Entry enter = new EventTrigger.Entry();
 		enter.eventID = EventTriggerType.PointerEnter;
-		Events.UnityAction<BaseEventData> callbackEnter = new Events.UnityAction<BaseEventData>(OnPointerEnter) ;
-		enter.callback.AddListener(callbackEnter);
+		enter.callback.AddListener(OnPointerEnter);
 		mTrigger.triggers.Add(enter);
 
 		EventTrigger.Entry click = new EventTrigger.Entry( );
 		click.eventID = EventTriggerType.PointerClick;
-		Events.UnityAction<BaseEventData> callbackClick = new Events.UnityAction<BaseEventData>(OnPointerClick); 
-		click.callback.AddListener(callbackClick);
+		click.callback.AddListener(OnPointerClick);
 		mTrigger.triggers.Add(click);
 
 		EventTrigger.Entry down = new EventTrigger.Entry();
 		down.eventID = EventTriggerType.PointerDown;
-		Events.UnityAction<BaseEventData> callbackDown = new Events.UnityAction<BaseEventData>(OnPointerDown);
-		down.callback.AddListener(callbackDown);
+		down.callback.AddListener(OnPointerDown);
 		mTrigger.triggers.Add(down);
 
 		EventTrigger.Entry up = new EventTrigger.Entry();
 		up.eventID = EventTriggerType.PointerUp;
-		Events.UnityAction<BaseEventData> callbackUp = new Events.UnityAction<BaseEventData>(OnPointerUp);
-		up.callback.AddListener(callbackUp);
+		up.callback.AddListener(OnPointerUp);
 		mTrigger.triggers.Add(up);
 
 		EventTrigger.Entry exit = new EventTrigger.Entry();
 		exit.eventID = EventTriggerType.PointerExit;
-		Events.UnityAction<BaseEventData> callbackExit = new Events.UnityAction<BaseEventData>(OnPointerExit);
-		exit.callback.AddListener(callbackExit);
+		exit.callback.AddListener(OnPointerExit);
 		mTrigger.triggers.Add(exit);
 
 		if(RayCasterType == ColliderType._Collider)
@@ -142,7 +137,7 @@ public class TriggerButtonComponent : MonoBehaviour {
 			}
 			// This marks the disabled tint as already applied, so Update does not repaint it on
 			// the first frame.
-			isChange = Interactable;
+			appliedInteractable = Interactable;
 		}
 
         // GraphicRaycaster BlockingObjects.All lets 2D and 3D objects block UI raycasts over this
@@ -154,7 +149,7 @@ public class TriggerButtonComponent : MonoBehaviour {
                 graphic.blockingObjects = GraphicRaycaster.BlockingObjects.All;
             }
         }
-        isChangeIgnoreUI = IgnoreUI;
+        appliedIgnoreUI = IgnoreUI;
 	}
 
 	/// <summary>
@@ -273,7 +268,7 @@ public class TriggerButtonComponent : MonoBehaviour {
 
 		// Changing Interactable at runtime is picked up here with a one-frame lag, and only the
 		// edge repaints, not every frame.
-		if(Interactable != isChange)
+		if(Interactable != appliedInteractable)
 		{
 			if(!Interactable)
 			{
@@ -287,7 +282,7 @@ public class TriggerButtonComponent : MonoBehaviour {
 				{
 					rener.material.color = disableColor;
 				}
-				isChange = Interactable;
+				appliedInteractable = Interactable;
 			}else
 			{
 				Renderer ren = gameObject.GetComponent<Renderer>();
@@ -300,15 +295,15 @@ public class TriggerButtonComponent : MonoBehaviour {
 				{
 					rener.material.color = normalColor;
 				}
-				isChange = Interactable;
+				appliedInteractable = Interactable;
 			}
 		}
 
         // Applies runtime changes of IgnoreUI to the listed raycasters.
-        if (IgnoreUI != isChangeIgnoreUI)
+        if (IgnoreUI != appliedIgnoreUI)
         {
             FixGraphic(IgnoreUI);
-            isChangeIgnoreUI = IgnoreUI;
+            appliedIgnoreUI = IgnoreUI;
         }
 	}
 

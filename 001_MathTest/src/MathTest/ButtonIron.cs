@@ -184,13 +184,13 @@ namespace MathTest
                     int id = int.Parse(MathGameManager.ProxyFace.temp_object.name.Replace("object_", ""));
                     OverPageManager.ProxyFace.Get_3squareContent(MathGameManager.ProxyFace.step + 1).UpdateMark(id - 1, false);
                 }
-                var sprite2 = StaticConfig.ProxyFace.getQuestion(MathGameManager.ProxyFace.step)
+                var chosenSprite = StaticConfig.ProxyFace.getQuestion(MathGameManager.ProxyFace.step)
                     .getSprite(int.Parse(MathGameManager.ProxyFace.temp_object.name.Replace("object_", "")) - 1).sprite;
                 // Types 0 to 2 show the chosen wrong picture on the feedback panel. Type 3 marks
                 // the chosen position instead.
                 if (type < 3)
                 {
-                    Feedback.ProxyFace.GetPanel(MathGameManager.ProxyFace.step + 1).GetComponent<_2or3setPicture>().UpdateSprite(sprite2);
+                    Feedback.ProxyFace.GetPanel(MathGameManager.ProxyFace.step + 1).GetComponent<_2or3setPicture>().UpdateSprite(chosenSprite);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace MathTest
         /// </summary>
         void MultiSelectPart()
         {
-            FindObjectOfType<MultiSelect>().Submit((_value) =>
+            FindObjectOfType<MultiSelect>().Submit((passed) =>
             {
                 if (!MathGameManager.ProxyFace.test_mode)
                 {
@@ -231,7 +231,7 @@ namespace MathTest
                     });
 
                 }
-                if (_value)
+                if (passed)
                 {
                     MathGameManager.ProxyFace.SetExamData(true);
                     MathGameManager.ProxyFace.PlayPlayer2(AudioList.ProxyFace.GetEffectAudio(0));
@@ -353,7 +353,7 @@ namespace MathTest
         /// </summary>
         void DrawLinePart()
         {
-            FindObjectOfType<LinePools>().Submit((_value) =>
+            FindObjectOfType<LinePools>().Submit((passed) =>
             {
                 if (!MathGameManager.ProxyFace.test_mode)
                 {
@@ -379,7 +379,7 @@ namespace MathTest
                     });
                 }
 
-                if (_value)
+                if (passed)
                 {
                     MathGameManager.ProxyFace.SetExamData(true);
                     MathGameManager.ProxyFace.PlayPlayer2(AudioList.ProxyFace.GetEffectAudio(0));
@@ -425,7 +425,7 @@ namespace MathTest
         /// </summary>
         void DragPart()
         {
-            FindObjectOfType<DragListener>().Submit((_value) =>
+            FindObjectOfType<DragListener>().Submit((passed) =>
             {
                 if (!MathGameManager.ProxyFace.test_mode)
                 {
@@ -452,7 +452,7 @@ namespace MathTest
                     });
                 }
 
-                if (_value)
+                if (passed)
                 {
                     MathGameManager.ProxyFace.SetExamData(true);
                     MathGameManager.ProxyFace.PlayPlayer2(AudioList.ProxyFace.GetEffectAudio(0));

@@ -31,12 +31,12 @@ namespace MathTest
         /// Horizontal world offset of each slot from its target's centre, so the three items on one
         /// side sit at -1, 0 and +1.
         /// </summary>
-        private Dictionary<int, int> point = new Dictionary<int, int>();
+        private Dictionary<int, int> slotOffset = new Dictionary<int, int>();
         private Dictionary<int, bool> hasObject = new Dictionary<int, bool>();
         /// <summary>
         /// Name of the item placed in each slot, read by GetResult to report the layout.
         /// </summary>
-        private Dictionary<int, string> arr = new Dictionary<int, string>(); 
+        private Dictionary<int, string> slotItemName = new Dictionary<int, string>(); 
 
         /// <summary>
         /// Requires at least indexDeep children, and at least six, because the slot offsets below
@@ -50,22 +50,22 @@ namespace MathTest
                 ori.Add(transform.GetChild(i).name, transform.GetChild(i).transform.position);
                 right.Add(transform.GetChild(i).name, false);
                 reach.Add(transform.GetChild(i).name, -1);
-                arr.Add(i, "");
+                slotItemName.Add(i, "");
             }
 
             for (int i = 0; i < indexDeep; i++)
             {
-                point.Add(i, 0);
+                slotOffset.Add(i, 0);
                 hasObject.Add(i, false);
             }
 
-            point[0] = -1;
-            point[1] = 0;
-            point[2] = 1;
+            slotOffset[0] = -1;
+            slotOffset[1] = 0;
+            slotOffset[2] = 1;
 
-            point[3] = -1;
-            point[4] = 0;
-            point[5] = 1;
+            slotOffset[3] = -1;
+            slotOffset[4] = 0;
+            slotOffset[5] = 1;
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace MathTest
 
                 hasObject[object_index] = true;
 
-                offset = point[object_index];
+                offset = slotOffset[object_index];
             }
             else
             {
@@ -180,12 +180,12 @@ namespace MathTest
 
                 hasObject[object_index] = true;
 
-                offset = point[object_index];
+                offset = slotOffset[object_index];
             }
 
             reach[self.name] = object_index;
 
-            arr[object_index] = self.name;
+            slotItemName[object_index] = self.name;
 
             //先位移到合适的地方, 并设置不可拖动
             PeekTarget(o, self, offset);
@@ -320,19 +320,19 @@ namespace MathTest
         /// </summary>
         public void GetResult(out bool value)
         {
-            bool _value = true;
+            bool passed = true;
 
             for (int i = 0; i < pools.Count; i++)
             {
                 if (OverPageManager.ProxyFace.Has_dragContent())
                 {
                     // Reports 1 for a left item and 2 for a right item, stored at slot i + 1.
-                    int num = arr[i].EndsWith("1") ? 1 : 2;
+                    int side = slotItemName[i].EndsWith("1") ? 1 : 2;
 
                     // Results are stored under step + 1.
-                    OverPageManager.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateItem(num, i + 1);
+                    OverPageManager.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateItem(side, i + 1);
 
-                    Feedback.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateItem(num, i + 1);
+                    Feedback.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateItem(side, i + 1);
                 }
             }
 
@@ -340,15 +340,15 @@ namespace MathTest
             {
                 if (!kv.Value)
                 {
-                    _value = false;
+                    passed = false;
                     break;
                 }
             }
 
-            value = _value;
+            value = passed;
         }
 
-        public void Submit(System.Action<bool> sender)
+        public void Submit(System.Action<bool> callback)
         {
             // Unsubscribes before grading, so later trigger events no longer move items.
             temp_obj = null;
@@ -356,16 +356,16 @@ namespace MathTest
             TriggerEventSystem.OnTriggerEnter2D -= TriggerEventSystem_OnTriggerEnter;
             TriggerEventSystem.OnTriggerExit2D -= TriggerEventSystem_OnTriggerExit;
 
-            bool __value = false;
+            bool passed = false;
 
-            GetResult(out __value);
+            GetResult(out passed);
 
             if (OverPageManager.ProxyFace.Has_dragContent())
             {
-                OverPageManager.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateMark(__value);
+                OverPageManager.ProxyFace.Get_dragtContent(MathGameManager.ProxyFace.step + 1).UpdateMark(passed);
             }
 
-            sender(__value);
+            callback(passed);
         }
     }
 

@@ -40,8 +40,7 @@ namespace MathTest
         /// </summary>
         public float CalculateAngle(Vector2 vector, Vector2 center)
         {
-            Vector2 up = new Vector2(0, 1);
-            float angle = Vector2.Angle(vector-center, up);
+            float angle = Vector2.Angle(vector-center, Vector2.up);
 
             if (center.x > vector.x)
             {
@@ -61,10 +60,10 @@ namespace MathTest
                 // points on the right.
                 line.transform.eulerAngles = new Vector3(0, 0, -CalculateAngle(v3, transform.position));
 
-                float v_v = Mathf.Abs(v3.x - line.transform.position.x);
-                float h_v = Mathf.Abs(v3.y - line.transform.position.y);
+                float dx = Mathf.Abs(v3.x - line.transform.position.x);
+                float dy = Mathf.Abs(v3.y - line.transform.position.y);
 
-                float distant = Mathf.Sqrt(v_v * v_v + h_v * h_v);
+                float distant = Mathf.Sqrt(dx * dx + dy * dy);
 
                 // Scale grows by 10 per world unit, so 0.3 units gives a y scale of 3; this
                 // assumes the line sprite is 0.1 units long at scale 1.
@@ -86,9 +85,9 @@ namespace MathTest
         {
             // Targets are named "object-N", and a line named "line_N" is correct only when it
             // meets the same N.
-            string name = o.name.Replace("object-", "");
+            string targetNumber = o.name.Replace("object-", "");
 
-            Debug.Log("trigger: " + name);
+            Debug.Log("trigger: " + targetNumber);
 
             //记录挡墙的对象
             temp_object = o;
@@ -107,7 +106,7 @@ namespace MathTest
             this.enabled = false;
 
             //是否配对成功
-            if (name == this.gameObject.name.Replace("line_", ""))
+            if (targetNumber == this.gameObject.name.Replace("line_", ""))
             {
                 right_end = true;
             }

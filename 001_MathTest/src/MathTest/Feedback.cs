@@ -49,10 +49,10 @@ namespace MathTest
                 //摄像机复位
                 Camera.main.transform.position = new Vector3(0, 19, -10);
                 //获取当前错误对应的步骤
-                int value = MathGameManager.ProxyFace.GetWrongStep(current - 1);
+                int wrongStep = MathGameManager.ProxyFace.GetWrongStep(current - 1);
 
                 // Content children are offset by one from wrong steps. Wrong step 0 shows child 1.
-                UpdateItem(value + 1); //对应画面是错误+1
+                UpdateItem(wrongStep + 1); //对应画面是错误+1
             }
 
 

@@ -59,23 +59,23 @@ namespace MathTest
         {
             GameObject result_temp_line = null;
 
-            var name = o.name.Replace("object_", "");
+            var number = o.name.Replace("object_", "");
 
-            if (!HasLine(name))
+            if (!HasLine(number))
             {
                 //产生新的线条
                 result_temp_line = Instantiate(line_obj, transform);
             
                 result_temp_line.name = "line_";
 
-                result_temp_line.name += name;
+                result_temp_line.name += number;
             
                 result_temp_line.SetActive(true);
 
                 //检查是否已经存在这个check
-                if (!check.ContainsKey(name))
+                if (!check.ContainsKey(number))
                 {
-                    check.Add(name, false);
+                    check.Add(number, false);
                 }
 
                 pools.Add(result_temp_line.GetComponent<DrawLine>());
@@ -83,9 +83,9 @@ namespace MathTest
             }
             else
             {
-                UnLast(name);
+                UnLast(number);
 
-                result_temp_line = GetDrawLineItem(name).gameObject;
+                result_temp_line = GetDrawLineItem(number).gameObject;
 
                 result_temp_line.SetActive(true);
             }
@@ -146,7 +146,7 @@ namespace MathTest
 
         public void GetResult(out bool value)
         {
-            bool _value = true;
+            bool passed = true;
 
             for (int i = 0; i < pools.Count; i++)
             {
@@ -169,17 +169,17 @@ namespace MathTest
                     temp_obj_index[3] = int.Parse((dynamic_object.transform.GetChild(8)).name.Replace("object-", ""));
                     temp_obj_index[4] = int.Parse((dynamic_object.transform.GetChild(9)).name.Replace("object-", ""));
 
-                    int num_value = 0;
+                    int markIndex = 0;
                     for (int l = 0; l < temp_obj_index.Length; l++)
                     {
                         if (temp_obj_index[l] == value_id)
                         {
-                            num_value = l;
+                            markIndex = l;
                             break;
                         }
                     }
 
-                    OverPageManager.ProxyFace.Get_lineContent(MathGameManager.ProxyFace.step + 1).UpdateMark(num_value,pools[i].right_end);
+                    OverPageManager.ProxyFace.Get_lineContent(MathGameManager.ProxyFace.step + 1).UpdateMark(markIndex,pools[i].right_end);
 
                     // The line index is N - 1, and the second argument is the number of the target
                     // it touched.
@@ -195,21 +195,21 @@ namespace MathTest
             {
                 if (!v.right_end)
                 {
-                    _value = false;
+                    passed = false;
                     break;
                 }
             }
 
-            value = _value;
+            value = passed;
         }
 
-        public void Submit(System.Action<bool> sender)
+        public void Submit(System.Action<bool> callback)
         {
             bool value = false;
 
             GetResult(out value);
 
-            sender(value);
+            callback(value);
         }
     }
 }

@@ -141,7 +141,7 @@ namespace MathTest
         {
             MaxY = scrollbar.GetComponent<RectTransform>().sizeDelta.y;//custome
             MaxX = scrollbar.GetComponent<RectTransform>().sizeDelta.x;//custome
-            content.anchoredPosition = new Vector2(0, 0);
+            content.anchoredPosition = Vector2.zero;
         }
 
         private void Update()

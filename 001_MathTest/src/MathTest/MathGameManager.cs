@@ -94,11 +94,11 @@ namespace MathTest
         {
             GameObject audio_object = Instantiate(MathGameResources.Load<GameObject>("MathTest/audio_object.prefab", true));
             audio_object.name = "audio_object";
-            GameObject obj = audio_object.transform.GetChild(0).gameObject;
+            GameObject speaker = audio_object.transform.GetChild(0).gameObject;
             AudioList.ProxyFace.audio = audio_object;
             ScreenFixedUtil.Fixed(audio_object);
-            AudioList.ProxyFace.Touch(obj);
-            TriggerButton audio = new TriggerButton(obj, TriggerButtonComponent.ColliderType._Collider);
+            AudioList.ProxyFace.Touch(speaker);
+            TriggerButton audio = new TriggerButton(speaker, TriggerButtonComponent.ColliderType._Collider);
             audio.AddClickListener(delegate
             {
                 AudioList.ProxyFace.Touch(audio_object.transform.GetChild(0).gameObject);
@@ -107,8 +107,8 @@ namespace MathTest
 
         private void LoadTestMode()
         {
-            GameObject test_mode = Instantiate(MathGameResources.Load<GameObject>("MathTest/test_mode_selection.prefab", true), GameObject.Find("static_object/Canvas").transform);
-            test_mode.name = "test_mode_selection";
+            GameObject testModeSelection = Instantiate(MathGameResources.Load<GameObject>("MathTest/test_mode_selection.prefab", true), GameObject.Find("static_object/Canvas").transform);
+            testModeSelection.name = "test_mode_selection";
         }
 
         public void SetExamData(int number, bool value)
@@ -131,8 +131,8 @@ namespace MathTest
         {
             GameObject back = Instantiate(MathGameResources.Load<GameObject>("MathTest/back.prefab", true));
             back.name = "back";
-            TriggerButton back_ = new TriggerButton(back, TriggerButtonComponent.ColliderType._Collider);
-            back_.AddStaticClickListener(OnClick);
+            TriggerButton backButton = new TriggerButton(back, TriggerButtonComponent.ColliderType._Collider);
+            backButton.AddStaticClickListener(OnClick);
             ScreenFixedUtil.Fixed(back);
             back.transform.SetParent(GameObject.Find("static_object").transform);
         }

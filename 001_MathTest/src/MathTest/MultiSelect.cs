@@ -104,7 +104,7 @@ namespace MathTest
             MathGameManager.ProxyFace.temp_multiObject.Clear();
         }
 
-        public void Submit(System.Action<bool> sender)
+        public void Submit(System.Action<bool> callback)
         {
             //这是获取对应题的数据，然后查询选择中的数据是否和期待的数据一致
             bool value = false;
@@ -168,11 +168,11 @@ namespace MathTest
 
             if (value)
             {
-                sender(true);
+                callback(true);
             }
             else
             {
-                sender(false);
+                callback(false);
             }
         }
     } 

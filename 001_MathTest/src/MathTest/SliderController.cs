@@ -17,38 +17,38 @@ namespace MathTest
             ProxyFace = null;
         }
         /// <summary>
-        /// sender1被调用，sender2开始
+        /// onMovedOut被调用，onMovedIn开始
         /// </summary>
-        /// <param name="sender1"></param>
-        /// <param name="sender2"></param>
-        public void MoveLeft(System.Action sender1, System.Action sender2)
+        /// <param name="onMovedOut"></param>
+        /// <param name="onMovedIn"></param>
+        public void MoveLeft(System.Action onMovedOut, System.Action onMovedIn)
         {
             iTween.MoveTo(this.gameObject, new Vector3(-12.64f, 0, 1), 0.5f);
             DisableAllButton();
             AsyncThread.AsyncEvent._instance.Create(delegate
             {
-                SetRight(sender1, sender2);
+                SetRight(onMovedOut, onMovedIn);
             }, 0.62f, true);
         }
 
-        void MoveCenter(System.Action sender)
+        void MoveCenter(System.Action onMovedIn)
         {
             iTween.MoveTo(this.gameObject, new Vector3(0, 0, 1), 0.5f);
             AsyncThread.AsyncEvent._instance.Create(delegate
             {
                 EnableAllButton();
                 AudioList.ProxyFace.FadeAudio(1f);
-                sender.Invoke();
+                onMovedIn.Invoke();
             }, 0.62f, true);
         }
 
-        void SetRight(System.Action sender1, System.Action sender2)
+        void SetRight(System.Action onMovedOut, System.Action onMovedIn)
         {
-            sender1.Invoke();
+            onMovedOut.Invoke();
             DisableAllButton();
             // Jumps off-screen right while keeping z, so the next move enters from the right.
             this.gameObject.transform.position = new Vector3(12.64f, 0, this.gameObject.transform.position.z);
-            MoveCenter(sender2);
+            MoveCenter(onMovedIn);
         }
 
         void DisableAllButton()

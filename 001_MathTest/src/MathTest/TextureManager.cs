@@ -20,16 +20,14 @@ namespace MathTest {
 		}
 
 		public void Touch(GameObject o) {
-			string temp_target = o.name;
-			TriggerButtonComponent[] care_sprites = o.transform.parent.GetComponentsInChildren<TriggerButtonComponent>();
-			foreach (TriggerButtonComponent preform in care_sprites) {
-				if (preform.name == temp_target) {
-					preform.transform.localScale = Vector3.one;
+			foreach (TriggerButtonComponent button in o.transform.parent.GetComponentsInChildren<TriggerButtonComponent>()) {
+				if (button.name == o.name) {
+					button.transform.localScale = Vector3.one;
 				}
 				else {
 					// Every answer except the tapped one shrinks to 0.9 scale, so only the choice
 					// shows at full size.
-					preform.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
+					button.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
 				}
 			}
 
@@ -65,9 +63,8 @@ namespace MathTest {
 		}
 
 		public void ResetStatus() {
-			TriggerButtonComponent[] care_sprites = transform.GetComponentsInChildren<TriggerButtonComponent>();
-			foreach (TriggerButtonComponent preform in care_sprites) {
-				preform.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
+			foreach (TriggerButtonComponent button in transform.GetComponentsInChildren<TriggerButtonComponent>()) {
+				button.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
 			}
 		}
 	}
