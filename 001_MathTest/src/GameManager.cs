@@ -212,16 +212,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// False means the button shows without the alert message.
+    /// Shows the back button; going back asks for confirmation first.
     /// </summary>
     public void ShowBtnBack()
     {
         gameBackBehaviour.ShowBtnBack(false);
     }
 
-    public void ShowBtnBack(bool alertMsg)
+    public void ShowBtnBack(bool noAlertMsg)
     {
-        gameBackBehaviour.ShowBtnBack(alertMsg);
+        gameBackBehaviour.ShowBtnBack(noAlertMsg);
     }
 
     public void ShowBtnBack(Action actionBack, Action actionReset)
@@ -345,18 +345,18 @@ public class GameManager : MonoBehaviour
         {
             return;
         }
-        GameObject prefab = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Common/NetworkAlert"));
-        prefab.transform.parent = this.gameObject.transform;
-        prefab.name = "NetworkAlert";
+        GameObject alertObj = Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Common/NetworkAlert"));
+        alertObj.transform.parent = this.gameObject.transform;
+        alertObj.name = "NetworkAlert";
 
-        RectTransform rect = prefab.GetComponent<RectTransform>();
+        RectTransform rect = alertObj.GetComponent<RectTransform>();
         // Zero offsets stretch the alert to fill its parent, assuming its anchors span the whole
         // rectangle.
         rect.offsetMin = new Vector2(0, 0);
         rect.offsetMax = new Vector2(0, 0);
         rect.localScale = new Vector3(1, 1, 1);
 
-        prefab.GetComponent<NetworkAlertBehaviour>().ShowAlert(msg, alertSettingKey, actionConfirm, audio, textAlign, confirmTitle, title);
+        alertObj.GetComponent<NetworkAlertBehaviour>().ShowAlert(msg, alertSettingKey, actionConfirm, audio, textAlign, confirmTitle, title);
     }
 
     public void WaitAction(float second, Action actionCallback)

@@ -59,8 +59,7 @@ public class GameShare : MonoBehaviour
         encodedTexture.SetPixels32(color32);
         encodedTexture.Apply();
 
-        Sprite bgSprite = Sprite.Create(encodedTexture, new Rect(0, 0, encodedTexture.width, encodedTexture.height), new Vector2(0.5f, 0.5f));
-        image.transform.GetComponent<Image>().sprite = bgSprite;
+        image.transform.GetComponent<Image>().sprite = Sprite.Create(encodedTexture, new Rect(0, 0, encodedTexture.width, encodedTexture.height), new Vector2(0.5f, 0.5f));
     }
 
     /// <summary>
@@ -91,23 +90,23 @@ public class GameShare : MonoBehaviour
         // example, with a 1920×1080 camera and a 1280×720 image, capture starts at (320,180).
         if (m_camera.pixelWidth >= imgw && m_camera.pixelHeight >= imgh) //相机宽高大于屏幕则正常截图
         {
-            startX = ((float)m_camera.pixelWidth - imgw)*0.5f;
-            startY = ((float)m_camera.pixelHeight - imgh)*0.5f;
+            startX = (m_camera.pixelWidth - imgw)*0.5f;
+            startY = (m_camera.pixelHeight - imgh)*0.5f;
             getWidth = imgw;
             getHeight = imgh;
         }
         else
         {
-            float widthScale = ((float)m_camera.pixelWidth) / ((float)imgw);
-            showScale =((float)m_camera.pixelHeight) / ((float)imgh); //根据相机高度计算缩小比
+            float widthScale = m_camera.pixelWidth / imgw;
+            showScale =m_camera.pixelHeight / imgh; //根据相机高度计算缩小比
             // If the width ratio is smaller, width is the limiting side, so the canvas is matched
             // to width and the full camera width is captured.
             if (widthScale < showScale) //若按高度缩小会出现宽度不足，则根据宽度重新计算缩小倍率
             {
                 //按宽度缩小，宽度显示所有，高度截图
-                var p = gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
-                p.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
-                p.matchWidthOrHeight = 0;
+                var scaler = gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
+                scaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                scaler.matchWidthOrHeight = 0;
                 // Waits one frame so the CanvasScaler change is applied to the layout before
                 // rendering.
                 yield return null;
@@ -119,7 +118,7 @@ public class GameShare : MonoBehaviour
                 showHeight = showWidth * ratio;
 
                 startX = 0;
-                startY = ((float)m_camera.pixelHeight - showHeight)* 0.5f;
+                startY = (m_camera.pixelHeight - showHeight)* 0.5f;
 
                 getWidth = showWidth;
                 getHeight = showHeight;
@@ -127,15 +126,15 @@ public class GameShare : MonoBehaviour
             else
             {
                 //按高度缩小，宽度截图，高度显示所有
-                var p = gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
-                p.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
-                p.matchWidthOrHeight = 1;
+                var scaler = gameObject.GetComponent<UnityEngine.UI.CanvasScaler>();
+                scaler.uiScaleMode = UnityEngine.UI.CanvasScaler.ScaleMode.ScaleWithScreenSize;
+                scaler.matchWidthOrHeight = 1;
                 yield return null;
                 float ratio = imgw / imgh;
                 showHeight = m_camera.pixelHeight;
                 showWidth = showHeight * ratio;
 
-                startX = ((float)m_camera.pixelWidth - showWidth)* 0.5f;
+                startX = (m_camera.pixelWidth - showWidth)* 0.5f;
                 startY = 0;
 
                 getWidth = showWidth;
@@ -156,19 +155,17 @@ public class GameShare : MonoBehaviour
         // ReadPixels copies from RenderTexture.active, so it has to point at the camera's target.
         RenderTexture.active = m_renderTexture;
         // The size is truncated to whole pixels.
-        Texture2D m_texture2d = new Texture2D((int)getWidth, (int)getHeight, TextureFormat.ARGB32, true);
-        m_texture2d.ReadPixels(new Rect(startX, startY, getWidth, getHeight), 0, 0);
-        // This timestamp is not part of the saved file name.
-        string replacedateTime = DateTime.Now.ToString().Replace("/", "_").Replace(" ", "_").Replace(":", "_"); 
+        Texture2D texture = new Texture2D((int)getWidth, (int)getHeight, TextureFormat.ARGB32, true);
+        texture.ReadPixels(new Rect(startX, startY, getWidth, getHeight), 0, 0);
          if (!Directory.Exists(this.savePath))
         {
             Directory.CreateDirectory(this.savePath);
         }
         string imgPath = this.savePath + this.saveFileName;
-        var bytes = m_texture2d.EncodeToPNG();
+        var bytes = texture.EncodeToPNG();
         // Overwrites any existing file with the same name.
         System.IO.File.WriteAllBytes(imgPath, bytes);
-        Destroy(m_texture2d);
+        Destroy(texture);
         m_camera.enabled = false;
     }
 }

@@ -36,7 +36,6 @@ public class GoldCollectAnimation : MonoBehaviour
 
     private void Awake()
     {
-        Vector2 v2 = new Vector2(Screen.width,Screen.height);
 
         // The child at index 8 must hold a Canvas; binding it to the main camera lets its UI
         // render in the same space as the world-positioned coins.
@@ -316,10 +315,10 @@ public class GoldCollectAnimation : MonoBehaviour
     /// This only stores the sound; it is played when the first coin lands. A count of 0 or less
     /// leaves play_clip unset.
     /// </summary>
-    public void PlayCoinEffect(int coin) {
-        int real_count = coin;
+    public void PlayCoinEffect(int count) {
+        int real_count = count;
         //最多播放4个声音
-        if (coin > 4)
+        if (count > 4)
         {
             real_count = 4;
         }

@@ -187,15 +187,15 @@ public class LearningSettingCtrl : MonoBehaviour {
             // when compact, 310 and 125 when wide.
             float passbtnposition = passBtn.GetComponent<RectTransform>().anchoredPosition.x;
 
-            Vector2 temp = passFBtn.GetComponent<RectTransform>().sizeDelta;
-            temp.x = 150;
-            passFBtn.GetComponent<RectTransform>().sizeDelta = temp;
+            Vector2 passFSize = passFBtn.GetComponent<RectTransform>().sizeDelta;
+            passFSize.x = 150;
+            passFBtn.GetComponent<RectTransform>().sizeDelta = passFSize;
             passFBtn.transform.GetChild(0).gameObject.GetComponent<Text>().text = "仅首次不能";
             passFBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(passbtnposition - 235, 0);
 
-            Vector2 temp1 = passUBtn.GetComponent<RectTransform>().sizeDelta;
-            temp1.x = 90;
-            passUBtn.GetComponent<RectTransform>().sizeDelta = temp1;
+            Vector2 passUSize = passUBtn.GetComponent<RectTransform>().sizeDelta;
+            passUSize.x = 90;
+            passUBtn.GetComponent<RectTransform>().sizeDelta = passUSize;
             passUBtn.transform.GetChild(0).gameObject.GetComponent<Text>().text = "不能";
             passUBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(passbtnposition - 105, 0);
 
@@ -210,15 +210,15 @@ public class LearningSettingCtrl : MonoBehaviour {
                 needChange = false;
                 float passbtnposition = passBtn.GetComponent<RectTransform>().anchoredPosition.x;
 
-                Vector2 temp = passFBtn.GetComponent<RectTransform>().sizeDelta;
-                temp.x = 220;
-                passFBtn.GetComponent<RectTransform>().sizeDelta = temp;
+                Vector2 passFSize = passFBtn.GetComponent<RectTransform>().sizeDelta;
+                passFSize.x = 220;
+                passFBtn.GetComponent<RectTransform>().sizeDelta = passFSize;
                 passFBtn.transform.GetChild(0).gameObject.GetComponent<Text>().text = "仅首次不能跳过";
                 passFBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(passbtnposition - 310, 0);
 
-                Vector2 temp1 = passUBtn.GetComponent<RectTransform>().sizeDelta;
-                temp1.x = 130;
-                passUBtn.GetComponent<RectTransform>().sizeDelta = temp1;
+                Vector2 passUSize = passUBtn.GetComponent<RectTransform>().sizeDelta;
+                passUSize.x = 130;
+                passUBtn.GetComponent<RectTransform>().sizeDelta = passUSize;
                 passUBtn.transform.GetChild(0).gameObject.GetComponent<Text>().text = "不能跳过";
                 passUBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(passbtnposition - 125, 0);
             }
@@ -266,7 +266,7 @@ public class LearningSettingCtrl : MonoBehaviour {
                 time5bg.gameObject.SetActive(false);
                 timelimit = 0;
                 // Saved immediately, so the broadcast is sent only after the new limit is stored.
-                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, (int)timelimit);
+                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, timelimit);
                 Messenger.Broadcast(MsgConst.LearningTimeChanged);
                 break;
             case "1":
@@ -275,7 +275,7 @@ public class LearningSettingCtrl : MonoBehaviour {
                 time4bg.gameObject.SetActive(false);
                 time5bg.gameObject.SetActive(false);
                 timelimit = 30;
-                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, (int)timelimit);
+                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, timelimit);
                 Messenger.Broadcast(MsgConst.LearningTimeChanged);
                 break;
             case "2":
@@ -284,7 +284,7 @@ public class LearningSettingCtrl : MonoBehaviour {
                 time4bg.gameObject.SetActive(false);
                 time5bg.gameObject.SetActive(false);
                 timelimit = 60;
-                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, (int)timelimit);
+                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, timelimit);
                 Messenger.Broadcast(MsgConst.LearningTimeChanged);
                 break;
             case "3":
@@ -293,7 +293,7 @@ public class LearningSettingCtrl : MonoBehaviour {
                 time4bg.gameObject.SetActive(true);
                 time5bg.gameObject.SetActive(false);
                 timelimit = 90;
-                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, (int)timelimit);
+                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, timelimit);
                 Messenger.Broadcast(MsgConst.LearningTimeChanged);
                 break;
             case "4":
@@ -302,7 +302,7 @@ public class LearningSettingCtrl : MonoBehaviour {
                 time4bg.gameObject.SetActive(true);
                 time5bg.gameObject.SetActive(true);
                 timelimit = 120;
-                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, (int)timelimit);
+                PlayerPrefs.SetInt(UserDefaultKey.TimeLimit, timelimit);
                 Messenger.Broadcast(MsgConst.LearningTimeChanged);
                 break;
         }
@@ -466,7 +466,7 @@ public class LearningSettingCtrl : MonoBehaviour {
     /// </summary>
     public void OnDLCheckBtn()
     {
-        Debug.Log("value2:" + parentCheckIndex);
+        Debug.Log("parentCheckIndex:" + parentCheckIndex);
         // Flips parent approval. The slider value is set in code, and the stored value changes
         // only through this handler.
         if (parentCheckIndex == 0)  //选择需要家长许可
@@ -488,7 +488,7 @@ public class LearningSettingCtrl : MonoBehaviour {
     /// </summary>
     public void OnDLAutoBtn()
     {
-        Debug.Log("value3:" + allow4GDownloadIndex);
+        Debug.Log("allow4GDownloadIndex:" + allow4GDownloadIndex);
         // Turning mobile download on (1) locks the parent-approval switch. Its stored value is
         // kept here, and is cleared to 0 on the next Init.
         if (allow4GDownloadIndex == 0) //允许自动下载

@@ -257,10 +257,10 @@ public class LevelItem : MonoBehaviour
 	{
 		// Until the guide has been seen (flag 0), only level 1 reacts to a click, which forces the
 		// first-run guide onto level 1.
-		int gmstate = PlayerPrefs.GetInt(UserDefaultKey.IsShowGuide, 0);
+		int guideShown = PlayerPrefs.GetInt(UserDefaultKey.IsShowGuide, 0);
 		if (this.LevelId != 1)
 		{
-			if(gmstate == 0)
+			if(guideShown == 0)
 				return;
 		}
 		
@@ -350,15 +350,15 @@ public class LevelItem : MonoBehaviour
 				}
 				if (videoResInfo != null)
 				{
-					string saveFilePath2 = LevelResService.getInstance().GetDownloadSavePath(videoResInfo.LevelFile);
-					string savePath2 = LevelResService.getInstance().GetVideoPath(this.LevelId);
-					BatchUnZipItem unZipItem2 = new BatchUnZipItem(videoResInfo, false, saveFilePath2, savePath2);
-					unZipItem2.ActionSaveConfig = new Action(this.SaveConfig);
-					this.levelQueue.AddItem(unZipItem2);
+					string videoZipPath = LevelResService.getInstance().GetDownloadSavePath(videoResInfo.LevelFile);
+					string videoPath = LevelResService.getInstance().GetVideoPath(this.LevelId);
+					BatchUnZipItem unZipVideoItem = new BatchUnZipItem(videoResInfo, false, videoZipPath, videoPath);
+					unZipVideoItem.ActionSaveConfig = new Action(this.SaveConfig);
+					this.levelQueue.AddItem(unZipVideoItem);
 				}
 				string savePath = LevelResService.getInstance().GetGamePath(this.LevelId);
-				string saveFilePath3 = LevelResService.getInstance().GetDownloadSavePath(resInfo.LevelFile);
-				BatchUnZipItem unZipItem = new BatchUnZipItem(resInfo, false, saveFilePath3, savePath);
+				string gameZipPath = LevelResService.getInstance().GetDownloadSavePath(resInfo.LevelFile);
+				BatchUnZipItem unZipItem = new BatchUnZipItem(resInfo, false, gameZipPath, savePath);
 				unZipItem.ActionSaveConfig = new Action(this.SaveConfig);
 				this.levelQueue.AddItem(unZipItem);
 				string assetBundlePath = LevelResService.getInstance().GetAssetBundleFilePath(this.LevelId, "scene_1");
@@ -460,8 +460,7 @@ public class LevelItem : MonoBehaviour
 	    {
 			return;
 		}
-        BatchItemType itemType2 = itemType;
-        switch (itemType2)
+        switch (itemType)
         {
         case BatchItemType.Download:
             this.SetDownloading("");
@@ -471,9 +470,9 @@ public class LevelItem : MonoBehaviour
             return;
         default:
 		{
-			if (itemType2 != BatchItemType.LoadRes)
+			if (itemType != BatchItemType.LoadRes)
 			{
-				if (itemType2 != BatchItemType.FileExist)
+				if (itemType != BatchItemType.FileExist)
 				{
 					return;
 				}

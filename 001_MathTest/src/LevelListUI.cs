@@ -92,7 +92,7 @@ public class LevelListUI : MonoBehaviour
         if (locationId > 0)
         {
 			GameObject go = GameObject.Find("levelItem" + locationId);
-			RectTransform rt = (RectTransform)go.GetComponent<RectTransform>();
+			RectTransform rt = go.GetComponent<RectTransform>();
 			Vector3 vec = rt.localPosition;
 			// Places the target item's x-position at the middle of the screen; 9800 is the fixed
 			// width of the content.
@@ -134,8 +134,8 @@ public class LevelListUI : MonoBehaviour
             {
                 if (isOk)
                 {
-                    CacheTimeInfo cacheTime2 = CacheTimeService.getInstance().CacheTime;
-                    cacheTime2.LocalSceneTime = cacheTime2.SceneTime;
+                    CacheTimeInfo currCacheTime = CacheTimeService.getInstance().CacheTime;
+                    currCacheTime.LocalSceneTime = currCacheTime.SceneTime;
                     CacheTimeService.getInstance().SaveConfig();
                     LevelListInfoService.getInstance().SetList(list);
                     levelList = list;
@@ -164,21 +164,21 @@ public class LevelListUI : MonoBehaviour
 	{
         if (this.levelList != null)
         {
-			int studyingLevelId = (int)StudyProgressService.getInstance().StudyingLevel(); //知道进度
+			int studyingLevelId = StudyProgressService.getInstance().StudyingLevel(); //知道进度
 			bool isFreeStudy = (PlayerPrefs.GetInt(UserDefaultKey.FreeModeIndex, 1) == 1);
 			GameObject levelItemPrefab = Resources.Load<GameObject>("Prefabs/Level/LevelItem");
 			// Items are 232 wide and start at x=150 with a 308 step, e.g. the third item sits at
 			// 766.
 			float x = 150f;
-			float y = 232f;
+			float itemWidth = 232f;
 			for (int i = 0; i < levelList.Count; i++)
 			{
-                LevelListInfo levelInfo = (LevelListInfo)levelList[i];
+                LevelListInfo levelInfo = levelList[i];
 				GameObject item = UnityEngine.Object.Instantiate(levelItemPrefab);
 				item.transform.parent = this.scrollContent.transform;
 				item.transform.localScale = Vector3.one;
-				RectTransform itemRect = (RectTransform)item.GetComponent<RectTransform>();
-				itemRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, x, y);
+				RectTransform itemRect = item.GetComponent<RectTransform>();
+				itemRect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, x, itemWidth);
 				Vector3 loc = itemRect.localPosition;
 				loc.y = GetItemPositionY(i);
 				itemRect.localPosition = loc;
@@ -187,7 +187,7 @@ public class LevelListUI : MonoBehaviour
 				LevelItem levelItem = item.GetComponent<LevelItem>();
 				levelItem.LevelId = levelInfo.LevelId;
 				levelItem.audioDub = this.audioDub;
-				levelItem.StudyLevel = (int)studyingLevelId;
+				levelItem.StudyLevel = studyingLevelId;
 				levelItem.FreeStudy = isFreeStudy;
 				levelItem.InitInfo(i, levelInfo);
 				// The first lesson is always treated as bought.
@@ -204,30 +204,30 @@ public class LevelListUI : MonoBehaviour
 
 			this.StartCoroutine(this.LocationStar(delegate
             {
-				int showGuide = PlayerPrefs.GetInt(UserDefaultKey.IsShowGuide, 0);
+				int guideShown = PlayerPrefs.GetInt(UserDefaultKey.IsShowGuide, 0);
 				// Any completed lesson means the guide is marked as seen, so existing users never
 				// get it.
 				if (StudyProgressService.getInstance().GetTotalComplete() > 0)
 				{
-					showGuide = 1;
+					guideShown = 1;
 					PlayerPrefs.SetInt(UserDefaultKey.IsShowGuide, 1);
 				}
-				if (showGuide == 0)
+				if (guideShown == 0)
 				{
 					this.LoadGuide();
 				}
                 else
                 {
-					int flag = PlayerPrefs.GetInt(UserDefaultKey.IsShowVipDialogCheck);   //1 去领取;2去购买;0无状态
-					if (flag == 1)
+					int vipDialogType = PlayerPrefs.GetInt(UserDefaultKey.IsShowVipDialogCheck);   //1 去领取;2去购买;0无状态
+					if (vipDialogType == 1)
 					{
-						 GameObject dilog = Instantiate(Resources.Load<GameObject>("Prefabs/Vip/VipWelfare"), MainCanvas.transform);
-						 dilog.GetComponent<VipDialogWelfare>().actionClose = delegate { };
+						 GameObject dialog = Instantiate(Resources.Load<GameObject>("Prefabs/Vip/VipWelfare"), MainCanvas.transform);
+						 dialog.GetComponent<VipDialogWelfare>().actionClose = delegate { };
 					}
-					else if (flag == 2)
+					else if (vipDialogType == 2)
 					{
-						GameObject dilog = Instantiate(Resources.Load<GameObject>("Prefabs/Vip/VipProduct"), MainCanvas.transform);
-						dilog.GetComponent<VipDialogProduct>().actionClose = delegate { };
+						GameObject dialog = Instantiate(Resources.Load<GameObject>("Prefabs/Vip/VipProduct"), MainCanvas.transform);
+						dialog.GetComponent<VipDialogProduct>().actionClose = delegate { };
 					}
 					// The dialog flag fires once and is then cleared.
 					PlayerPrefs.SetInt(UserDefaultKey.IsShowVipDialogCheck, 0);
@@ -246,15 +246,15 @@ public class LevelListUI : MonoBehaviour
 		{
 			GameObject levelBreathGuide = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("Prefabs/Main/GuideMask"), MainCanvas.transform);
 			levelBreathGuide.GetComponent<RectTransform>().anchoredPosition = rectScrollContent.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition;
-			UnityArmatureComponent GuideFinger = levelBreathGuide.transform.GetChild(4).GetComponent<UnityArmatureComponent>();
-			GuideFinger.animation.Play("1", 1);
+			UnityArmatureComponent guideFinger = levelBreathGuide.transform.GetChild(4).GetComponent<UnityArmatureComponent>();
+			guideFinger.animation.Play("1", 1);
 			// Starts the looping finger animation and the voice once the first finger animation
 			// has finished playing.
 			AsyncThread.AsyncEvent._instance.Create(delegate
 			{
 				AudioHelper.PlayAudio(this.audioDub, "Main/main_click_here", null);
-				GuideFinger.GetComponent<UnityArmatureComponent>().animation.Play("2", 0);
-			}, GuideFinger.GetComponent<UnityArmatureComponent>().animation.GetState("1")._duration, true);
+				guideFinger.GetComponent<UnityArmatureComponent>().animation.Play("2", 0);
+			}, guideFinger.GetComponent<UnityArmatureComponent>().animation.GetState("1")._duration, true);
 		}, 1.5f, true);
 	}
 
@@ -269,8 +269,8 @@ public class LevelListUI : MonoBehaviour
             {
                 if (isOk)
                 {
-                    CacheTimeInfo cacheTime2 = CacheTimeService.getInstance().CacheTime;
-                    cacheTime2.LocalResTime = cacheTime2.ResTime;
+                    CacheTimeInfo currCacheTime = CacheTimeService.getInstance().CacheTime;
+                    currCacheTime.LocalResTime = currCacheTime.ResTime;
                     CacheTimeService.getInstance().SaveConfig();
                     LevelResService.getInstance().UpdateList(resList);
 					levelResList = resList;

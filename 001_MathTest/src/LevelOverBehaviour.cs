@@ -48,8 +48,7 @@ public class LevelOverBehaviour : MonoBehaviour
 		StudyProgressInfo info=StudyProgressService.getInstance().GetProgress(levelId);
 		if (info != null)
 		{
-			int ostar=info.Star;
-			if (star > ostar)
+			if (star > info.Star)
 			{
 				newStar=star;
 			}
@@ -138,8 +137,6 @@ public class LevelOverBehaviour : MonoBehaviour
 	/// </summary>
 	IEnumerator LoadByWWW(string path)
 	{
-		var startTime = Time.time;
-
 		using (UnityWebRequest request = UnityWebRequestTexture.GetTexture(PathHelper.AddFileProtocol(path)))
 		{
 			yield return request.SendWebRequest();

@@ -124,8 +124,8 @@ public class LevelResService : ListService<LevelResInfo>
         {
             if (isOk)
             {
-                CacheTimeInfo cacheTime2 = CacheTimeService.getInstance().CacheTime;
-                cacheTime2.LocalResTime = cacheTime2.ResTime;
+                CacheTimeInfo currCacheTime = CacheTimeService.getInstance().CacheTime;
+                currCacheTime.LocalResTime = currCacheTime.ResTime;
                 CacheTimeService.getInstance().SaveConfig();
                 UpdateList(resList);
             }

@@ -121,24 +121,23 @@ public class LevelTips : MonoBehaviour
 	public void Show(float positionX, float positionY)
 	{
 		playingAudio = false;
-		var borderPosition = Vector3.zero;
 		switch (positionType)
 		{
 			case PositionType.Left:
-				var boderV = -GetFrustumWidth() / 2 - 0.7595f + Camera.main.gameObject.transform.position.x;
+				var leftX = -GetFrustumWidth() / 2 - 0.7595f + Camera.main.gameObject.transform.position.x;
 
-				tipsLanbetro.transform.position = new Vector3(boderV, positionY / 100, 0);
+				tipsLanbetro.transform.position = new Vector3(leftX, positionY / 100, 0);
 
 				StartCoroutine(PlayBeginAnim());
 				break;
 			case PositionType.Right:
-				var boderZ = GetFrustumWidth() / 2 + 0.37f + Camera.main.gameObject.transform.position.x;
-				tipsLanbetro.transform.position = new Vector3(boderZ, positionY / 100, 0);
+				var rightX = GetFrustumWidth() / 2 + 0.37f + Camera.main.gameObject.transform.position.x;
+				tipsLanbetro.transform.position = new Vector3(rightX, positionY / 100, 0);
 				StartCoroutine(PlayBeginAnim());
 				break;
 			case PositionType.Bottom:
-				var border = -GetFrustumHeight() / 2 + 0.65f + Camera.main.gameObject.transform.position.y;
-				tipsLanbetro.transform.position = new Vector3(positionX / 100, border, 0);
+				var bottomY = -GetFrustumHeight() / 2 + 0.65f + Camera.main.gameObject.transform.position.y;
+				tipsLanbetro.transform.position = new Vector3(positionX / 100, bottomY, 0);
 				StartCoroutine(PlayBeginAnim());
 				break;
 		}

@@ -32,8 +32,7 @@ public class ListService<T> where T : ListItemInfo
 				if (!string.IsNullOrEmpty(text))
 				{
 					// The file text is a bare JSON array, as SaveConfig writes it.
-					T[] array = JsonHelper.getArrayForWrapper<T>(text);
-					list = new List<T>(array);
+					list = new List<T>(JsonHelper.getArrayForWrapper<T>(text));
 				}
 			}
 		}

@@ -46,9 +46,9 @@ public class MusicManager
             events();
     }
 
-    public static void Play3(AudioClip path, AudioSource component, bool loop = false, bool mute = false, System.Action events = null)
+    public static void Play3(AudioClip clip, AudioSource component, bool loop = false, bool mute = false, System.Action events = null)
     {
-        current = path;
+        current = clip;
         component.clip = current;
         time = current.length;
         component.loop = loop;

@@ -45,12 +45,12 @@ public class ObliqueThrowPool : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             pool_list.Add(CreateCoin(i));
-            int _temp = i;
-            GameObject _temp_obj = pool_list[_temp];
+            int index = i;
+            GameObject coinPrefab = pool_list[index];
             AsyncEvent._instance.Create(() => {
-                GameObject _obj = GameObject.Instantiate(_temp_obj);
-                _obj.name = "coin_" + _temp;
-                _obj.transform.position = GameObject.FindObjectOfType<GoldCollectAnimation>().coin_start_position;
+                GameObject coin = GameObject.Instantiate(coinPrefab);
+                coin.name = "coin_" + index;
+                coin.transform.position = GameObject.FindObjectOfType<GoldCollectAnimation>().coin_start_position;
             }, ((i*11))*0.02f);
         }
 
@@ -77,9 +77,9 @@ public class ObliqueThrowPool : MonoBehaviour
     /// Returns the prefab asset itself, not a copy, so renaming it here renames the shared prefab.
     /// </summary>
     GameObject CreateCoin(int id) {
-        GameObject _obj= Resources.Load<GameObject>("Prefabs/HappyTown/coin");
-        _obj.name = "coin_" + id;
-        return _obj;
+        GameObject coinPrefab= Resources.Load<GameObject>("Prefabs/HappyTown/coin");
+        coinPrefab.name = "coin_" + id;
+        return coinPrefab;
     }
 
     private void OnDestroy()

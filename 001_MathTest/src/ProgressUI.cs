@@ -108,8 +108,8 @@ public class ProgressUI : MonoBehaviour
         }
 
         // Bytes are shown as decimal megabytes, e.g. 2500000 of 10000000 reads "2.5/10.0MB".
-        float downloadProgress = (float)downloadLength / 1000000f;
-        float totalProgress = (float)totalLength / 1000000f;
+        float downloadProgress = downloadLength / 1000000f;
+        float totalProgress = totalLength / 1000000f;
         textProgress.text = "已下载：" + downloadProgress.ToString("0.0") + "/" + totalProgress.ToString("0.0") + "MB";
     }
 

@@ -59,8 +59,8 @@ public class RocketFlyControl : MonoBehaviour
 		// Fires just after the 1.5 s tween ends.
 		AsyncThread.AsyncEvent._instance.Create(callback,1.52f);
 	}
-    private float tempPos;
-    private float i;
+    private float lastPosX;
+    private float stillTime;
     private Vector3 objPos;
 
 	/// <summary>
@@ -89,9 +89,9 @@ public class RocketFlyControl : MonoBehaviour
                 lanbetroRocket.animation.Play("12", 0);
                 return;
             }
-            // tempPos starts at 0, and an unchanged position falls into the else branch, so it
+            // lastPosX starts at 0, and an unchanged position falls into the else branch, so it
             // sets direction 2.
-            if (tempPos < pos.x)
+            if (lastPosX < pos.x)
             {
                 direction = 1;
                 ChangeDirectionStatus();
@@ -101,7 +101,7 @@ public class RocketFlyControl : MonoBehaviour
                 direction = 2;
                 ChangeDirectionStatus();
             }
-            tempPos = pos.x;
+            lastPosX = pos.x;
         }
 	}
 
@@ -186,13 +186,13 @@ public class RocketFlyControl : MonoBehaviour
         {
             // The rocket has stayed still for at least 0.5 s and is not idling, so it returns to
             // idle.
-            if (i >= 0.5 && objPos == gameObject.transform.position)
+            if (stillTime >= 0.5 && objPos == gameObject.transform.position)
             {
                 var lastAnimation = lanbetroRocket.animation.lastAnimationName;
                 if (lastAnimation != "1" && lastAnimation != "12")
                 {
                     Debug.Log("原地~~~");
-                    i = 0;
+                    stillTime = 0;
                     if (direction == 1)
                     {
                         lanbetroRocket.animation.Play("1", 0);
@@ -208,11 +208,11 @@ public class RocketFlyControl : MonoBehaviour
         // Any movement restarts the stillness timer.
         if (objPos != gameObject.transform.position)
         {
-            i = 0;
+            stillTime = 0;
             objPos = gameObject.transform.position;
         }
 
-        i += Time.deltaTime;
+        stillTime += Time.deltaTime;
     }
 
 }

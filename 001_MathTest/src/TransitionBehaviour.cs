@@ -151,6 +151,6 @@ public class TransitionBehaviour : MonoBehaviour
 
     void ShowBtnBack()
     {
-        GameObject btnBack = Instantiate(Resources.Load<GameObject>("Prefabs/Loading/CanvasBack"));
+        Instantiate(Resources.Load<GameObject>("Prefabs/Loading/CanvasBack"));
     }
 }

@@ -36,9 +36,9 @@ public class props_2 : MonoBehaviour
         AsyncEvent._instance.Create(() => {
 
             uac.animation.Play("1", 0);
-            var r = gameObject.GetComponent<Animator>();
-            r.enabled = true;
-            r.Play("an2");
+            var animator = gameObject.GetComponent<Animator>();
+            animator.enabled = true;
+            animator.Play("an2");
             AsyncEvent._instance.Create(() => {
 
                 // Listeners hear DestroyProps before the object is removed, 3.5 seconds after the

@@ -27,9 +27,9 @@ public class props_4 : MonoBehaviour
         AsyncEvent._instance.Create(() => {
 
             uac.animation.Play("1", 0);
-            var r = gameObject.GetComponent<Animator>();
-            r.enabled = true;
-            r.Play("an4");
+            var animator = gameObject.GetComponent<Animator>();
+            animator.enabled = true;
+            animator.Play("an4");
             AsyncEvent._instance.Create(() => {
 
                 // The broadcast comes first so listeners run while this object still exists.

@@ -27,9 +27,9 @@ public class props_6 : MonoBehaviour
         AsyncEvent._instance.Create(() => {
 
             uac.animation.Play("1", 0);
-            var r = gameObject.GetComponent<Animator>();
-            r.enabled = true;
-            r.Play("an6");
+            var animator = gameObject.GetComponent<Animator>();
+            animator.enabled = true;
+            animator.Play("an6");
             AsyncEvent._instance.Create(() => {
 
                 // The broadcast comes first so listeners run while this object still exists.

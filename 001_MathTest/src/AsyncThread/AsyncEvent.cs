@@ -61,8 +61,7 @@ namespace AsyncThread {
 					// The previous disposal timer is stopped and a new one waits for the last
 					// pending action, not only for this one.
 					StopCoroutine(current);
-					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
-					current = StartCoroutine(IAsync(Dispose, temp_time));
+					current = StartCoroutine(IAsync(Dispose, 20f < time - Time.time ? time - Time.time + 20f : 20f));
 					return temp_coro;
 				}
 				else {
@@ -80,8 +79,7 @@ namespace AsyncThread {
 				time = Mathf.Max(time, Time.time + delay);
 				if (current != null) {
 					StopCoroutine(current);
-					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
-					current = StartCoroutine(IAsync(Dispose, temp_time));
+					current = StartCoroutine(IAsync(Dispose, 20f < time - Time.time ? time - Time.time + 20f : 20f));
 				}
 				else {
 					current = StartCoroutine(IAsync(Dispose, 20f < delay ? delay + 20f : 20f));
@@ -96,8 +94,7 @@ namespace AsyncThread {
 				time = Mathf.Max(time, Time.time + delay);
 				if (current != null) {
 					StopCoroutine(current);
-					var temp_time = 20f < time - Time.time ? time - Time.time + 20f : 20f;
-					current = StartCoroutine(IAsync(Dispose, temp_time));
+					current = StartCoroutine(IAsync(Dispose, 20f < time - Time.time ? time - Time.time + 20f : 20f));
 				}
 				else {
 					current = StartCoroutine(IAsync(Dispose, 20f < delay ? delay + 20f : 20f));

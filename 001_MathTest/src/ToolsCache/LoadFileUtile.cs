@@ -155,9 +155,7 @@ namespace ToolsCache {
 
 			if (clipEvent != null) {
 				// Audio is always decoded as MPEG, whatever the file extension says.
-				AudioType _type = AudioType.MPEG;
-
-				DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, _type);
+				DownloadHandlerAudioClip downloadAudioClip = new DownloadHandlerAudioClip(url, AudioType.MPEG);
 				uwr.downloadHandler = downloadAudioClip;
 				yield return uwr.SendWebRequest();
 				AudioClip _read_clip = null;
