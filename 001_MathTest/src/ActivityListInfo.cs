@@ -30,9 +30,9 @@ public class ActivityListInfo : ListItemInfo
 		enableMina = JsonDataConverter.GetInt(data, "enable_mina");
 		// Link target fields are nested under "link_data"; a reply without that object leaves
 		// linkUrl, appId and page empty.
-		JsonData data2 = data.ContainsKey("link_data") ? data["link_data"] : null;
-		linkUrl = JsonDataConverter.GetString(data2, "link_url");
-		appId = JsonDataConverter.GetString(data2, "app_id");
-		page = JsonDataConverter.GetString(data2, "page");
+		JsonData linkData = data.ContainsKey("link_data") ? data["link_data"] : null;
+		linkUrl = JsonDataConverter.GetString(linkData, "link_url");
+		appId = JsonDataConverter.GetString(linkData, "app_id");
+		page = JsonDataConverter.GetString(linkData, "page");
 	}
 }

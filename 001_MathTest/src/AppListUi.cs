@@ -53,22 +53,22 @@ public class AppListUi : MonoBehaviour
     {
         float screen_h = Screen.height;
         float screen_w = Screen.width;
-        float f = screen_h / screen_w;
+        float ratio = screen_h / screen_w;
 
         // The ratio is height over width in landscape, so 0.75 is a 4:3 screen and 0.5625 is 16:9;
         // the title is shifted further left on squarer screens.
-        if (f > 0.7f )//(4 / 3)
+        if (ratio > 0.7f )//(4 / 3)
         {
             Title_img.GetComponent<RectTransform>().anchoredPosition = new Vector3(-265f, 236f);
         }
         // A ratio of exactly 0.7, or 0.5 and below, matches neither branch and keeps the title
         // where the scene placed it.
-        if (0.5< f && f < 0.7 )//(16 / 10)--10
+        if (0.5< ratio && ratio < 0.7 )//(16 / 10)--10
         {
             Title_img.GetComponent<RectTransform>().anchoredPosition = new Vector3(-137f, 236f);
         }
             appListDal = new AppListDal ();
-        StartCoroutine (appListDal.GetList ((IsOk, Text, appListInfos) => {
+        StartCoroutine (appListDal.GetList ((IsOk, msg, appListInfos) => {
             
             this.appListInfos = appListInfos;
             // Content width is a 74 left margin plus 444 per card and 20 of spacing per card, e.g.
@@ -77,8 +77,7 @@ public class AppListUi : MonoBehaviour
             for (int i = 0; i < appListInfos.Count; i++)
             {
                 GameObject objPrefab = Resources.Load<GameObject>("Prefabs/AppList/List_0");
-                GameObject obj = null;
-                obj = Instantiate(objPrefab);
+                GameObject obj = Instantiate(objPrefab);
                 obj.transform.parent = AppContent.transform;
                 obj.transform.GetComponent<RectTransform>().localScale = Vector3.one;
                 // Cards sit at the same pitch used for the content width, so the two formulas must
@@ -181,9 +180,9 @@ public class AppListUi : MonoBehaviour
                     pageView.pageTo(0);
                     // Restores the canvas width to the 1559 design width after ImgsInit narrowed
                     // it for 4:3 or 16:10 screens.
-                    MainCanvs.GetComponent<RectTransform>().sizeDelta = new Vector2(1559f, 720f);
-                    int childIndex = pageControl.transform.childCount;
-                    for (int i = 0;i < childIndex;i++)
+                    MainCanvs.GetComponent<RectTransform>().sizeDelta = new Vector2(ApplicationUtil.DesignWidth, 720f);
+                    int childCount = pageControl.transform.childCount;
+                    for (int i = 0;i < childCount;i++)
                     {
                         // Destroy is deferred to the end of the frame, so childCount and GetChild
                         // indexes stay valid throughout this loop.
@@ -243,19 +242,19 @@ public class AppListUi : MonoBehaviour
         GameObject obj = null;
         float screen_h = Screen.height;
         float screen_w = Screen.width;
-        float f = screen_h / screen_w;
-        Debug.Log("f: "+f);
-        if (f > 0.7f)
+        float ratio = screen_h / screen_w;
+        Debug.Log("ratio: "+ratio);
+        if (ratio > 0.7f)
         {
             MainCanvs.GetComponent<RectTransform>().sizeDelta = new Vector2(1024f, 720f);
             ImgPage.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta
                 = new Vector2(1024f * appListInfos[Obj_index].images3.Count, 720);
             Img_Length = appListInfos[Obj_index].images3.Count;
         }
-        else if (f< 0.5)
+        else if (ratio< 0.5)
         {
             ImgPage.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta
-                = new Vector2(1559f * appListInfos[Obj_index].images2.Count, 768);
+                = new Vector2(ApplicationUtil.DesignWidth * appListInfos[Obj_index].images2.Count, 768);
             Img_Length = appListInfos[Obj_index].images2.Count;
         }
         else
@@ -274,16 +273,16 @@ public class AppListUi : MonoBehaviour
                 obj = Instantiate(objPrefab);
                 obj.transform.parent = ImgPage.transform.GetChild(0).GetChild(0);
                 obj.transform.GetComponent<RectTransform>().localScale = Vector3.one;
-                if (f > 0.7f)
+                if (ratio > 0.7f)
                 {
                     obj.GetComponent<RectTransform>().sizeDelta = new Vector2(1024f, 720f);
                     obj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(i * 1024, 0, 0);
                     ImgUrl_List.Add(appListInfos[Obj_index].images3[i]);
                    
                 }
-                else if (f < 0.5)
+                else if (ratio < 0.5)
                 {
-                    obj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(i * 1559, 0, 0);
+                    obj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(i * ApplicationUtil.DesignWidth, 0, 0);
                     ImgUrl_List.Add(appListInfos[Obj_index].images2[i]);
                 }
                 else
@@ -349,10 +348,9 @@ public class AppListUi : MonoBehaviour
         {
             if (www.texture != null)
             {
-                Texture2D multvalue = www.texture;
+                Texture2D texture = www.texture;
                 // The sprite covers the whole texture with its pivot at the bottom-left corner.
-                Sprite s1 = Sprite.Create(multvalue, new Rect(0, 0, multvalue.width, multvalue.height), new Vector2(0, 0));
-                img.GetComponent<Image>().sprite = s1;
+                img.GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 GameManager.GetInstance().HideLoading();
             }
         }else
@@ -373,8 +371,8 @@ public class AppListUi : MonoBehaviour
     void OnFinish(VideoPlayer Vp)
     {
         Vp.Stop();
-        int childIndex = pageControl.transform.childCount;
-        for (int i = 0; i < childIndex; i++)
+        int childCount = pageControl.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             Destroy(pageControl.transform.GetChild(i).gameObject);
         }

@@ -227,9 +227,7 @@ public class ApplicationUtil
 
     public static string GetPlatform()
     {
-        string str = string.Empty;
-        str = "android";
-        return str;
+        return "android";
     }
 
     static float scaleFactor = 0;
@@ -243,9 +241,9 @@ public class ApplicationUtil
         {
             return scaleFactor;
         }
-        // The float cast keeps the division from truncating, e.g. 1080 / 720f gives 1.5 rather
+        // The float literal keeps the division from truncating, e.g. 1080 / 720f gives 1.5 rather
         // than 1.
-        scaleFactor = Screen.height / ((float)720);
+        scaleFactor = Screen.height / 720f;
         return scaleFactor;
     }
 
@@ -265,7 +263,7 @@ public class ApplicationUtil
         }
         else
         {
-            scaleFactorIPad = Screen.height / ((float)720);
+            scaleFactorIPad = Screen.height / 720f;
         }
         return scaleFactorIPad;
     }
@@ -286,7 +284,7 @@ public class ApplicationUtil
         }
         else
         {
-            scaleFactorIPadNoAdjust = Screen.height / ((float)720);
+            scaleFactorIPadNoAdjust = Screen.height / 720f;
         }
         return scaleFactorIPadNoAdjust;
     }

@@ -97,10 +97,8 @@ public class GiftCtl : MonoBehaviour
 
     IEnumerator getwindowresult(byte[] imgData)
     {
-        int widthm = 400;
-        int heightm = 400;
         // The 400x400 size is a placeholder; LoadImage resizes the texture to the decoded image.
-        Texture2D texture = new Texture2D(widthm, heightm);
+        Texture2D texture = new Texture2D(400, 400);
         ImageConversion.LoadImage(texture, imgData);
         yield return new WaitForSeconds(0.01f);
         if ((null != texture) && (null != vsCtl))
@@ -216,18 +214,18 @@ public class GiftCtl : MonoBehaviour
         // Uses the uid previously pushed by AndroidGetUid; if none arrived, androidUid is null.
         StartCoroutine(GetQrcode(androidUid, (isOk, text) =>
         {
-            Debug.Log("StartCoroutine~>StartCoroutine2");
+            Debug.Log("AndroidGotoShare qrcode reply");
             if (isOk)
             {
-                Debug.Log("StartCoroutine~> 1isOk");
-                Debug.Log("StartCoroutine~> 2" + text);
+                Debug.Log("AndroidGotoShare qrcode ok");
+                Debug.Log("AndroidGotoShare qrcode " + text);
                 byte[] data = Convert.FromBase64String(text);
 
                 StartCoroutine(getwindowresult(data, msg));
             }
             else
             {
-                Debug.Log("StartCoroutine~>!!!!!isOk");
+                Debug.Log("AndroidGotoShare qrcode failed");
                 object[] param = new object[1] { text };
                 // On failure the error text goes back to the Java page instead of a Unity message.
                 jo.Call("WebShowLoadError", param);
@@ -237,9 +235,7 @@ public class GiftCtl : MonoBehaviour
 
     IEnumerator getwindowresult(byte[] imgData, string msg)
     {
-        int widthm = 400;
-        int heightm = 400;
-        Texture2D texture = new Texture2D(widthm, heightm);
+        Texture2D texture = new Texture2D(400, 400);
         ImageConversion.LoadImage(texture, imgData);
         yield return new WaitForSeconds(0.01f);
 

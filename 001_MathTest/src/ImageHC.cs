@@ -48,8 +48,7 @@ public class ImageHC:MonoBehaviour {
         Color32[] qrColor = Encode(url, encoded.width, encoded.height);
         encoded.SetPixels32(qrColor);
         encoded.Apply();
-        Sprite img = Sprite.Create(encoded, new Rect(0, 0, encoded.width, encoded.height), new Vector2(0.5f, 0.5f));
-        image.transform.GetComponent<UnityEngine.UI.Image>().sprite = img;
+        image.transform.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(encoded, new Rect(0, 0, encoded.width, encoded.height), new Vector2(0.5f, 0.5f));
     }
     //游戏结算生成图片
     public void SyntheticGameShareImage(Texture2D bg)
@@ -87,8 +86,7 @@ public class ImageHC:MonoBehaviour {
     public void SyntheticGiftShareImage(Texture2D t)
     {
 
-        Sprite tt = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-        qrCodeimg.transform.GetComponent<UnityEngine.UI.Image>().sprite = tt;
+        qrCodeimg.transform.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
         m_multiplyNum = imgh / imgw;
         if (m_camera.pixelWidth > imgw && m_camera.pixelHeight > imgh)
         {
@@ -138,10 +136,8 @@ public class ImageHC:MonoBehaviour {
 
 
 
-            Sprite tt = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
-            qrCodeimg.transform.GetComponent<UnityEngine.UI.Image>().sprite = tt;
-            Sprite ttt = Sprite.Create(bg, new Rect(0, 0, bg.width, bg.height), new Vector2(0.5f, 0.5f));
-            img.transform.GetComponent<UnityEngine.UI.Image>().sprite = ttt;
+            qrCodeimg.transform.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+            img.transform.GetComponent<UnityEngine.UI.Image>().sprite = Sprite.Create(bg, new Rect(0, 0, bg.width, bg.height), new Vector2(0.5f, 0.5f));
             nameText.text = Membership.Instance.Nickname;
             // The date is built from three separate DateTime.Now reads, so a call just at midnight
             // can mix the parts of two different days.
@@ -152,11 +148,11 @@ public class ImageHC:MonoBehaviour {
             if (m_camera.pixelWidth > imgw && m_camera.pixelHeight > imgh)
             {
                 img.GetComponent<RectTransform>().sizeDelta = new Vector2(imgw, imgh);
-                Debug.Log("dateStr~>11111111");
+                Debug.Log("SyntheticShareImage design size");
             }
             else
             {
-                Debug.Log("dateStr~>22222222");
+                Debug.Log("SyntheticShareImage scaled to camera");
                 float narrowW = m_camera.pixelWidth;
                 float narrowH = m_camera.pixelWidth * m_multiplyNum;
                 narrow = narrowW / imgw;
@@ -194,7 +190,7 @@ public class ImageHC:MonoBehaviour {
     private string StartRender(UnityEngine.UI.Image ima)
     {
         m_camera.enabled = true;
-        Debug.Log("UNITY_ANDROID~~~~");
+        Debug.Log("StartRender");
 
         Rect rect = ima.GetComponent<RectTransform>().rect;
         rect.width *= 1;
@@ -217,7 +213,6 @@ public class ImageHC:MonoBehaviour {
         Texture2D shareimg = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGBA32, true);
         shareimg.ReadPixels(new Rect(0, 0, shareimg.width, shareimg.height), 0, 0);
         Destroy(shareimg);
-        string str = System.DateTime.Now.ToString().Replace("/", "_").Replace(" ", "_").Replace(":", "_");
         string path = "";
 
         Debug.Log("path->" + path);

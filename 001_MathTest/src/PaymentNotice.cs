@@ -39,7 +39,7 @@ public class PaymentNotice : MonoBehaviour
     public void LinkPrivacyPolicy()
     {
         // Whatever the label currently shows is passed unchanged to the system browser.
-        Application.OpenURL(linkPrivacyPolicy.text.ToString());
+        Application.OpenURL(linkPrivacyPolicy.text);
     }
 
     /// <summary>
@@ -47,6 +47,6 @@ public class PaymentNotice : MonoBehaviour
     /// </summary>
     public void LinkServiceAgreement()
     {
-        Application.OpenURL(linkServiceAgreement.text.ToString());
+        Application.OpenURL(linkServiceAgreement.text);
     }
 }

@@ -46,7 +46,7 @@ public class PaymentNoticeIos : MonoBehaviour
     public void LinkPrivacyPolicy()
     {
         // Opens exactly the label's visible text, so editing the label changes the target.
-        Application.OpenURL(linkPrivacyPolicy.text.ToString());
+        Application.OpenURL(linkPrivacyPolicy.text);
     }
 
     /// <summary>
@@ -54,6 +54,6 @@ public class PaymentNoticeIos : MonoBehaviour
     /// </summary>
     public void LinkServiceAgreement()
     {
-        Application.OpenURL(linkServiceAgreement.text.ToString());
+        Application.OpenURL(linkServiceAgreement.text);
     }
 }

@@ -24,15 +24,14 @@ public class VerticalShareCtl : MonoBehaviour
 
             // The sprite may be packed inside a larger texture, so only its textureRect is copied
             // rather than the whole sp.texture.
-            var p = new Texture2D((int)sp.rect.width, (int)sp.rect.height);
+            var texture = new Texture2D((int)sp.rect.width, (int)sp.rect.height);
             Color[] pixels = sp.texture.GetPixels((int)sp.textureRect.x,(int)sp.textureRect.y,
                                       (int)sp.textureRect.width,
                                       (int)sp.textureRect.height);
 
-            p.SetPixels(pixels);
-            p.Apply();
-            var p1 = TextureOverlay(p, qrcoce, WaterMarkConrner.lowerRight, new Vector2(80, 130));
-            OutputRt(p1);
+            texture.SetPixels(pixels);
+            texture.Apply();
+            OutputRt(TextureOverlay(texture, qrcoce, WaterMarkConrner.lowerRight, new Vector2(80, 130)));
         }));
 
     }
@@ -47,15 +46,15 @@ public class VerticalShareCtl : MonoBehaviour
         GL.PopMatrix();
         // Needs the built-in "Unlit/Transparent" shader to be present in the build; Shader.Find
         // returns null for shaders stripped from it.
-        Material m = new Material(Shader.Find("Unlit/Transparent"));
-        m.mainTexture = tex;
+        Material material = new Material(Shader.Find("Unlit/Transparent"));
+        material.mainTexture = tex;
         //将material渲染到rt上
         Graphics.SetRenderTarget(rt);
         GL.PushMatrix();
         // Orthographic 0..1 space, so the quad below covers the whole render target and the
         // texture is scaled to fit.
         GL.LoadOrtho();
-        m.SetPass(0);
+        material.SetPass(0);
         GL.Begin(GL.QUADS);
         //左下角
 
@@ -70,16 +69,16 @@ public class VerticalShareCtl : MonoBehaviour
         GL.End();
         GL.PopMatrix();
 
-        Texture2D tex2 = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
+        Texture2D result = new Texture2D(rt.width, rt.height, TextureFormat.ARGB32, false);
         //读完像素  
         RenderTexture.active = rt;
-        tex2.ReadPixels(new Rect(0, 0, tex2.width, tex2.height), 0, 0);
-        tex2.Apply();
+        result.ReadPixels(new Rect(0, 0, result.width, result.height), 0, 0);
+        result.Apply();
         RenderTexture.active = null;
         Destroy(rt);
-        Destroy(m);
+        Destroy(material);
 
-        return tex2;
+        return result;
 
     }
     //把upTeture覆盖到backTexture  
@@ -87,45 +86,45 @@ public class VerticalShareCtl : MonoBehaviour
     {
 
         Color[] upcolor = upTeture.GetPixels();
-        int _width = 0;
-        int _height = 0;
+        int offsetX = 0;
+        int offsetY = 0;
 
         switch (w)
         {
             case WaterMarkConrner.lowerLeft:
-                _width = (int)dis.x;
-                _height = (int)dis.y;
+                offsetX = (int)dis.x;
+                offsetY = (int)dis.y;
                 break;
             case WaterMarkConrner.lowerRight:
                 // Example: a 1080 px wide background, a 200 px code and dis.x 80 put the code's
                 // left edge at 800.
-                _width = backTextrue.width - upTeture.width - (int)dis.x;
-                _height = (int)dis.y;
+                offsetX = backTextrue.width - upTeture.width - (int)dis.x;
+                offsetY = (int)dis.y;
                 break;
             case WaterMarkConrner.uperLeft:
-                _width = (int)dis.x;
-                _height = backTextrue.height - upTeture.height - (int)dis.y;
+                offsetX = (int)dis.x;
+                offsetY = backTextrue.height - upTeture.height - (int)dis.y;
                 break;
             case WaterMarkConrner.uperRight:
-                _width = backTextrue.width - upTeture.width - (int)dis.x;
-                _height = backTextrue.height - upTeture.height - (int)dis.y;
+                offsetX = backTextrue.width - upTeture.width - (int)dis.x;
+                offsetY = backTextrue.height - upTeture.height - (int)dis.y;
                 break;
         }
         for (int x = 0; x < upTeture.width; x++)
         {
             for (int y = 0; y < upTeture.height; y++)
             {
-                int x_Index = x + _width;
-                int y_Index = y + _height;
+                int x_Index = x + offsetX;
+                int y_Index = y + offsetY;
                 ////针对png 透明部分进行处理  
                 if (upTeture.GetPixel(x, y).a == 0)
                 {
-                    Color bgcolor = backTextrue.GetPixel(x + _width, y + _height);
+                    Color bgcolor = backTextrue.GetPixel(x + offsetX, y + offsetY);
                     upcolor[upTeture.width * y + x] = bgcolor;
                 }
                 else if (upTeture.GetPixel(x, y).a < 0.5)
                 {
-                    Color bgcolor = backTextrue.GetPixel(x + _width, y + _height);
+                    Color bgcolor = backTextrue.GetPixel(x + offsetX, y + offsetY);
                     upcolor[upTeture.width * y + x] = (bgcolor * bgcolor.a + upTeture.GetPixel(x, y) * (1 - upTeture.GetPixel(x, y).a)) / 2;
                 }
 
@@ -134,7 +133,7 @@ public class VerticalShareCtl : MonoBehaviour
         }
 
         // Pixels with alpha of 0.5 or more are written unchanged, covering the background.
-        backTextrue.SetPixels(_width, _height, upTeture.width, upTeture.height, upcolor);
+        backTextrue.SetPixels(offsetX, offsetY, upTeture.width, upTeture.height, upcolor);
         backTextrue.Apply();
 
         return backTextrue;

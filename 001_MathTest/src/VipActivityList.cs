@@ -106,11 +106,11 @@ public class VipActivityList : MonoBehaviour
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            bool isInWeStatus = jo.Call<bool>("IsInstalled", "Wechat");
-            Debug.Log("checkWeixinInstall >>>" + isInWeStatus);
+            bool isWechatInstalled = jo.Call<bool>("IsInstalled", "Wechat");
+            Debug.Log("checkWeixinInstall >>>" + isWechatInstalled);
             // The mini-program is launched only when enabled, of type "mina", and the app is
             // installed; otherwise the web scene is used.
-            if (enableMina == 1 && linkType == "mina" && isInWeStatus == true)
+            if (enableMina == 1 && linkType == "mina" && isWechatInstalled == true)
             {
 
                 string[] miniProgramInfo = new string[] { appId, page };

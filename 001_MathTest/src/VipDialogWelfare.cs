@@ -74,9 +74,9 @@ public class VipDialogWelfare : MonoBehaviour
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            bool isInWeStatus = jo.Call<bool>("IsInstalled", "Wechat");
-            Debug.Log("checkWeixinInstall >>>" + isInWeStatus);
-            if (isInWeStatus == true)
+            bool isWechatInstalled = jo.Call<bool>("IsInstalled", "Wechat");
+            Debug.Log("checkWeixinInstall >>>" + isWechatInstalled);
+            if (isWechatInstalled == true)
             {
                 string[] miniProgramInfo = new string[] { appid, page };
                 jo.Call("WXLaunchMiniProgram", miniProgramInfo);

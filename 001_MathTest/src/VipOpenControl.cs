@@ -286,26 +286,22 @@ public class VipOpenControl : MonoBehaviour
     void HideTop()
     {
         // Takes the first ScrollRect found in the scene, so the scene must contain one.
-        ScrollRect s = FindObjectOfType<ScrollRect>();
-        RectTransform Content = s.content;
+        RectTransform Content = FindObjectOfType<ScrollRect>().content;
         Content.sizeDelta = new Vector2(Content.sizeDelta.x, Content.sizeDelta.y - 120f);
         goOther.transform.localPosition = new Vector3(goOther.transform.localPosition.x, 3460 + 120, 0);
         commodityBottom.transform.localPosition = new Vector3(commodityBottom.transform.localPosition.x, 3390 + 120, 0);
         imgLinkTop.gameObject.SetActive(false);
-        var sprite1 = Resources.Load<Sprite>("Sprites/Vip/bg_notop");
-        imgTopBottom.GetComponent<Image>().sprite = sprite1;
+        imgTopBottom.sprite = Resources.Load<Sprite>("Sprites/Vip/bg_notop");
         imgTopBottom.rectTransform.sizeDelta = new Vector2(1051, 517);
     }
     void ShowTop()
     {
-        ScrollRect s = FindObjectOfType<ScrollRect>();
-        RectTransform Content = s.content;
+        RectTransform Content = FindObjectOfType<ScrollRect>().content;
         Content.sizeDelta = new Vector2(Content.sizeDelta.x, Content.sizeDelta.y + 120f);
         goOther.transform.localPosition = new Vector3(goOther.transform.localPosition.x, 3525, 0);
         commodityBottom.transform.localPosition = new Vector3(commodityBottom.transform.localPosition.x, 3438, 0);
         imgLinkTop.gameObject.SetActive(true);
-        var sprite2 = Resources.Load<Sprite>("Sprites/Vip/bg_top");
-        imgTopBottom.GetComponent<Image>().sprite = sprite2;
+        imgTopBottom.sprite = Resources.Load<Sprite>("Sprites/Vip/bg_top");
         imgTopBottom.rectTransform.sizeDelta = new Vector2(1051, 627);
     }
 
@@ -479,15 +475,15 @@ public class VipOpenControl : MonoBehaviour
     public void ExchangeClick()
     {
         Debug.Log("兑换码");
-        GameObject go1 = Resources.Load<GameObject>("Prefabs/Vip/ExchangeCode");
-        GameObject go2 = Instantiate(go1, canvas.transform);
-        ConversionCode ConversionScript = go2.GetComponent<ConversionCode>();
+        GameObject exchangeTemplate = Resources.Load<GameObject>("Prefabs/Vip/ExchangeCode");
+        GameObject exchangeDialog = Instantiate(exchangeTemplate, canvas.transform);
+        ConversionCode ConversionScript = exchangeDialog.GetComponent<ConversionCode>();
         ConversionScript.ConversionSuccess = ConversionSuccess;
     }
     void ConversionSuccess()
     {
-        GameObject go1 = Resources.Load<GameObject>("Prefabs/Vip/ExchangeSuccess");
-        GameObject go2 = Instantiate(go1, canvas.transform);
+        GameObject go = Resources.Load<GameObject>("Prefabs/Vip/ExchangeSuccess");
+        Instantiate(go, canvas.transform);
     }
 
     public void ClickWhattobuy()
