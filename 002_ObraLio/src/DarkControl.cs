@@ -46,13 +46,13 @@ public class DarkControl : MonoBehaviour
 		numCollisionEvents = part.GetCollisionEvents(base.gameObject, collisionEvents);
 		// Turns the body collider back on only once the creature sits more than 1 unit inside both
 		// side walls and below y = 1.
-		if (base.gameObject.transform.position.x < Gm.posWall.x - 1f && base.gameObject.transform.position.x > 0f - Gm.posWall.x + 1f && !GetComponent<CapsuleCollider2D>().enabled && base.gameObject.transform.position.y < 1f)
+		if (base.gameObject.transform.position.x < Gm.posWall.x - 1f && base.gameObject.transform.position.x > -Gm.posWall.x + 1f && !GetComponent<CapsuleCollider2D>().enabled && base.gameObject.transform.position.y < 1f)
 		{
 			GetComponent<CapsuleCollider2D>().enabled = true;
 		}
 		// Nothing below runs while the collider is off, which includes the whole flight to the
 		// finish area.
-		if (!GetComponent<CapsuleCollider2D>().enabled || !(GetComponent<Rigidbody2D>() != null))
+		if (!GetComponent<CapsuleCollider2D>().enabled || GetComponent<Rigidbody2D>() == null)
 		{
 			return;
 		}
@@ -116,8 +116,7 @@ public class DarkControl : MonoBehaviour
 		if (collision.gameObject.name.Contains("wall"))
 		{
 			Debug.Log("collision");
-			ContactPoint2D contactPoint2D = collision.contacts[0];
-			base.gameObject.GetComponent<Rigidbody2D>().velocity = contactPoint2D.normal * 0.8f;
+			base.gameObject.GetComponent<Rigidbody2D>().velocity = collision.contacts[0].normal * 0.8f;
 		}
 	}
 
@@ -133,9 +132,9 @@ public class DarkControl : MonoBehaviour
 			GetComponent<CapsuleCollider2D>().enabled = false;
 			// Animation names are numeric strings; a non-numeric name would make this conversion
 			// throw.
-			int num = System.Convert.ToInt32(base.gameObject.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+			int animationNumber = System.Convert.ToInt32(base.gameObject.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
 			// Names below 4 and 7 belong to the left-facing set, the rest to the right-facing set.
-			if (num < 4 || num == 7)
+			if (animationNumber < 4 || animationNumber == 7)
 			{
 				base.gameObject.GetComponent<UnityArmatureComponent>().animation.Play("1");
 			}
@@ -207,9 +206,9 @@ public class DarkControl : MonoBehaviour
 
 	private IEnumerator StartArm()
 	{
-		int order = System.Convert.ToInt32(GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
-		Debug.Log(order);
-		if (order < 4 || order == 7)
+		int animationNumber = System.Convert.ToInt32(GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+		Debug.Log(animationNumber);
+		if (animationNumber < 4 || animationNumber == 7)
 		{
 			GetComponent<UnityArmatureComponent>().animation.Play("2");
 			yield return new WaitForSeconds(0.28f);
@@ -225,17 +224,17 @@ public class DarkControl : MonoBehaviour
 
 	private IEnumerator EndArm()
 	{
-		int order = System.Convert.ToInt32(GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
-		Debug.Log(order);
+		int animationNumber = System.Convert.ToInt32(GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+		Debug.Log(animationNumber);
 		// Names 2, 3 and 7 return to "1" through "7"; names 5, 6 and 8 return to "4" through "8";
 		// name 1 or 4 plays nothing.
-		if ((order < 4 && order > 1) || order == 7)
+		if ((animationNumber < 4 && animationNumber > 1) || animationNumber == 7)
 		{
 			GetComponent<UnityArmatureComponent>().animation.Play("7");
 			yield return new WaitForSeconds(0.28f);
 			GetComponent<UnityArmatureComponent>().animation.Play("1");
 		}
-		else if ((order < 8 && order > 4) || order == 8)
+		else if ((animationNumber < 8 && animationNumber > 4) || animationNumber == 8)
 		{
 			GetComponent<UnityArmatureComponent>().animation.Play("8");
 			yield return new WaitForSeconds(0.28f);

@@ -52,11 +52,11 @@ public class ILMonoBehaviour : MonoBehaviour
 	{
 		if (dicObjectParam != null && key != "" && dicObjectParam.ContainsKey(key))
 		{
-			Object obj = dicObjectParam[key];
-			if (obj != null)
+			Object value = dicObjectParam[key];
+			if (value != null)
 			{
 				// A stored object of another type makes this cast throw rather than return null.
-				return (T)obj;
+				return (T)value;
 			}
 		}
 		LogParamErr(key, "object");
@@ -110,18 +110,18 @@ public class ILMonoBehaviour : MonoBehaviour
 	{
 		if (dicValueParam != null && key != "" && dicValueParam.ContainsKey(key))
 		{
-			string text = dicValueParam[key];
+			string value = dicValueParam[key];
 			// Only lowercase "true"/"false" match; any other integer than 1 reads as false, e.g.
 			// "2" gives false, and "True" falls through to the warning and the default.
-			if (text == "true")
+			if (value == "true")
 			{
 				return true;
 			}
-			if (text == "false")
+			if (value == "false")
 			{
 				return false;
 			}
-			if (int.TryParse(text, out var result))
+			if (int.TryParse(value, out var result))
 			{
 				if (result == 1)
 				{

@@ -40,11 +40,11 @@ public class ParticleControl : MonoBehaviour
 			return;
 		}
 		HitObj = other;
-		Rigidbody2D component = HitObj.GetComponent<Rigidbody2D>();
+		Rigidbody2D body = HitObj.GetComponent<Rigidbody2D>();
 		numCollisionEvents = part.GetCollisionEvents(other, collisionEvents);
 		for (int i = 0; i < numCollisionEvents; i++)
 		{
-			if ((bool)component)
+			if (body)
 			{
 				// Turns on the trigger box so the creature can register entering "inPos".
 				HitObj.GetComponent<BoxCollider2D>().enabled = true;
@@ -58,15 +58,15 @@ public class ParticleControl : MonoBehaviour
 
 	private IEnumerator StartArm()
 	{
-		int order = System.Convert.ToInt32(HitObj.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
-		Debug.Log(order);
-		if (order < 4)
+		int animationNumber = System.Convert.ToInt32(HitObj.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+		Debug.Log(animationNumber);
+		if (animationNumber < 4)
 		{
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("2");
 			yield return new WaitForSeconds(0.28f);
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("3");
 		}
-		else if (order < 7)
+		else if (animationNumber < 7)
 		{
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("5");
 			yield return new WaitForSeconds(0.28f);
@@ -76,15 +76,15 @@ public class ParticleControl : MonoBehaviour
 
 	private IEnumerator EndArm()
 	{
-		int order = System.Convert.ToInt32(HitObj.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
-		Debug.Log(order);
-		if (order < 4)
+		int animationNumber = System.Convert.ToInt32(HitObj.GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
+		Debug.Log(animationNumber);
+		if (animationNumber < 4)
 		{
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("7");
 			yield return new WaitForSeconds(0.28f);
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("1");
 		}
-		else if (order < 7)
+		else if (animationNumber < 7)
 		{
 			HitObj.GetComponent<UnityArmatureComponent>().animation.Play("8");
 			yield return new WaitForSeconds(0.28f);

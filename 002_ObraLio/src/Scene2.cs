@@ -70,7 +70,7 @@ public class Scene2 : ILMonoBehaviour {
     /// the group. Either branch puts the answer group on a random side.
     /// </summary>
     private IEnumerator Re_Loading(){
-        Debug.Log("1");
+        Debug.Log("Re_Loading");
         GameObject Father;
         GameObject Father2;
         if (Random.Range(0, 2) == 0){
@@ -131,19 +131,19 @@ public class Scene2 : ILMonoBehaviour {
         if(SelectObj.transform.GetChild(0).name.Equals("1")){            
             for(int i = 0;i<Rd_Multiple.Count;i++){
                 Debug.Log("Lb"+Rd_Multiple[i]);
-                GameObject temp = SelectObj.transform.Find("Lb" + Rd_Multiple[i]).transform.Find("Lb_obj").gameObject;
+                GameObject item = SelectObj.transform.Find("Lb" + Rd_Multiple[i]).transform.Find("Lb_obj").gameObject;
                 SelectObj.transform.Find("Lb" + Rd_Multiple[i]).transform.Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("3",-1);
                 yield return new WaitForSeconds(0.32f);
                 SelectObj.transform.Find("Lb" + Rd_Multiple[i]).transform.Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("4",-1);
-                temp.SetActive(true);
-                iTween.MoveTo(temp, iTween.Hash("path",iTweenPath.GetPath(SelectObj.name + "New Path " + (Rd_Multiple[i] + 1)), "time",1, "easetype",iTween.EaseType.easeOutQuad));
+                item.SetActive(true);
+                iTween.MoveTo(item, iTween.Hash("path",iTweenPath.GetPath(SelectObj.name + "New Path " + (Rd_Multiple[i] + 1)), "time",1, "easetype",iTween.EaseType.easeOutQuad));
                 // The sorting order rises with each item, starting at 2, so later items draw over
                 // earlier ones in the basket.
-                temp.GetComponent<UnityArmatureComponent>().sortingOrder = i + 2;
+                item.GetComponent<UnityArmatureComponent>().sortingOrder = i + 2;
                 yield return new WaitForSeconds(0.2f);
                 // The item is reparented to the basket so it leaves the scene with it when the
                 // basket slides out and is destroyed.
-                temp.transform.parent = GameObject.Find("Basket" + Scene_num).transform;
+                item.transform.parent = GameObject.Find("Basket" + Scene_num).transform;
                 if(i == Rd_Multiple.Count-1){
                     yield return new WaitForSeconds(0.8f);
                 }
@@ -158,15 +158,15 @@ public class Scene2 : ILMonoBehaviour {
             }
 
         }else{
-            GameObject temp = SelectObj.transform.Find("Lb" + Single_num).transform.Find("Lb_obj").gameObject;
+            GameObject item = SelectObj.transform.Find("Lb" + Single_num).transform.Find("Lb_obj").gameObject;
             SelectObj.transform.Find("Lb" + Single_num).transform.Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("3",-1);
             yield return new WaitForSeconds(0.32f);
             SelectObj.transform.Find("Lb" + Single_num).transform.Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("4",-1);
-            temp.SetActive(true);
-            iTween.MoveTo(temp, iTween.Hash("path",iTweenPath.GetPath(SelectObj.name + "New Path " + (Single_num + 1)), "time",1, "easetype",iTween.EaseType.easeOutQuad));
+            item.SetActive(true);
+            iTween.MoveTo(item, iTween.Hash("path",iTweenPath.GetPath(SelectObj.name + "New Path " + (Single_num + 1)), "time",1, "easetype",iTween.EaseType.easeOutQuad));
             yield return new WaitForSeconds(1.1f);
-            temp.GetComponent<UnityArmatureComponent>().sortingOrder = Single_num + 1;
-            temp.transform.parent = GameObject.Find("Basket" + Scene_num).transform;
+            item.GetComponent<UnityArmatureComponent>().sortingOrder = Single_num + 1;
+            item.transform.parent = GameObject.Find("Basket" + Scene_num).transform;
             if(SelectObj.name.Equals("Right") && ErrTime == 0){
                 for(int i = 0;i<Rd_Multiple.Count;i++){
                     GameObject.Find("Left").transform.Find("Lb" + Rd_Multiple[i]).transform.Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("6",-1);
@@ -206,9 +206,7 @@ public class Scene2 : ILMonoBehaviour {
         }
         else{
             LevelSceneHelper.SetWrong(wrong);
-            int Count = GoldTime;
-            int Time = 0;
-            LevelSceneHelper.ShowGoldCollector(Count, Time, () => {
+            LevelSceneHelper.ShowGoldCollector(GoldTime, 0, () => {
                 LevelSceneHelper.LoadScene("scene_3", true);
             }, false);
         }
@@ -257,7 +255,7 @@ public class Scene2 : ILMonoBehaviour {
         Item.name = "Lb_obj";
     }   
     private IEnumerator Loading_Multiple(GameObject FatherObj2){
-        Debug.Log("2");
+        Debug.Log("Loading_Multiple");
         // The group has 3 to 6 items.
         int Rd = Random.Range(3, 7);
         List<int> Rd_Temp = new List<int>();
@@ -267,9 +265,9 @@ public class Scene2 : ILMonoBehaviour {
         // Each draw removes the chosen slot from the pool, so the slots are distinct. For example,
         // with Rd = 4 you might get 2, 5, 0, 3.
         for(int i = 0;i<Rd;i++){
-            int temp = Random.Range(0, Rd_Temp.Count);
-            Rd_Multiple.Add(Rd_Temp[temp]);
-            Rd_Temp.RemoveAt(temp);
+            int poolIndex = Random.Range(0, Rd_Temp.Count);
+            Rd_Multiple.Add(Rd_Temp[poolIndex]);
+            Rd_Temp.RemoveAt(poolIndex);
         }
         for(int i = 0;i<Rd;i++){
             FatherObj2.transform.Find("Lb" + Rd_Multiple[i]).Find("LB").GetComponent<UnityArmatureComponent>().animation.Play("1",-1);
@@ -300,7 +298,7 @@ public class Scene2 : ILMonoBehaviour {
     /// Picks stay blocked until this coroutine finishes, because canSelect is set only at the end.
     /// </summary>
     private IEnumerator Audio_Answer(){
-        Debug.Log("111111111111111");
+        Debug.Log("Audio_Answer");
         // The intro clip plays only in the first round, and only before any miss. A replay after a
         // wrong pick skips it.
         if(Scene_num == 0 && ErrTime == 0){

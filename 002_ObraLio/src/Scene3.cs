@@ -105,20 +105,20 @@ public class Scene3 : ILMonoBehaviour
         canSelect = false;
         GameObject.Find("Tip").transform.position = new UnityEngine.Vector3(10, 10, 10);
         int z = 0;
-        GameObject Change_State;
+        GameObject otherSide;
         // z picks the side-dependent clip set and the end x: z=1 plays clips 14 and 15 and moves
         // to x = -1.3 + 2.6 = 1.3.
         if (isRight)
         {
             z=1;
-            Change_State = GameObject.Find("Left");
+            otherSide = GameObject.Find("Left");
         }
         else
         {
-            Change_State = GameObject.Find("Right");
+            otherSide = GameObject.Find("Right");
         }
         // Sends the unselected group off screen alongside the reward animation.
-        StartCoroutine(Other_Out(Change_State));
+        StartCoroutine(Other_Out(otherSide));
        
         if (Answer_List[Scene_num] == 1)
         {
@@ -263,7 +263,7 @@ public class Scene3 : ILMonoBehaviour
         audioPlayer.Play();
         canSelect = false;
         int z ;
-        GameObject Change_State;
+        GameObject wrongSide;
         yield return new WaitForSeconds(0.01f);
 
         // Here z is the reverse of Select_True's, because the wrong side being animated is the
@@ -271,12 +271,12 @@ public class Scene3 : ILMonoBehaviour
         if (isRight)
         {
             z = 0;
-            Change_State= GameObject.Find("Left").gameObject;
+            wrongSide= GameObject.Find("Left").gameObject;
         }
         else
         {
             z = 1;
-            Change_State = GameObject.Find("Right").gameObject;
+            wrongSide = GameObject.Find("Right").gameObject;
         }
 
         // The answer 0 means the wrong pick was the multiple group, so every entry in Rd_Multiple
@@ -286,7 +286,7 @@ public class Scene3 : ILMonoBehaviour
 
             for (int a = 0; a < Rd_Multiple.Count; a++)
             {
-                Change_State.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (2 + 8 * z), -1);
+                wrongSide.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (2 + 8 * z), -1);
             }
             yield return new WaitForSeconds(1.32f);
             if (z == 0)
@@ -299,24 +299,24 @@ public class Scene3 : ILMonoBehaviour
             }
             for (int a = 0; a < Rd_Multiple.Count; a++)
             {
-                Change_State.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (6 + 8 * z), -1);
+                wrongSide.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (6 + 8 * z), -1);
             }
             yield return new WaitForSeconds(0.28f);
 
             for (int a = 0; a < Rd_Multiple.Count; a++)
             {
-                Change_State.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (7 + 8 * z), -1);
-                Change_State.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<MouseControl>().enabled = false;
+                wrongSide.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (7 + 8 * z), -1);
+                wrongSide.transform.Find("LS" + Rd_Multiple[a]).gameObject.GetComponent<MouseControl>().enabled = false;
             }
         }
         else
         {
 
-            Debug.Log("111111111111111111111111"  );
+            Debug.Log("Select_False single"  );
 
-            Change_State.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (2 + 8 * z), -1);
+            wrongSide.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (2 + 8 * z), -1);
             yield return new WaitForSeconds(1.32f);
-            Debug.Log(Change_State.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.lastAnimationName
+            Debug.Log(wrongSide.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.lastAnimationName
             );
             if (z == 0)
             {
@@ -326,17 +326,17 @@ public class Scene3 : ILMonoBehaviour
             {
                 z = 0;
             }
-            Change_State.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (6 + 8 * z), -1);
+            wrongSide.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (6 + 8 * z), -1);
             yield return new WaitForSeconds(0.28f);
 
-            Change_State.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (7 + 8 * z), -1);
-            Change_State.transform.Find("LS" + Single_num).gameObject.GetComponent<MouseControl>().enabled = false;
+            wrongSide.transform.Find("LS" + Single_num).gameObject.GetComponent<DragonBones.UnityArmatureComponent>().animation.Play("" + (7 + 8 * z), -1);
+            wrongSide.transform.Find("LS" + Single_num).gameObject.GetComponent<MouseControl>().enabled = false;
         }
         // Disables the wrong side's collider so it cannot be clicked again; Select_True turns it
         // back on after the round.
-        Change_State.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = false;
+        wrongSide.transform.GetChild(0).GetComponent<CircleCollider2D>().enabled = false;
         // Moves the wrong group off screen: z=0 sends it to x 10 and z=1 to x -10.
-        iTween.MoveTo(Change_State, iTween.Hash("position", new UnityEngine.Vector3(10 - z * 20, 0, 0), "time", 1.5f, "easetype", iTween.EaseType.easeInOutBack));
+        iTween.MoveTo(wrongSide, iTween.Hash("position", new UnityEngine.Vector3(10 - z * 20, 0, 0), "time", 1.5f, "easetype", iTween.EaseType.easeInOutBack));
 
         yield return new WaitForSeconds(1.5f);
         ErrTime++;//每次错误
@@ -353,26 +353,26 @@ public class Scene3 : ILMonoBehaviour
 
         // Picks at random whether the answer sits left or right, and sets isRight to match; the
         // Loading coroutines read isRight and the answer to choose the facing offset z.
-        GameObject ChangeState1;
-        GameObject ChangeState2;
+        GameObject singleSide;
+        GameObject groupSide;
         if (Random.Range(0, 2) == 0)
         {
 
             if (Answer_List[Scene_num] == 0)//答案为动物，说明左边是对的
             {
-                ChangeState1 = GameObject.Find("Left");
-                ChangeState2 = GameObject.Find("Right");
+                singleSide = GameObject.Find("Left");
+                groupSide = GameObject.Find("Right");
                 // Child 0 of each side is renamed so the click test in Click_Obj matches the side
                 // chosen as correct.
-                ChangeState1.transform.GetChild(0).name = "0";
-                ChangeState2.transform.GetChild(0).name = "1";
+                singleSide.transform.GetChild(0).name = "0";
+                groupSide.transform.GetChild(0).name = "1";
             }
             else//答案为蔬菜，说明右边是对的
             {
-                ChangeState1 = GameObject.Find("Right");
-                ChangeState2 = GameObject.Find("Left");
-                ChangeState1.transform.GetChild(0).name = "0";
-                ChangeState2.transform.GetChild(0).name = "1";
+                singleSide = GameObject.Find("Right");
+                groupSide = GameObject.Find("Left");
+                singleSide.transform.GetChild(0).name = "0";
+                groupSide.transform.GetChild(0).name = "1";
             }
             this.isRight = false;//答案在左边，点击左边为正确，右边为错误    
 
@@ -381,17 +381,17 @@ public class Scene3 : ILMonoBehaviour
         {
             if (Answer_List[Scene_num] == 0)
             {
-                ChangeState1 = GameObject.Find("Right");//答案不在左边                
-                ChangeState2 = GameObject.Find("Left");
-                ChangeState1.transform.GetChild(0).name = "0";
-                ChangeState2.transform.GetChild(0).name = "1";
+                singleSide = GameObject.Find("Right");//答案不在左边                
+                groupSide = GameObject.Find("Left");
+                singleSide.transform.GetChild(0).name = "0";
+                groupSide.transform.GetChild(0).name = "1";
             }
             else
             {
-                ChangeState1 = GameObject.Find("Left");//答案在左边
-                ChangeState2 = GameObject.Find("Right");
-                ChangeState1.transform.GetChild(0).name = "0";
-                ChangeState2.transform.GetChild(0).name = "1";
+                singleSide = GameObject.Find("Left");//答案在左边
+                groupSide = GameObject.Find("Right");
+                singleSide.transform.GetChild(0).name = "0";
+                groupSide.transform.GetChild(0).name = "1";
             }
             this.isRight = true;//答案在右边，点击右边为正确，左边为错误
 
@@ -411,8 +411,8 @@ public class Scene3 : ILMonoBehaviour
         eat_obj.transform.position = new Vector3(0,0.79f,0);
         // Loading_Multiple fills Rd_Multiple; Other_Out and the pick coroutines iterate it later,
         // so it must be cleared before each round, as Select_True does.
-        StartCoroutine(Loading_Multiple(ChangeState2));
-        StartCoroutine(Loading_Single(ChangeState1));
+        StartCoroutine(Loading_Multiple(groupSide));
+        StartCoroutine(Loading_Single(singleSide));
         yield return new WaitForSeconds(1);
         // Tip() yields nothing at once, so this branch adds no delay as written.
         if (Scene_num == 0)

@@ -13,11 +13,11 @@ public class Scene4 : ILMonoBehaviour
     //Path
     GameObject PT_Top, PT_Buttom;
     //List
-    public List<int> Answer_List;
     /// <summary>
     /// One answer per round, indexed by Scene_num: 1 means the group is correct, 0 means the lone
     /// creature. Five entries give five rounds.
     /// </summary>
+    public List<int> Answer_List;
     public List<string> DB;
     //H_num
     public int Scene_num, Single_num, ErrTime, wrong, GoldTime, Color_num;
@@ -436,13 +436,13 @@ public class Scene4 : ILMonoBehaviour
 
         Single_num = 1;
         // Any of prefabs ene0 to ene5, always renamed "ene0" so callers can find it by that name.
-        int x = Random.Range(0, 6);
-        GameObject loadclone = Instantiate(ResourcesUtil.Load<GameObject>("Prefabs/ene" + x + ".prefab"));
+        int prefabIndex = Random.Range(0, 6);
+        GameObject loadclone = Instantiate(ResourcesUtil.Load<GameObject>("Prefabs/ene" + prefabIndex + ".prefab"));
         loadclone.transform.localScale = new Vector3(offset, 1, 1);
         loadclone.transform.position = FatherObj.transform.GetChild(1).position;
         loadclone.transform.parent = FatherObj.transform;
         // Sorting order follows the prefab index, keeping layering consistent per creature type.
-        loadclone.GetComponent<UnityArmatureComponent>().sortingOrder = x + 1;
+        loadclone.GetComponent<UnityArmatureComponent>().sortingOrder = prefabIndex + 1;
         loadclone.name = "ene" + 0;
         yield return new WaitForSeconds(0.64f);
         FatherObj.transform.Find("ene" + 0).gameObject.GetComponent<UnityArmatureComponent>().animation.Play("2");
