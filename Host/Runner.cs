@@ -65,7 +65,7 @@ namespace Host
             string repo = RepoRoot();
             if (repo != null)
             {
-                Resources.Folders.Add(Path.Combine(repo, "001_MathTest", "Resources"));
+                Resources.Folders.Add(Path.Combine(repo, "src", "Resources"));
                 Resources.Folders.Add(Path.Combine(repo, "002_ObraLio", "Resources"));
             }
             string api = Settings.ApiHost;
