@@ -66,7 +66,6 @@ namespace Host
             if (repo != null)
             {
                 Resources.Folders.Add(Path.Combine(repo, "src", "Resources"));
-                Resources.Folders.Add(Path.Combine(repo, "002_ObraLio", "Resources"));
             }
             string api = Settings.ApiHost;
             if (string.IsNullOrEmpty(api))
