@@ -36,7 +36,6 @@ public class GoldCollectAnimation : MonoBehaviour
 
     private void Awake()
     {
-
         // The child at index 8 must hold a Canvas; binding it to the main camera lets its UI
         // render in the same space as the world-positioned coins.
         transform.GetChild(8).GetComponent<Canvas>().worldCamera = Camera.main;
